@@ -1,0 +1,1767 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
+{
+    private Vector3 acceleration;
+
+    private Quaternion gyro;
+
+    private GUIStyle labelStyle;
+
+    private float oldAcceleration;
+
+    private GameObject obj;
+
+    [SerializeField]
+    private float dushAngle = 5f;
+
+    [SerializeField]
+    private float acceleDefault = 0.15f;
+
+    [SerializeField]
+    private float speedDownDefault = 0.3f;
+
+    [SerializeField]
+    private float playerStartSpeed = 0.5f;
+
+    [SerializeField]
+    private float[] accelerationAngle = new float[2];
+
+    [SerializeField]
+    private float angleCoefficient = 1f;
+
+    [SerializeField]
+    private tk2dButton JumpButton;
+
+    [SerializeField]
+    private tk2dButton JumpButton_Analog;
+
+    [SerializeField]
+    private tk2dButton CatchButton_Analog;
+
+    [SerializeField]
+    private tk2dButton RunButton;
+
+    [SerializeField]
+    private tk2dSprite courseOutSprite;
+
+    [SerializeField]
+    private tk2dButton skipButton;
+
+    [SerializeField]
+    private GameDemoCamera demoCamera;
+
+    [SerializeField]
+    private GameObject mainGUI;
+
+    [SerializeField]
+    private GameObject pauseGUI;
+
+    [SerializeField]
+    private GameObject resultGUI;
+
+    [SerializeField]
+    public ControlManager controlManager;
+
+    [SerializeField]
+    public bool analogFlag;
+
+    [SerializeField]
+    private GameObject[] tutorialGUI;
+
+    [SerializeField]
+    private GameObject tutorialGUI_00;
+
+    [SerializeField]
+    private GameObject tutorialGUI_00_01;
+
+    [SerializeField]
+    private GameObject tutorialGUI_01;
+
+    [SerializeField]
+    private GameObject tutorialGUI_02;
+
+    [SerializeField]
+    private GameObject tutorialGUI_03;
+
+    [SerializeField]
+    private GameObject tutorialGUI_04;
+
+    [SerializeField]
+    private GameObject tutorialGUI_05;
+
+    [SerializeField]
+    private GameObject tutorialGUI_06;
+
+    private CharacterModelManager charaManager;
+
+    private bool touchLeft;
+
+    private bool touchRight;
+
+    private float acceleLeft;
+
+    private float acceleRight;
+
+    private int countLeft;
+
+    private int countRight;
+
+    private bool notDownLeft;
+
+    private bool notDownRight;
+
+    private bool multiTouchCehek;
+
+    private bool courseOutActiveFlg;
+
+    private bool touchRun;
+
+    private float DashCount;
+
+    private float AcceleBure;
+
+    private int AcceleBureTime;
+
+    private bool BoostTime;
+
+    private int BoostCount;
+
+    private int StumbleCount;
+
+    private const float waitSpeed = 0f;
+
+    private float RedSize = 0.05f;
+
+    private float SafeSize = 0.3f;
+
+    private float FlagMapDisplayWaitTimer;
+
+    private const float startCoefficient = 0.2f;
+
+    private MissionExcelData mData;
+
+    public int CountLeft
+    {
+        get
+        {
+            return this.countLeft;
+        }
+    }
+
+    public int CountRight
+    {
+        get
+        {
+            return this.countRight;
+        }
+    }
+
+    public bool boostTime
+    {
+        get
+        {
+            return this.BoostTime;
+        }
+    }
+
+    public float dashCount
+    {
+        get
+        {
+            return this.DashCount;
+        }
+    }
+
+    public GameDemoCamera DemoCamera
+    {
+        get
+        {
+            return this.demoCamera;
+        }
+    }
+
+    public float AcceleRight
+    {
+        set
+        {
+            this.acceleRight = value;
+        }
+    }
+
+    private void CompleteFadeIn()
+    {
+    }
+
+    private void Awake()
+    {
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+        this.touchLeft = (this.touchRight = false);
+        this.acceleLeft = (this.acceleRight = 0f);
+        this.countLeft = (this.countRight = 0);
+        this.notDownLeft = (this.notDownRight = false);
+        this.multiTouchCehek = false;
+        this.mainGUI.SetActive(false);
+        this.resultGUI.SetActive(false);
+        Input.multiTouchEnabled = true;
+    }
+
+    private void Start()
+    {
+        this.JumpButton.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchBeginLeft);
+        this.JumpButton_Analog.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchBeginLeft);
+        this.CatchButton_Analog.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.CatchButtonTouchBeginLeft);
+        this.RunButton.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchBeginRight);
+        this.JumpButton.ButtonUpEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchEndedLeft);
+        this.JumpButton_Analog.ButtonUpEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchEndedLeft);
+        this.CatchButton_Analog.ButtonUpEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchEndedLeft);
+        this.RunButton.ButtonUpEvent += new tk2dButton.ButtonHandlerDelegate(this.DushButtonTouchEndedRight);
+        this.charaManager = Singleton<CharacterModelManager>.Instance;
+        this.labelStyle = new GUIStyle();
+        this.labelStyle.fontSize = Screen.height / 22;
+        this.labelStyle.normal.textColor = Color.white;
+        this.mData = Resources.Load<MissionExcelData>(string.Concat(new object[]
+        {
+            "Data/Mission/",
+            Singleton<Game>.Instance.SelectCupType,
+            Singleton<Game>.Instance.StageNo.ToString("D2")
+        }));
+        this.mData = Resources.Load<MissionExcelData>("Data/Mission/Standard" + Singleton<Game>.Instance.StageNo.ToString("D2"));
+        this.FlagMapDisplayWaitTimer = 0f;
+        if (Singleton<Game>.Instance.SelectCupType == Mission.CupType.FlagHunt)
+        {
+            Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMap", false);
+            Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore", true);
+            GameObject gameObject = this.mainGUI.transform.Find("FlagMap").gameObject;
+            tk2dSprite tk2dSprite = (tk2dSprite)gameObject.GetComponent("tk2dSprite");
+            tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("sonar_area");
+        }
+        if (Singleton<Game>.Instance.StageDemoFlg)
+        {
+            base.transform.Find("Tutorial").gameObject.SetActive(false);
+            base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+            this.tutorialGUI_00.SetActive(false);
+            this.tutorialGUI_00_01.SetActive(false);
+            this.tutorialGUI_01.SetActive(false);
+            this.tutorialGUI_02.SetActive(false);
+            this.tutorialGUI_03.SetActive(false);
+            this.tutorialGUI_04.SetActive(false);
+            this.tutorialGUI_05.SetActive(false);
+            this.tutorialGUI_06.SetActive(false);
+        }
+    }
+
+    private void Update()
+    {
+        this.GyroUpdate();
+        this.MeterNeedle();
+        this.MeterGauge();
+        this.MeterSafeGauge();
+        this.MeterDashGauge();
+        this.ButtonUpdate();
+        this.FlagMapUpdate();
+        if (Input.GetKeyDown("left"))
+        {
+            if (Singleton<GameProductionManager>.Instance.ReadyTimeFlg)
+            {
+                Singleton<GameProductionManager>.Instance.FlyingStart();
+                this.SetMainGUIActive(false);
+                base.StartCoroutine("FlyingWait");
+                return;
+            }
+            if (Singleton<BeachGameBase>.Instance.NowGameState != BeachGameBase.GameState.GameMain)
+            {
+                return;
+            }
+            if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby)
+            {
+                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.acceleLeft = (this.acceleRight = this.playerStartSpeed);
+            }
+            else if (this.charaManager.GetNowState(0) == Player2.PlayerState.StartDush)
+            {
+                this.charaManager.AddAnimtorSpeed(0, 0.1f);
+            }
+            else
+            {
+                if (this.notDownLeft)
+                {
+                    base.StopCoroutine("SetNotDownTimeLeft");
+                }
+                this.touchLeft = true;
+                this.notDownLeft = true;
+                base.StartCoroutine("SetNotDownTimeLeft");
+                this.charaManager.AddAngle(0, -this.dushAngle);
+                this.acceleLeft += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate;
+                if (this.acceleLeft >= 1f)
+                {
+                    this.acceleLeft = 1f;
+                }
+                this.countLeft++;
+                this.countRight = 0;
+            }
+        }
+        else if (Input.GetKeyUp("left"))
+        {
+            this.touchLeft = false;
+        }
+        if (Input.GetKeyDown("right"))
+        {
+            if (Singleton<GameProductionManager>.Instance.ReadyTimeFlg)
+            {
+                Singleton<GameProductionManager>.Instance.FlyingStart();
+                this.SetMainGUIActive(false);
+                base.StartCoroutine("FlyingWait");
+                return;
+            }
+            if (Singleton<BeachGameBase>.Instance.NowGameState != BeachGameBase.GameState.GameMain)
+            {
+                return;
+            }
+            if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby)
+            {
+                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.acceleLeft = (this.acceleRight = this.playerStartSpeed);
+            }
+            else if (this.charaManager.GetNowState(0) == Player2.PlayerState.StartDush)
+            {
+                this.charaManager.AddAnimtorSpeed(0, 0.1f);
+            }
+            else
+            {
+                if (this.notDownRight)
+                {
+                    base.StopCoroutine("SetNotDownTimeRight");
+                }
+                this.touchRight = true;
+                this.notDownRight = true;
+                base.StartCoroutine("SetNotDownTimeRight");
+                this.charaManager.AddAngle(0, this.dushAngle);
+                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate;
+                if (this.acceleRight >= 1f)
+                {
+                    this.acceleRight = 1f;
+                }
+                this.countRight++;
+                this.countLeft = 0;
+            }
+        }
+        else if (Input.GetKeyUp("right"))
+        {
+            this.touchRight = false;
+        }
+        if (Input.GetKey(KeyCode.Space) && this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        {
+            this.charaManager.RunningCatchCheck(0);
+        }
+        if (Input.GetKey("down"))
+        {
+            this.charaManager.JumpStart(0);
+        }
+    }
+
+    private void GyroUpdate()
+    {
+        if (Singleton<GameProductionManager>.Instance.FlyingFlg)
+        {
+            return;
+        }
+        this.WalkUpdate();
+        Input.gyro.enabled = true;
+        this.gyro = Input.gyro.attitude;
+        this.acceleration = Input.acceleration;
+        if (Singleton<BeachGameBase>.Instance.NowGameState != BeachGameBase.GameState.Result)
+        {
+            if (this.charaManager.GetCharaData(0).NowState >= Player2.PlayerState.Swim)
+            {
+                if (!this.analogFlag)
+                {
+                    float num = Input.gyro.gravity.x * 180f / 3.14159274f;
+                    if (!Application.isEditor)
+                    {
+                        if ((num >= this.accelerationAngle[0] || num <= -this.accelerationAngle[0]) && num < this.accelerationAngle[1] && num > -this.accelerationAngle[1])
+                        {
+                            this.charaManager.AddAngle(0, num * this.angleCoefficient * Time.deltaTime);
+                        }
+                        else
+                        {
+                            this.charaManager.AddAngle(0, 0f);
+                        }
+                    }
+                }
+                else
+                {
+                    this.charaManager.AddAngle(0, this.AnalogAngleMath() * this.angleCoefficient * Time.deltaTime);
+                }
+            }
+            this.oldAcceleration = this.acceleration.y;
+        }
+        if (this.charaManager.GetCharaData(0).NowState >= Player2.PlayerState.Swim && this.acceleRight > 0f && !this.notDownRight)
+        {
+            this.acceleRight -= this.speedDownDefault * this.charaManager.GetCharaData(0).RunSpeedDownRate * Time.deltaTime * 2f;
+            if (this.acceleRight <= 0f)
+            {
+                this.acceleRight = 0f;
+            }
+            this.AcceleBure -= 0.01f;
+            if (this.AcceleBure < 0f)
+            {
+                this.AcceleBure = 0f;
+            }
+        }
+        if (Singleton<BeachGameBase>.Instance.NowGameState == BeachGameBase.GameState.Result)
+        {
+            this.acceleRight = Mathf.Pow(this.acceleRight, 2f);
+        }
+        if (this.acceleRight <= 0f)
+        {
+            this.touchRun = false;
+        }
+        this.charaManager.Run(0, this.acceleRight);
+    }
+
+    private void ButtonUpdate()
+    {
+        if (Singleton<BeachGameBase>.Instance.NowGameState != BeachGameBase.GameState.GameMain)
+        {
+            return;
+        }
+        if (this.touchLeft && this.touchRight)
+        {
+            if (!this.multiTouchCehek)
+            {
+                base.StartCoroutine("MultiButtonTouch");
+            }
+        }
+        else if (this.multiTouchCehek)
+        {
+            this.multiTouchCehek = false;
+            base.StopCoroutine("MultiButtonTouch");
+        }
+        if (this.charaManager.GetCharaData(0).NowState == Player2.PlayerState.Dush || this.charaManager.GetCharaData(0).NowState == Player2.PlayerState.Swim)
+        {
+            if (this.charaManager.GetCharaData(0).GetJumpCatchFlg())
+            {
+                Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("CatchButton_Analog", true);
+            }
+            else
+            {
+                Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("CatchButton_Analog", false);
+            }
+        }
+        else
+        {
+            tk2dSprite tk2dSprite;
+            if (this.analogFlag)
+            {
+                tk2dSprite = (tk2dSprite)this.JumpButton_Analog.gameObject.GetComponent("tk2dSprite");
+            }
+            else
+            {
+                tk2dSprite = (tk2dSprite)this.JumpButton.gameObject.GetComponent("tk2dSprite");
+            }
+            tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("button_jump_on");
+        }
+    }
+
+    private void FlagMapUpdate()
+    {
+        if (Singleton<Game>.Instance.SelectCupType == Mission.CupType.Standard)
+        {
+            return;
+        }
+        if (this.charaManager.GetNowState(0) >= Player2.PlayerState.StartDush)
+        {
+            this.FlagMapDisplayWaitTimer += Time.deltaTime;
+        }
+        int num = 10;
+        if (Singleton<Game>.Instance.StageNo == 5)
+        {
+            num = 10;
+        }
+        if (Singleton<Game>.Instance.StageNo == 8)
+        {
+            num = 13;
+        }
+        if (Singleton<Game>.Instance.StageNo == 11)
+        {
+            num = 15;
+        }
+        if (Singleton<Game>.Instance.StageNo == 14)
+        {
+            num = 20;
+        }
+        int num2 = num - (int)this.FlagMapDisplayWaitTimer;
+        if (num2 < 0)
+        {
+            num2 = 0;
+        }
+        tk2dSprite component = base.transform.Find("Main/FlagMapBefore/Num00").gameObject.GetComponent<tk2dSprite>();
+        component.spriteId = component.GetSpriteIdByName("sonar_num_" + (num2 % 10).ToString("D1"));
+        if (num2 < 10)
+        {
+            Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore/Num01", false);
+        }
+        else
+        {
+            component = base.transform.Find("Main/FlagMapBefore/Num01").gameObject.GetComponent<tk2dSprite>();
+            component.spriteId = component.GetSpriteIdByName("sonar_num_" + (num2 / 10).ToString("D1"));
+        }
+        if (this.FlagMapDisplayWaitTimer < (float)num)
+        {
+            return;
+        }
+        Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMap", true);
+        Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore", false);
+        GameObject gameObject = this.mainGUI.transform.Find("FlagMap").gameObject;
+        GameObject gameObject2 = gameObject.transform.Find("Player").gameObject;
+        Vector3 vector = Singleton<CharacterModelManager>.Instance.GetCharaData(0).transform.localPosition;
+        Vector3 vector2 = new Vector3(0f, 0f, 0f);
+        float num3 = 1.25f;
+        if (this.mData.mapType == Mission.MapTypeNum.MapType01)
+        {
+            num3 /= 1.36f;
+        }
+        if (this.mData.mapType == Mission.MapTypeNum.MapType02)
+        {
+            vector.x -= 9f;
+            vector.z -= 20f;
+            num3 = 1.5f;
+        }
+        if (this.mData.mapType == Mission.MapTypeNum.MapType03)
+        {
+            vector.x -= 3.45f;
+            vector.z -= 35f;
+            num3 = 1.36f;
+        }
+        if (this.mData.mapType == Mission.MapTypeNum.MapType04)
+        {
+            num3 = 1.25f;
+        }
+        GameObject gameObject3 = GameObject.Find("GUICamera");
+        tk2dCamera component2 = gameObject3.GetComponent<tk2dCamera>();
+        float num4 = component2.TargetResolution.x / component2.NativeResolution.x;
+        float num5 = component2.TargetResolution.y / component2.NativeResolution.y;
+        vector2.x = -vector.z * num3 * num4;
+        vector2.y = vector.x * num3 * num5;
+        vector2.z = gameObject2.transform.localPosition.z;
+        gameObject2.transform.localPosition = vector2;
+        gameObject2.transform.rotation = Quaternion.Euler(0f, 0f, -Singleton<CharacterModelManager>.Instance.GetCharaData(0).GetPlayerAngle() + 90f);
+        for (int i = 0; i < Singleton<FlagManager>.Instance.FlagNowNum; i++)
+        {
+            GameObject gameObject4 = gameObject.transform.Find("Flag" + i.ToString("D2")).gameObject;
+            if (!Singleton<FlagManager>.Instance.GetCatchFlag(i))
+            {
+                gameObject4.SetActive(true);
+            }
+            else
+            {
+                gameObject4.SetActive(false);
+            }
+            Vector3 flagPos = Singleton<FlagManager>.Instance.GetFlagPos(i);
+            if (this.mData.mapType == Mission.MapTypeNum.MapType02)
+            {
+                flagPos.x -= 10f;
+                flagPos.z -= 20f;
+            }
+            if (this.mData.mapType == Mission.MapTypeNum.MapType03)
+            {
+                flagPos.z -= 35f;
+            }
+            vector2 = new Vector3(0f, 0f, 0f);
+            vector2.x = -flagPos.z * num3 * num4;
+            vector2.y = flagPos.x * num3 * num5;
+            vector2.z = gameObject4.transform.localPosition.z;
+            gameObject4.transform.localPosition = vector2;
+        }
+    }
+
+    private void OnGUI()
+    {
+        float num = (float)Screen.width / 960f;
+        float num2 = (float)Screen.height / 540f;
+        if (Debug.isDebugBuild && GUI.Button(new Rect(560f * num, 8f * num2, 128f * num, 64f * num2), "ReStart"))
+        {
+            this.Restart();
+            Debug.Log("Restartが呼ばれました");
+        }
+    }
+
+    public void SetMainGUIActive(bool active)
+    {
+        this.mainGUI.SetActive(active);
+    }
+
+    public void SetMainGUISpriteActive(string sprite, bool active)
+    {
+        this.mainGUI.transform.Find(sprite).gameObject.SetActive(active);
+    }
+
+    public void StartSpriteAnimStart()
+    {
+    }
+
+    private IEnumerator StartSpriteAnim()
+    {
+        tk2dSprite sprite = (tk2dSprite)this.mainGUI.transform.Find("StartSprite").gameObject.GetComponent("tk2dSprite");
+        sprite.spriteId = sprite.GetSpriteIdByName("sousa_okiagari_00");
+        while (true)
+        {
+            yield return new WaitForSeconds(0.7f);
+            if (!this.mainGUI.transform.Find("StartSprite").gameObject.activeSelf)
+            {
+                yield break;
+            }
+            sprite.spriteId = sprite.GetSpriteIdByName("sousa_okiagari_01");
+            yield return new WaitForSeconds(0.5f);
+            if (!this.mainGUI.transform.Find("StartSprite").gameObject.activeSelf)
+            {
+                yield break;
+            }
+            sprite.spriteId = sprite.GetSpriteIdByName("sousa_okiagari_02");
+            yield return new WaitForSeconds(0.5f);
+            if (!this.mainGUI.transform.Find("StartSprite").gameObject.activeSelf)
+            {
+                yield break;
+            }
+            sprite.spriteId = sprite.GetSpriteIdByName("sousa_okiagari_00");
+        }
+    }
+
+    private void StartDash()
+    {
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby && Singleton<GameProductionManager>.Instance.ReadyAnimStart && !Singleton<GameProductionManager>.Instance.FlyingFlg)
+        {
+            if (Singleton<GameProductionManager>.Instance.ReadyTimeFlg)
+            {
+                Singleton<GameProductionManager>.Instance.FlyingStart();
+                this.SetMainGUIActive(false);
+                base.StartCoroutine("FlyingWait");
+                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+            }
+            else
+            {
+                this.SetMainGUISpriteActive("StartSprite", false);
+                this.controlManager.gameObject.SetActive(true);
+                if (this.analogFlag)
+                {
+                    this.SetMainGUISpriteActive("OperationSprite", false);
+                }
+                else
+                {
+                    this.SetMainGUISpriteActive("OperationSprite", true);
+                }
+                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.acceleLeft = (this.acceleRight = 0f);
+            }
+        }
+    }
+
+    public void SetDushButtonState(int button, bool state)
+    {
+    }
+
+    private float AnalogAngleMath()
+    {
+        float num = 1f;
+        float num2 = this.controlManager.WidthPercentage();
+        float num3 = Mathf.Clamp(this.acceleRight - 0.2f, 0f, 1f);
+        float num4 = Mathf.Lerp(0f * num, 25f * num, num3);
+        if (num2 < 0f)
+        {
+            num2 *= -1f;
+            return Mathf.Lerp(0f * num, -50f * num + num4, num2);
+        }
+        return Mathf.Lerp(0f * num, 50f * num - num4, num2);
+    }
+
+    private void WalkUpdate()
+    {
+        float num = this.controlManager.HighPercentage();
+        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).DownState != Player2.DownType.NormalMode)
+        {
+            return;
+        }
+        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState != Player2.PlayerState.Dush && Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState != Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState != Player2.PlayerState.Jump)
+        {
+            return;
+        }
+        if (num > 0f)
+        {
+            if (this.notDownRight)
+            {
+                base.StopCoroutine("SetNotDownTimeRight");
+            }
+            this.touchRight = true;
+            this.notDownRight = true;
+            base.StartCoroutine("SetNotDownTimeRight");
+            if (num * 0.95f < this.acceleRight)
+            {
+                this.AcceleBure += 0.004f;
+            }
+            if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState == Player2.PlayerState.Jump)
+            {
+                this.acceleRight -= 0.001f;
+                if (this.acceleRight < 0f)
+                {
+                    this.acceleRight = 0f;
+                }
+            }
+            else if (this.charaManager.GetCharaData(0).StumbleFlag)
+            {
+                this.acceleRight -= 0.015f;
+                if (this.acceleRight < 0f)
+                {
+                    this.acceleRight = 0f;
+                }
+            }
+            else if (num + this.AcceleBure > this.acceleRight)
+            {
+                float num2 = 0.5f;
+                if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState == Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(0).SwimTreadWaterTimer < 60)
+                {
+                    num2 = 0.05f;
+                }
+                else if (this.acceleRight > 0.9f)
+                {
+                    num2 = 0.05f;
+                }
+                else if (this.acceleRight > 0.8f)
+                {
+                    num2 = 0.1f;
+                }
+                else if (this.acceleRight > 0.7f)
+                {
+                    num2 = 0.2f;
+                }
+                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate * num2;
+                if (this.acceleRight >= 1f)
+                {
+                    this.acceleRight = 1f;
+                }
+            }
+            this.countRight++;
+            this.countLeft = 0;
+        }
+    }
+
+    private void MeterNeedle()
+    {
+        float num = this.acceleRight;
+        if (num < 0f)
+        {
+            num = 0f;
+        }
+        num /= 1f;
+        if (num > 1f - this.RedSize && !this.BoostTime)
+        {
+            this.charaManager.GetCharaData(0).StumbleSet();
+            this.StumbleCount = 0;
+        }
+        if (num > 1f - (this.RedSize + this.SafeSize))
+        {
+            if (this.charaManager.GetCharaData(0).StumbleFlag)
+            {
+                this.DashCount -= 1.5f;
+                if (this.DashCount < 0f)
+                {
+                    this.DashCount = 0f;
+                }
+            }
+            else if (!this.BoostTime)
+            {
+                this.DashCount += 0.6f;
+                if (this.DashCount > 100f)
+                {
+                    this.BoostTime = true;
+                }
+            }
+        }
+        if (this.BoostTime)
+        {
+            Transform transform = base.transform.Find("Main/SpeedMeter/SpeedMeter_Dash");
+            GameObject gameObject = transform.gameObject;
+            if (gameObject)
+            {
+                this.DashCount -= 0.5f;
+                if (this.DashCount <= 0f)
+                {
+                    this.acceleRight *= 0.7f;
+                    this.AcceleBure = 0f;
+                    this.DashCount = 0f;
+                    this.BoostTime = false;
+                    gameObject.SetActive(false);
+                }
+                else
+                {
+                    this.BoostCount++;
+                    if (this.BoostCount / 8 % 2 == 0)
+                    {
+                        gameObject.SetActive(true);
+                    }
+                    else
+                    {
+                        gameObject.SetActive(false);
+                    }
+                }
+            }
+        }
+        Transform transform2 = base.transform.Find("Main/SpeedMeter/SpeedMeter_Danger");
+        GameObject gameObject2 = transform2.gameObject;
+        if (gameObject2)
+        {
+            if (this.charaManager.GetCharaData(0).StumbleFlag)
+            {
+                this.StumbleCount++;
+                gameObject2.SetActive(true);
+            }
+            else if (this.StumbleCount != 0)
+            {
+                gameObject2.SetActive(false);
+                this.StumbleCount = 0;
+            }
+        }
+        GameObject gameObject3 = GameObject.Find("GUICamera");
+        tk2dCamera component = gameObject3.GetComponent<tk2dCamera>();
+        Vector2 vector;
+        vector.x = component.TargetResolution.x / component.NativeResolution.x;
+        Transform transform3 = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
+        if (!transform3)
+        {
+            return;
+        }
+        float num2 = transform3.position.x * -2f * vector.x;
+        Transform transform4 = base.transform.Find("Main/SpeedMeter/MeterNeedle");
+        GameObject gameObject4 = transform4.gameObject;
+        if (!gameObject4)
+        {
+            return;
+        }
+        Vector3 position = gameObject4.transform.position;
+        gameObject4.transform.position = new Vector3(transform3.position.x * vector.x + num * num2, position.y, position.z);
+    }
+
+    private void MeterGauge()
+    {
+        float num = this.RedSize;
+        GameObject gameObject = GameObject.Find("GUICamera");
+        tk2dCamera component = gameObject.GetComponent<tk2dCamera>();
+        Vector2 vector;
+        vector.x = component.TargetResolution.x / component.NativeResolution.x;
+        Transform transform = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
+        if (!transform)
+        {
+            return;
+        }
+        float num2 = transform.position.x * -1f * vector.x;
+        Transform transform2 = base.transform.Find("Main/SpeedMeter/Meter_Gauge");
+        GameObject gameObject2 = transform2.gameObject;
+        if (!gameObject2)
+        {
+            return;
+        }
+        Vector3 position = gameObject2.transform.position;
+        if (this.BoostTime)
+        {
+            gameObject2.transform.position = new Vector3(-3000f, position.y, position.z);
+        }
+        else
+        {
+            gameObject2.transform.position = new Vector3(num2 * (1f - num), position.y, position.z);
+        }
+        Vector3 localScale = gameObject2.transform.localScale;
+        gameObject2.transform.localScale = new Vector3(num, localScale.y, localScale.z);
+    }
+
+    private void MeterSafeGauge()
+    {
+        float num = this.SafeSize;
+        GameObject gameObject = GameObject.Find("GUICamera");
+        tk2dCamera component = gameObject.GetComponent<tk2dCamera>();
+        Vector2 vector;
+        vector.x = component.TargetResolution.x / component.NativeResolution.x;
+        Transform transform = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
+        if (!transform)
+        {
+            return;
+        }
+        float num2 = transform.position.x * -1f * vector.x;
+        Transform transform2 = base.transform.Find("Main/SpeedMeter/Meter_Gauge_Safe");
+        GameObject gameObject2 = transform2.gameObject;
+        if (!gameObject2)
+        {
+            return;
+        }
+        gameObject2.SetActive(true);
+        Vector3 position = gameObject2.transform.position;
+        if (this.BoostTime)
+        {
+            gameObject2.transform.position = new Vector3(-3000f, position.y, position.z);
+        }
+        else
+        {
+            gameObject2.transform.position = new Vector3(num2 * (1f - num) - num2 * (this.RedSize * 2f), position.y, position.z);
+        }
+        Vector3 localScale = gameObject2.transform.localScale;
+        gameObject2.transform.localScale = new Vector3(num, localScale.y, localScale.z);
+    }
+
+    private void MeterDashGauge()
+    {
+        GameObject gameObject = GameObject.Find("GUICamera");
+        tk2dCamera component = gameObject.GetComponent<tk2dCamera>();
+        Vector2 vector;
+        vector.x = component.TargetResolution.x / component.NativeResolution.x;
+        float num = this.DashCount / 100f;
+        if (num > 1f)
+        {
+            num = 1f;
+        }
+        Transform transform = base.transform.Find("Main/SpeedMeter/Meter_Dash_Min");
+        GameObject gameObject2 = transform.gameObject;
+        if (!gameObject2)
+        {
+            return;
+        }
+        Transform transform2 = base.transform.Find("Main/SpeedMeter/Meter_Dash_Max");
+        GameObject gameObject3 = transform2.gameObject;
+        if (!gameObject3)
+        {
+            return;
+        }
+        float num2 = gameObject3.transform.position.x * vector.x + gameObject2.transform.position.x * vector.x;
+        Transform transform3 = base.transform.Find("Main/SpeedMeter/Meter_Dash");
+        GameObject gameObject4 = transform3.gameObject;
+        if (!gameObject4)
+        {
+            return;
+        }
+        gameObject4.SetActive(true);
+        Vector3 position = gameObject4.transform.position;
+        gameObject4.transform.position = new Vector3(gameObject2.transform.position.x * vector.x, position.y, position.z);
+        Vector3 localScale = gameObject4.transform.localScale;
+        gameObject4.transform.localScale = new Vector3(num, localScale.y, localScale.z);
+    }
+
+    public void SetResultGUIActive(bool active)
+    {
+        this.resultGUI.SetActive(active);
+        if (!active)
+        {
+            return;
+        }
+        if (Singleton<Game>.Instance.SelectCourseRule == Mission.CourseRule.Standard)
+        {
+            this.resultGUI.transform.Find("Window").gameObject.SetActive(false);
+            if (Singleton<Game>.Instance.GameNowStageNum >= Singleton<BeachGameBase>.Instance.StageNum - 1 || Singleton<Game>.Instance.FlyingNum >= 2 || Singleton<Game>.Instance.NotGet)
+            {
+                this.resultGUI.transform.Find("NextStage").gameObject.SetActive(false);
+                this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(true);
+            }
+            else
+            {
+                this.resultGUI.transform.Find("NextStage").gameObject.SetActive(true);
+                this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
+            }
+        }
+        else if (Singleton<Game>.Instance.SelectCourseRule == Mission.CourseRule.PointMatch)
+        {
+            if (Singleton<Game>.Instance.FlyingNum >= 2 || Singleton<Game>.Instance.StageEndFlg)
+            {
+                this.resultGUI.transform.Find("NextStage").gameObject.SetActive(false);
+                this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(true);
+                this.resultGUI.transform.Find("Window").gameObject.SetActive(false);
+            }
+            else
+            {
+                Singleton<GameProductionManager>.Instance.PointMatchWindowDraw();
+                this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
+                this.resultGUI.transform.Find("Window").gameObject.SetActive(true);
+                this.PointMatchWindowOpen();
+            }
+        }
+    }
+
+    public void PointMatchWindowOpen()
+    {
+        GameObject gameObject = this.resultGUI.transform.Find("Window").gameObject;
+        tk2dSprite tk2dSprite = (tk2dSprite)gameObject.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string text = "title_3p";
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text += "_en";
+        }
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text);
+        tk2dSprite = (tk2dSprite)gameObject.transform.Find("TitleNum").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("title_" + Singleton<Game>.Instance.RuleGetPoint.ToString());
+        tk2dSprite = (tk2dSprite)gameObject.transform.Find("Stage").gameObject.GetComponent("tk2dSprite");
+        string text2 = "title_round";
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text2 += "_en";
+        }
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text2);
+        GameObject gameObject2 = GameObject.Find("GUICamera");
+        tk2dCamera component = gameObject2.GetComponent<tk2dCamera>();
+        float num = component.TargetResolution.x / component.NativeResolution.x;
+        float num2 = component.TargetResolution.y / component.NativeResolution.y;
+        tk2dSprite tk2dSprite2 = (tk2dSprite)gameObject.transform.Find("StageNum").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName("title_r" + (Singleton<Game>.Instance.GameNowStageNum + 1).ToString());
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            Vector3 position = gameObject.transform.Find("StageNum").gameObject.transform.position;
+            position.x = 314f;
+            gameObject.transform.Find("StageNum").gameObject.transform.position = position;
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            string text3 = "Chara0" + i.ToString();
+            GameObject gameObject3 = gameObject.transform.Find(text3).gameObject;
+            tk2dSprite tk2dSprite3 = (tk2dSprite)gameObject3.GetComponent("tk2dSprite");
+            tk2dSprite tk2dSprite4 = (tk2dSprite)gameObject3.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
+            tk2dSprite3.spriteId = tk2dSprite3.GetSpriteIdByName("cosel_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2"));
+            string text4 = string.Empty;
+            if (i == 0)
+            {
+                text4 = "cosel_name_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
+            }
+            else
+            {
+                text4 = "cosel_name_npc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
+            }
+            if (Application.systemLanguage != SystemLanguage.Japanese)
+            {
+                text4 += "_en";
+            }
+            tk2dSprite4.spriteId = tk2dSprite4.GetSpriteIdByName(text4);
+            gameObject3.transform.Find("GetFlag").gameObject.SetActive(false);
+            for (int j = 0; j < Singleton<Game>.Instance.TournamentCharaPoint[i]; j++)
+            {
+                if (!Singleton<CharacterModelManager>.Instance.GetCharaData(i).FlagCatchSuccess || j != Singleton<Game>.Instance.TournamentCharaPoint[i] - 1)
+                {
+                    GameObject gameObject4 = gameObject3.transform.Find("Flag").gameObject;
+                    if (j == 0)
+                    {
+                        gameObject4.SetActive(true);
+                    }
+                    else
+                    {
+                        GameObject gameObject5 = Object.Instantiate<GameObject>(gameObject4, gameObject4.transform.position + new Vector3(56f * (float)j, 0f, 0f), Quaternion.identity);
+                        gameObject5.transform.parent = gameObject3.transform;
+                    }
+                }
+            }
+        }
+        base.StartCoroutine("ResultNextWait");
+    }
+
+    private IEnumerator ResultNextWait()
+    {
+        yield return new WaitForSeconds(1.5f);
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        float widthRate = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        float heightRate = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
+        GameObject windowObj = this.resultGUI.transform.Find("Window").gameObject;
+        Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
+        for (int i = 0; i < 4; i++)
+        {
+            string name = "Chara0" + i.ToString();
+            GameObject charObj = windowObj.transform.Find(name).gameObject;
+            if (Singleton<CharacterModelManager>.Instance.GetCharaData(i).FlagCatchSuccess)
+            {
+                charObj.transform.Find("GetFlag").gameObject.SetActive(true);
+            }
+            if (Singleton<CharacterModelManager>.Instance.GetCharaData(i).FlagCatchSuccess)
+            {
+                GameObject flagObj = charObj.transform.Find("Flag").gameObject;
+                int num = Singleton<Game>.Instance.TournamentCharaPoint[i] - 1;
+                if (num == 0)
+                {
+                    flagObj.SetActive(true);
+                }
+                else
+                {
+                    GameObject obj = Object.Instantiate<GameObject>(flagObj, flagObj.transform.position + new Vector3(56f * (float)num * widthRate, 0f, 0f), Quaternion.identity);
+                    obj.transform.parent = charObj.transform;
+                }
+            }
+        }
+        yield return new WaitForSeconds(1f);
+        int clearCount = 0;
+        for (int j = 0; j < 4; j++)
+        {
+            if (Singleton<Game>.Instance.TournamentCharaPoint[j] == Singleton<Game>.Instance.RuleGetPoint)
+            {
+                clearCount++;
+            }
+        }
+        this.resultGUI.transform.Find("NextStage").gameObject.SetActive(true);
+        Time.timeScale = 0f;
+        yield break;
+    }
+
+    public void SetSkipButtonActive(bool active)
+    {
+        this.skipButton.gameObject.SetActive(active);
+    }
+
+    public void DushButtonTouchBeginLeft(tk2dButton source)
+    {
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        {
+            this.charaManager.JumpStart(0);
+        }
+    }
+
+    public void CatchButtonTouchBeginLeft(tk2dButton source)
+    {
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Swim)
+        {
+            this.charaManager.RunningCatchCheck(0);
+        }
+        else if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        {
+            if (Random.Range(0, 10) > 5)
+            {
+                this.charaManager.JumpCatchCheck(0);
+            }
+            else
+            {
+                this.charaManager.RunningCatchCheck(0);
+            }
+        }
+    }
+
+    private IEnumerator SetNotDownTimeLeft()
+    {
+        yield return new WaitForSeconds(1f);
+        this.notDownLeft = false;
+        this.countLeft = 0;
+        yield break;
+    }
+
+    public void DushButtonTouchEndedLeft(tk2dButton source)
+    {
+        this.touchLeft = false;
+    }
+
+    public void DushButtonTouchBeginRight(tk2dButton source)
+    {
+        if (Singleton<GameProductionManager>.Instance.FlyingFlg)
+        {
+            return;
+        }
+        if (Singleton<GameProductionManager>.Instance.ReadyTimeFlg)
+        {
+            Singleton<GameProductionManager>.Instance.FlyingStart();
+            base.StartCoroutine("FlyingWait");
+            return;
+        }
+        if (Singleton<BeachGameBase>.Instance.NowGameState != BeachGameBase.GameState.GameMain)
+        {
+            return;
+        }
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby)
+        {
+            return;
+        }
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.StartDush)
+        {
+            this.charaManager.AddAnimtorSpeed(0, 0.1f);
+        }
+        else if (!this.charaManager.GetCharaData(0).StumbleFlag)
+        {
+            if (this.notDownRight)
+            {
+                base.StopCoroutine("SetNotDownTimeRight");
+            }
+            this.touchRight = true;
+            this.notDownRight = true;
+            this.touchRun = true;
+            base.StartCoroutine("SetNotDownTimeRight");
+            this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate;
+            if (this.acceleRight >= 1f)
+            {
+                this.acceleRight = 1f;
+            }
+            this.countRight++;
+            this.countLeft = 0;
+        }
+    }
+
+    private IEnumerator SetNotDownTimeRight()
+    {
+        yield return new WaitForSeconds(0.05f);
+        this.notDownRight = false;
+        this.countRight = 0;
+        yield break;
+    }
+
+    public void DushButtonTouchEndedRight(tk2dButton source)
+    {
+        this.touchRight = false;
+    }
+
+    private IEnumerator MultiButtonTouch()
+    {
+        this.multiTouchCehek = true;
+        yield return new WaitForSeconds(0.08f);
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush || this.charaManager.GetNowState(0) == Player2.PlayerState.Swim)
+        {
+            this.charaManager.JumpCatchCheck(0);
+        }
+        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        {
+            this.charaManager.JumpStart(0);
+        }
+        yield break;
+    }
+
+    public void OpenPauseGUI()
+    {
+        this.pauseGUI.SetActive(true);
+        this.mainGUI.SetActive(false);
+        Singleton<Game>.Instance.IsPause = true;
+    }
+
+    public void ClosePauseGUI()
+    {
+        this.pauseGUI.SetActive(false);
+        this.mainGUI.SetActive(true);
+        Singleton<Game>.Instance.IsPause = false;
+    }
+
+    public void Retry()
+    {
+        Singleton<Game>.Instance.GameNowStageNum = 0;
+        Singleton<Game>.Instance.FlyingNum = 0;
+        Singleton<Game>.Instance.NotGet = false;
+        Singleton<Game>.Instance.TournamentCharaFlg = new bool[]
+        {
+            true,
+            true,
+            true,
+            true
+        };
+        Singleton<Game>.Instance.TournamentCharaPoint = new int[4];
+        Singleton<Game>.Instance.StageDemoFlg = false;
+        for (int i = 0; i < 4; i++)
+        {
+            Singleton<Game>.Instance.NPCOldCondition[i] = -1;
+        }
+        Singleton<Game>.Instance.LoadNextScene(Singleton<Game>.Instance.NextSceneName);
+    }
+
+    public void Restart()
+    {
+        Singleton<Game>.Instance.LoadNextSceneFlagAds(Singleton<Game>.Instance.NextSceneName, true, true);
+    }
+
+    public void NextStage()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        Time.timeScale = 1f;
+        Singleton<Game>.Instance.StageEndFlg = false;
+        this.resultGUI.transform.Find("NextStage").gameObject.SetActive(false);
+        if (Singleton<Game>.Instance.SelectCourseRule == Mission.CourseRule.PointMatch)
+        {
+            this.resultGUI.transform.Find("Window").gameObject.SetActive(false);
+            if (Singleton<Game>.Instance.GameNowStageNum == Singleton<BeachGameBase>.Instance.StageNum - 1)
+            {
+                if (Singleton<Game>.Instance.TournamentCharaPoint[0] > Singleton<Game>.Instance.RuleGetPoint)
+                {
+                    Singleton<GameProductionManager>.Instance.StageClearStart();
+                    Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(true);
+                }
+                else
+                {
+                    Singleton<Fade>.Instance.FadeOut(0.5f, base.gameObject, "LoseCompleteFadeOut");
+                }
+                return;
+            }
+            int num = 0;
+            bool flag = false;
+            for (int i = 0; i < 4; i++)
+            {
+                if (Singleton<Game>.Instance.TournamentCharaPoint[i] == Singleton<Game>.Instance.RuleGetPoint)
+                {
+                    num++;
+                    if (i == 0)
+                    {
+                        flag = true;
+                    }
+                }
+            }
+            if (num > 0 && !flag)
+            {
+                Singleton<Fade>.Instance.FadeOut(0.5f, base.gameObject, "LoseCompleteFadeOut");
+                return;
+            }
+            switch (num)
+            {
+                case 1:
+                    {
+                        Singleton<SoundManager>.Instance.PlaySE("JIN_Win");
+                        Singleton<GameProductionManager>.Instance.StageClearStart();
+                        Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(true);
+                        return;
+                    }
+                case 2:
+                    {
+                        for (int j = 0; j < 4; j++)
+                        {
+                            if (Singleton<Game>.Instance.TournamentCharaPoint[j] < Singleton<Game>.Instance.RuleGetPoint)
+                            {
+                                Singleton<Game>.Instance.TournamentCharaFlg[j] = false;
+                            }
+                        }
+                        Singleton<Game>.Instance.GameNowStageNum = Singleton<BeachGameBase>.Instance.StageNum - 1;
+                        Singleton<Game>.Instance.LoadNextScene(Singleton<Game>.Instance.NextSceneName);
+                        return;
+                    }
+            }
+        }
+        if (!Singleton<Game>.Instance.IsUpgrade)
+        {
+            Singleton<AdmobAllManager>.Instance.NextFadeDispAdmobInterstitia();
+        }
+        Singleton<Game>.Instance.FlyingNum = 0;
+        Singleton<Game>.Instance.GameNowStageNum++;
+        Singleton<Game>.Instance.LoadNextSceneFlagAds(Singleton<Game>.Instance.NextSceneName, true, true);
+    }
+
+    public void OpenRetireWindow()
+    {
+        this.resultGUI.transform.Find("RetireWindow").gameObject.SetActive(true);
+        tk2dSprite tk2dSprite = (tk2dSprite)this.resultGUI.transform.Find("RetireWindow/Window").transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string text = "retire_title";
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text += "_en";
+        }
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text);
+        this.resultGUI.transform.Find("NextStage").gameObject.SetActive(false);
+    }
+
+    public void CloseRetireWindow()
+    {
+        this.resultGUI.transform.Find("RetireWindow").gameObject.SetActive(false);
+        this.resultGUI.transform.Find("NextStage").gameObject.SetActive(true);
+    }
+
+    public void ReturnMenu()
+    {
+        base.transform.Find("Production").gameObject.SetActive(false);
+        this.resultGUI.transform.Find("NextCupOpenWindow").gameObject.SetActive(false);
+        this.resultGUI.transform.Find("CharaOpenWindow").gameObject.SetActive(false);
+        int num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
+        num += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
+        num += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
+        if (num < 300)
+        {
+            this.OpenGrowUpWindow();
+        }
+        else
+        {
+            this.ReturnMenu2();
+        }
+    }
+
+    public void ReturnMenu2()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        if (!Singleton<Game>.Instance.IsUpgrade)
+        {
+            Singleton<AdmobAllManager>.Instance.NextFadeDispAdmobInterstitia();
+        }
+        this.resultGUI.transform.Find("GrowUp").gameObject.SetActive(false);
+        if (Singleton<Game>.Instance.OpenStageFlg)
+        {
+            Singleton<Game>.Instance.OpenStageFlg = false;
+            this.OpenNextCupOpenWindow();
+            return;
+        }
+        Singleton<Game>.Instance.SelectCupType = Mission.CupType.Standard;
+        Singleton<Game>.Instance.IsGame = false;
+        Singleton<Game>.Instance.Save();
+        Singleton<Game>.Instance.LoadNextSceneFlagAds("BeachMenu", true, true);
+    }
+
+    public void ReturnMenu3()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        this.resultGUI.transform.Find("NextCupOpenWindow").gameObject.SetActive(false);
+        Singleton<Game>.Instance.SelectCupType = Mission.CupType.Standard;
+        Singleton<Game>.Instance.IsGame = false;
+        Singleton<Game>.Instance.Save();
+        Singleton<Game>.Instance.LoadNextSceneFlagAds("BeachMenu", true, true);
+    }
+
+    public void RetryReturnMenu()
+    {
+        if (!Singleton<Game>.Instance.IsUpgrade)
+        {
+            Singleton<AdmobAllManager>.Instance.NextFadeDispAdmobInterstitia();
+        }
+        this.resultGUI.transform.Find("NextCupOpenWindow").gameObject.SetActive(false);
+        this.resultGUI.transform.Find("CharaOpenWindow").gameObject.SetActive(false);
+        if (Singleton<Game>.Instance.OpenCharaFlg)
+        {
+            Singleton<Game>.Instance.OpenCharaFlg = false;
+            this.OpenNextCupOpenWindow();
+            return;
+        }
+        if (Singleton<Game>.Instance.OpenStageFlg)
+        {
+            Singleton<Game>.Instance.OpenStageFlg = false;
+            this.OpenNextCupOpenWindow();
+            return;
+        }
+        Singleton<Game>.Instance.IsGame = false;
+        Singleton<Game>.Instance.Save();
+        Singleton<Game>.Instance.LoadNextSceneFlagAds("BeachMenu", true, true);
+    }
+
+    public void OpenNextCupOpenWindow()
+    {
+        this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
+        GameObject gameObject = this.resultGUI.transform.Find("NextCupOpenWindow").gameObject;
+        gameObject.SetActive(true);
+        tk2dSprite tk2dSprite = (tk2dSprite)this.resultGUI.transform.Find("NextCupOpenWindow/NextLv/Stage_Num").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("thum_lv_" + Singleton<Game>.Instance.OpenStageNum.ToString("D2"));
+        tk2dSprite = (tk2dSprite)this.resultGUI.transform.Find("NextCupOpenWindow/NextLv/Lv_Num").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_d_" + (Singleton<Game>.Instance.OpenStageNum + 1).ToString("D2"));
+        tk2dSprite tk2dSprite2 = (tk2dSprite)gameObject.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string text = "window_title_next_level";
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text += "_en";
+        }
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text);
+        Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
+    }
+
+    public void OpenCharaOpenWindow()
+    {
+        this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
+        GameObject gameObject = this.resultGUI.transform.Find("CharaOpenWindow").gameObject;
+        gameObject.SetActive(true);
+        tk2dSprite tk2dSprite = (tk2dSprite)gameObject.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string text = "window_title_get_a_new";
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text += "_en";
+        }
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text);
+        tk2dSprite tk2dSprite2 = (tk2dSprite)gameObject.transform.Find("Chara").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite tk2dSprite3 = (tk2dSprite)gameObject.transform.Find("Chara").gameObject.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName("chara_" + ((int)this.mData.openChara).ToString("D2"));
+        string text2 = string.Empty;
+        text2 = "cosel_name_pc_" + ((int)this.mData.openChara).ToString("D2");
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text2 += "_en";
+        }
+        tk2dSprite3.spriteId = tk2dSprite3.GetSpriteIdByName(text2);
+        Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
+    }
+
+    public void OpenGrowUpWindow()
+    {
+        this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
+        GameObject gameObject = this.resultGUI.transform.Find("GrowUp").gameObject;
+        gameObject.SetActive(true);
+        int num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpSpeed;
+        if (num > 100)
+        {
+            Singleton<Game>.Instance.growUpSpeed = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed - Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
+        }
+        num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpAcceleration;
+        if (num > 100)
+        {
+            Singleton<Game>.Instance.growUpAcceleration = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele - Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
+        }
+        num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpReflection;
+        if (num > 100)
+        {
+            Singleton<Game>.Instance.growUpReflection = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection - Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
+        }
+        Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpSpeed;
+        Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpAcceleration;
+        Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpReflection;
+        tk2dSprite tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Charactor_00").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("getnew_" + Singleton<Game>.Instance.IsUseCharaType.ToString("D2"));
+        tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/MaxSpeed/UpNum_00").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpSpeed.ToString("D1"));
+        tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Acceleration/UpNum_00").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpAcceleration.ToString("D1"));
+        tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Reflection/UpNum_00").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpReflection.ToString("D1"));
+        tk2dSprite tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/Title").gameObject.GetComponent("tk2dSprite");
+        string text = string.Empty;
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text = "window_title_growup_en";
+        }
+        else
+        {
+            text = "window_title_growup_jp";
+        }
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text);
+        tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/MaxSpeed").gameObject.GetComponent("tk2dSprite");
+        string text2 = string.Empty;
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text2 = "chara_para_titile_maxspeed";
+        }
+        else
+        {
+            text2 = "chara_para_titile_maxspeed_jp";
+        }
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text2);
+        tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Acceleration").gameObject.GetComponent("tk2dSprite");
+        string text3 = string.Empty;
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text3 = "chara_para_titile_acceleration";
+        }
+        else
+        {
+            text3 = "chara_para_titile_acceleration_jp";
+        }
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text3);
+        tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Reflection").gameObject.GetComponent("tk2dSprite");
+        string text4 = string.Empty;
+        if (Application.systemLanguage != SystemLanguage.Japanese)
+        {
+            text4 = "chara_para_titile_reflection";
+        }
+        else
+        {
+            text4 = "chara_para_titile_reflection_jp";
+        }
+        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text4);
+        Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
+    }
+
+    public void DemoCameraSkip()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        Time.timeScale = 1f;
+        Singleton<CharacterModelManager>.Instance.SetMotion("Wait");
+        this.demoCamera.CameraDemoEnd((GameDemoCamera.DemoType)this.demoCamera.NowDemoType, true);
+    }
+
+    private IEnumerator FlyingWait()
+    {
+        yield return new WaitForSeconds(2f);
+        Singleton<Game>.Instance.FlyingNum++;
+        if (Singleton<Game>.Instance.FlyingNum >= 2)
+        {
+            Singleton<Fade>.Instance.FadeOutLose(0.5f, base.gameObject, "LoseCompleteFadeOut");
+        }
+        else
+        {
+            this.transform.Find("FlyingDec").gameObject.SetActive(true);
+        }
+        yield break;
+    }
+
+    public void CloseFlyingDecWindow()
+    {
+        base.transform.Find("FlyingDec").gameObject.SetActive(false);
+        this.Restart();
+    }
+
+    private void LoseCompleteFadeOut()
+    {
+        Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(false);
+        Singleton<GameProductionManager>.Instance.StageLoseStart();
+        Singleton<Fade>.Instance.FadeIn(0.5f, base.gameObject, "CompleteFadeIn", "JIN_Lose");
+    }
+
+    public void SetCourseOutSpriteActive(bool active)
+    {
+        if (active && !this.courseOutActiveFlg)
+        {
+            base.StartCoroutine("CourseOutActiveTime");
+        }
+        else if (this.courseOutActiveFlg)
+        {
+            return;
+        }
+        this.courseOutSprite.gameObject.SetActive(active);
+    }
+
+    private IEnumerator CourseOutActiveTime()
+    {
+        this.courseOutActiveFlg = true;
+        yield return new WaitForSeconds(1f);
+        this.courseOutActiveFlg = false;
+        yield break;
+    }
+
+    public void OpenTutorialWindow()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(true);
+        this.tutorialGUI_00_01.SetActive(false);
+        base.transform.Find("Main/StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+        base.transform.Find("Production/TitleStr").gameObject.SetActive(false);
+    }
+
+    public void CloseTutorialWindow0()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(true);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+    }
+
+    public void CloseTutorialWindow1()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        Singleton<GameProductionManager>.Instance.BeginReadyAnimation2();
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(true);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+    }
+
+    public void OpenTutorial2()
+    {
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        base.transform.Find("Main/StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(true);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+        base.transform.Find("Production/TitleStr").gameObject.SetActive(false);
+    }
+
+    public void OpenTutorialWindow1()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(true);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+        base.transform.Find("Main/AnalogPad").gameObject.SetActive(false);
+        base.transform.Find("Main/StartSprite").gameObject.SetActive(false);
+        base.transform.Find("Production/ReadyAnim/Start").gameObject.SetActive(false);
+    }
+
+    public void OpenTutorialWindow2()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(true);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+        base.transform.Find("Main/SpeedMeter").gameObject.SetActive(false);
+    }
+
+    public void OpenTutorialWindow3()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        base.transform.Find("Main/SpeedMeter").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(true);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+    }
+
+    public void OpenTutorialWindow4()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(true);
+        this.tutorialGUI_06.SetActive(false);
+    }
+
+    public void OpenTutorialWindow5()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        base.transform.Find("Main/SpeedMeter").gameObject.SetActive(true);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(true);
+    }
+
+    public void CloseTutorialWindow()
+    {
+        Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
+        base.transform.Find("Main/Tutorial_StartSprite").gameObject.SetActive(false);
+        this.tutorialGUI_00.SetActive(false);
+        this.tutorialGUI_00_01.SetActive(false);
+        this.tutorialGUI_01.SetActive(false);
+        this.tutorialGUI_02.SetActive(false);
+        this.tutorialGUI_03.SetActive(false);
+        this.tutorialGUI_04.SetActive(false);
+        this.tutorialGUI_05.SetActive(false);
+        this.tutorialGUI_06.SetActive(false);
+        base.transform.Find("Main/StartSprite").gameObject.SetActive(true);
+        Singleton<GameProductionManager>.Instance.BeginReadyAnimation();
+        Singleton<Game>.Instance.IsFirstDash = true;
+        Singleton<Game>.Instance.Save();
+    }
+}

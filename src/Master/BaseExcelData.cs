@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BaseExcelData : ScriptableObject
+{
+    public virtual void Init()
+    {
+
+    }
+}
