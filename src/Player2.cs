@@ -4086,7 +4086,7 @@ public class Player2 : MonoBehaviour
             
             if ( nowPos.y > -10.0f )
             {
-                mCollisionOldPos = beli;
+                mCollisionOldPos = nowPos;
                 beli = nowPos;
             }
 
@@ -4721,7 +4721,7 @@ public class Player2 : MonoBehaviour
 	            
 	            if ( len <= 2.0f * runSpeed )
 	            {
-	                GetComponent<Driftwood>().enabled = true;
+	                hit.collider.GetComponent<Driftwood>().enabled = true;
 	            }
 	            
 	            return;

@@ -111,9 +111,9 @@ public class SoundManager : Singleton<SoundManager> {
 		{
 			mSEVolume = value;
 
-			for (int i = 0; i < mBGMSources.Length; i++ )
+			for (int i = 0; i < mLoopSESources.Length; i++ )
 			{
-				mSESources[ i ].volume = mSEVolume * mSERequestVolume[i];
+				mLoopSESources[ i ].volume = mSEVolume * mSERequestVolume[i];
 
 			}
 		}

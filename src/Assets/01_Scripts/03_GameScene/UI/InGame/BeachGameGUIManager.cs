@@ -688,7 +688,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
     private void WalkUpdate()
     {
         float num = this.controlManager.HighPercentage();
-        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).DownState != Player2.DownType.NormalMode)
+        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).DownState != Player2.downState.Run)
         {
             return;
         }

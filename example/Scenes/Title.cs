@@ -1,0 +1,68 @@
+using UnityEngine;
+
+static partial class Scenes
+{
+	public static void RegisterAll()
+	{
+		Engine.RegisterScene("Title", BuildTitle);
+		Engine.RegisterScene("TitleGUI", BuildTitleGUI);
+		Engine.RegisterScene("BeachMenu", BuildBeachMenu);
+		for (int i = 0; i < 16; i++)
+		{
+			Engine.RegisterScene("Standard" + i.ToString("D2"), BuildRace);
+			Engine.RegisterScene("FlagHunt" + i.ToString("D2"), BuildRace);
+		}
+		Engine.RegisterScene("testStage2", BuildRace);
+	}
+
+	// The start: TitleManager, and the privacy policy that a new user agrees to.
+	static void BuildTitle()
+	{
+		Kept();
+		GameObject root = Obj("TitleManager");
+		TitleManager title = root.AddComponent<TitleManager>();
+		GameObject start = Button("GameStartButton", root, root, "TouchGameStart").gameObject;
+		Button("Tutorial", root, root, "TouchTutorial");
+		GameObject touch = Button("TouchScreen", root, root, "TouchGameStart").gameObject;
+		Set(title, "gameStartButton", start);
+		Set(title, "TouchScreen", touch);
+		Set(title, "PrivacyPolicyGUI", PrivacyPolicyWindow(false, touch, start));
+	}
+
+	// The title screen's other version, run by TitleGUIManager.
+	static void BuildTitleGUI()
+	{
+		Kept();
+		GameObject root = Obj("TitleGUIManager");
+		TitleGUIManager title = root.AddComponent<TitleGUIManager>();
+		GameObject start = Button("GameStartButton", root, root, "TouchGameStart").gameObject;
+		Button("Tutorial", root, root, "TouchTutorial", false);
+		GameObject touch = Button("TouchScreen", root, root, "TouchGameStart").gameObject;
+		GameObject tutorial = Obj("TutorialWindow", root, false);
+		Button("CloseButton", tutorial, root, "CloseTutorial");
+		Set(title, "gameStartButton", start);
+		Set(title, "TouchScreen", touch);
+		Set(title, "tutorialWindow", tutorial);
+		PrivacyPolicyWindow(true, touch, start);
+	}
+
+	static GameObject PrivacyPolicyWindow(bool active, params GameObject[] showOnAgree)
+	{
+		GameObject window = Obj("PrivacyPolicy", null, active);
+		PrivacyPolicy policy = window.AddComponent<PrivacyPolicy>();
+		Set(policy, "showOnAgree", showOnAgree);
+		Button("AgreeButton", window, window, "Agree");
+		return window;
+	}
+
+	// Until their issues fill them, the menu and the races hold what it takes to load.
+	static void BuildBeachMenu()
+	{
+		Kept();
+	}
+
+	static void BuildRace()
+	{
+		Kept();
+	}
+}
