@@ -84,6 +84,9 @@ public static class Host
 		return !Engine.QuitRequested;
 	}
 
+	// A text shown on one line: its line breaks as \n.
+	static string OneLine(string s) => s == null ? "" : s.Replace("\r", "").Replace("\n", "\\n");
+
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
 	// The tk2dButton of the active object at PATH, from its scene root.
@@ -121,8 +124,8 @@ public static class Host
 		if (!string.IsNullOrEmpty(sprite)) line.Append(" sprite=").Append(sprite);
 		tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
 		Text text = go.GetComponent<Text>();
-		if (mesh != null) line.Append(" text=\"").Append(mesh.text).Append('"');
-		else if (text != null) line.Append(" text=\"").Append(text.text).Append('"');
+		if (mesh != null) line.Append(" text=\"").Append(OneLine(mesh.text)).Append('"');
+		else if (text != null) line.Append(" text=\"").Append(OneLine(text.text)).Append('"');
 		if (go.GetComponent<tk2dButton>() != null) line.Append(" [button]");
 		Component player = go.GetComponent("Player2");
 		if (player != null)

@@ -11,10 +11,10 @@ public class DefineTable
 		public float Vibration_SlidingWaitTime = 0.3f;	// スライディングから振動までの時間(秒)
 
 		// 走りの振動の間隔(秒)。速いほど短い。
-		// 骨組みのみ: 中身は後で書く。
+		// 止まりかけで Vibration_MoveStart、全速 (runSpeed 1.0 以上) でその半分。
 		public float GetMoveTimerRate(float runSpeed)
 		{
-			throw new System.NotImplementedException();
+			return Vibration_MoveStart * (1.0f - 0.5f * Mathf.Clamp01(runSpeed));
 		}
 	}
 

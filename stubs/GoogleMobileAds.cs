@@ -183,6 +183,15 @@ namespace GoogleMobileAds.Api
 			return mLoaded;
 		}
 
+		// The one video of the process outlives a game's objects: a new game starts with no listeners and nothing loaded.
+		internal static void Reset()
+		{
+			mInstance.OnAdFailedToLoad = null;
+			mInstance.OnAdRewarded = null;
+			mInstance.OnAdClosed = null;
+			mInstance.mLoaded = false;
+		}
+
 		public void Show()
 		{
 			if (!mLoaded) return;

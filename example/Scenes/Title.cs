@@ -54,15 +54,4 @@ static partial class Scenes
 		Button("AgreeButton", window, window, "Agree");
 		return window;
 	}
-
-	// Until their issues fill them, the menu and the races hold what it takes to load.
-	static void BuildBeachMenu()
-	{
-		Kept();
-	}
-
-	static void BuildRace()
-	{
-		Kept();
-	}
 }

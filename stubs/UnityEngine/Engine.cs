@@ -102,6 +102,7 @@ namespace UnityEngine
 					Each("FixedUpdate");
 					Physics.Step();
 				}
+				tk2dButton.TickTouch();
 				Each("Update");
 				tk2dButton.TickHeld();
 				iTween.Tick();
@@ -163,6 +164,7 @@ namespace UnityEngine
 			tk2dButton.ResetHeld();
 			tk2dBaseSprite.ResetNames();
 			iTween.Stop();
+			GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
 		}
 
 		// ---- errors

@@ -19,6 +19,7 @@ public class tk2dButton : MonoBehaviour
 
 	static readonly List<tk2dButton> held = new List<tk2dButton>();
 	bool isDown;
+	bool isTouched;
 
 	// The touch goes down on the button; only an active button reacts.
 	public void Down()
@@ -66,6 +67,34 @@ public class tk2dButton : MonoBehaviour
 				b.isDown = false;
 			}
 			else b.Fire(b.ButtonAutoFireEvent);
+		}
+	}
+
+	// A touch (mouse button 0) that goes down inside an active button's BoxCollider presses it, and letting go releases it.
+	// GUI positions are screen pixels from the screen's centre, as the game's GUI camera has them.
+	internal static void TickTouch()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			Vector3 p = Input.mousePosition - new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+			foreach (tk2dButton b in FindObjectsOfType<tk2dButton>())
+			{
+				BoxCollider box = b.GetComponent<BoxCollider>();
+				if (box == null || !box.enabled) continue;
+				Bounds bounds = box.bounds;
+				if (p.x < bounds.min.x || p.x > bounds.max.x || p.y < bounds.min.y || p.y > bounds.max.y) continue;
+				b.isTouched = true;
+				b.Down();
+			}
+		}
+		else if (Input.GetMouseButtonUp(0))
+		{
+			foreach (tk2dButton b in FindObjectsOfType<tk2dButton>())
+			{
+				if (!b.isTouched) continue;
+				b.isTouched = false;
+				b.Up();
+			}
 		}
 	}
 

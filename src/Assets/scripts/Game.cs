@@ -219,6 +219,12 @@ public class Game : Singleton<Game>
 		set { mSaveData.systemData.IsUpgrade = value; }
 	}
 
+	public int NextDisplayOwnCompanyAdIndex
+	{
+		get { return mSaveData.systemData.NextDisplayOwnCompanyAdIndex; }
+		set { mSaveData.systemData.NextDisplayOwnCompanyAdIndex = value; }
+	}
+
 	public float BGMVolume
 	{
 		get { return mSaveData.systemData.BGMVolume / 100.0f; }

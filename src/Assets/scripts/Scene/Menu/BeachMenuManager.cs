@@ -485,6 +485,18 @@ public class BeachMenuManager : MonoBehaviour {
     }
 
 
+    // 最初の起動時のチュートリアルを閉じる
+    public void CloseMainTutorial()
+    {
+        this.MainTutorialGUI.SetActive(false);
+        this.Button[0].SetActive(true);
+        this.Button[1].SetActive(true);
+        this.Button[2].SetActive(true);
+
+        Singleton<Game>.Instance.IsFirstStartUp = true;
+        Singleton<Game>.Instance.Save();
+    }
+
     public void CloseRestoreWindow()
     {
         restoreWindow.SetActive(false);

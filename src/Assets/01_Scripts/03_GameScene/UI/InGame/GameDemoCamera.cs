@@ -1,7 +1,11 @@
 using UnityEngine;
+using System.Collections;
 
-// コースデモ、スタートデモのカメラ
-// 骨組みのみ: 中身は後で書く。
+//====================================
+//	コースデモ、スタートデモのカメラ
+//	デモの間カメラを動かし、タイトル演出を見せる。
+//	終わるか飛ばされたら、スタート前演出とメインUIを始める。
+//====================================
 public class GameDemoCamera : MonoBehaviour
 {
 	public enum DemoType
@@ -9,6 +13,25 @@ public class GameDemoCamera : MonoBehaviour
 		StageDemo,		// コースデモ
 		GameStart,		// スタートデモ
 	}
+
+	// カメラの動き
+	[System.Serializable]
+	public class DemoMove
+	{
+		[SerializeField]
+		public Vector3 StartPos;
+		[SerializeField]
+		public Vector3 StartAngle;
+		[SerializeField]
+		public Vector3 EndPos;
+		[SerializeField]
+		public Vector3 EndAngle;
+		[SerializeField]
+		public float MoveTime;
+	}
+
+	[SerializeField]
+	private DemoMove[] mDemoMove = new DemoMove[2];	// DemoType ごと
 
 	private int mNowDemoType = -1;
 
@@ -18,18 +41,69 @@ public class GameDemoCamera : MonoBehaviour
 		get { return mNowDemoType; }
 	}
 
+	void Awake()
+	{
+		Singleton<BeachGameBase>.Instance.RegisterGameDemoCamera(this);
+	}
+
 	public void CameraDemoStart(DemoType type)
 	{
-		throw new System.NotImplementedException();
+		mNowDemoType = (int)type;
+		SetActive(true);
+
+		Singleton<BeachGameBase>.Instance.NowGameState = BeachGameBase.GameState.GameDemo;
+		Singleton<BeachGameGUIManager>.Instance.SetSkipButtonActive(true);
+
+		// タイトル演出 (コース、ルール、ラウンド)
+		Singleton<GameProductionManager>.Instance.BeginGameStartAnimation();
+		Singleton<GameProductionManager>.Instance.BeginTitleStageNumAnimation();
+
+		StartCoroutine("CameraMove", mDemoMove[mNowDemoType]);
 	}
 
+	private IEnumerator CameraMove(DemoMove move)
+	{
+		for (float time = 0.0f; time < move.MoveTime; time += Time.deltaTime)
+		{
+			float rate = time / move.MoveTime;
+			transform.position = Vector3.Lerp(move.StartPos, move.EndPos, rate);
+			transform.rotation = Quaternion.Slerp(Quaternion.Euler(move.StartAngle), Quaternion.Euler(move.EndAngle), rate);
+			yield return null;
+		}
+
+		CameraDemoEnd((DemoType)mNowDemoType, false);
+	}
+
+	// skip : スキップボタンで飛ばされた
 	public void CameraDemoEnd(DemoType type, bool skip)
 	{
-		throw new System.NotImplementedException();
+		if (mNowDemoType != (int)type)
+		{
+			return;
+		}
+
+		StopCoroutine("CameraMove");
+		mNowDemoType = -1;
+		SetActive(false);
+
+		Singleton<BeachGameGUIManager>.Instance.SetSkipButtonActive(false);
+		Singleton<BeachGameBase>.Instance.NowGameState = BeachGameBase.GameState.Standby;
+
+		// スタート前演出
+		if (Singleton<GameProductionManager>.Instance.TutorialFlg)
+		{
+			Singleton<GameProductionManager>.Instance.BeginReadyAnimationFirst();
+		}
+		else
+		{
+			Singleton<GameProductionManager>.Instance.BeginReadyAnimation();
+		}
+		Singleton<BeachGameGUIManager>.Instance.SetMainGUIActive(true);
 	}
 
+	// デモのカメラを使うか
 	public void SetActive(bool active)
 	{
-		throw new System.NotImplementedException();
+		GetComponent<Camera>().enabled = active;
 	}
 }
