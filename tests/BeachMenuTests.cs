@@ -4,20 +4,12 @@ using Xunit;
 
 public class BeachMenuTests
 {
-	// A new user's way to the menu: agree to the policy, start, the title's tutorial.
-	static Play ToMenu(params string[] options)
-	{
-		Play play = new Play(null, options);
-		play.Do("tap PrivacyPolicy/AgreeButton", "tap TitleManager/GameStartButton", "tap TitleManager/Tutorial", "wait 3");
-		return play;
-	}
-
 	const string Stats = "BeachMenuManager/MainMenu/mainUI/CharaWindow00/Chara/Canvas/";
 
 	[Fact]
 	public void TheMenuShowsThePlayersCharacterAndStats()
 	{
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			Assert.Contains("scene BeachMenu", play.Lines);
 			Assert.Contains("BGM_Menu is already playing.", play.Lines.GetRange(play.Lines.IndexOf("scene BeachMenu"), 20));
@@ -36,7 +28,7 @@ public class BeachMenuTests
 	public void ClosingTheMenuTutorialMakesTheNextStartGoStraightToTheMenu()
 	{
 		string data;
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			data = play.Data;
 			string screen = play.Show();
@@ -59,7 +51,7 @@ public class BeachMenuTests
 	public void TheCharacterSelectPicksOnlyOpenCharactersAndSavesTheChoice()
 	{
 		string data;
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			data = play.Data;
 			Game.Instance.SetCharaUseOpen(Player2.ModelNum.Model03);
@@ -89,7 +81,7 @@ public class BeachMenuTests
 	[InlineData("jp", "遊び方")]
 	public void HelpPagesTurnBothWaysAndWrap(string lang, string firstTitle)
 	{
-		using (Play play = ToMenu("--lang", lang))
+		using (Play play = Play.ToMenu("--lang", lang))
 		{
 			play.Do("tap BeachMenuManager/MainTutorial/CloseButton", "tap BeachMenuManager/MainMenu/Help");
 			string screen = play.Show();
@@ -111,7 +103,7 @@ public class BeachMenuTests
 	[Fact]
 	public void VolumeBarsFollowATouchAlongThem()
 	{
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			// The BGM bar is 400 pixels wide at the screen's centre, 60 pixels up; the SE bar 20 pixels down.
 			play.Do("swipe 680 330 580 330");
@@ -132,7 +124,7 @@ public class BeachMenuTests
 	public void TrainingByRewardedVideoRaisesEachStatAndSavesIt()
 	{
 		string data;
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			data = play.Data;
 			play.Do("tap BeachMenuManager/MainTutorial/CloseButton", "tap BeachMenuManager/MainMenu/mainUI/Training");
@@ -161,7 +153,7 @@ public class BeachMenuTests
 	[Fact]
 	public void TrainingNeverRaisesAStatPast100()
 	{
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			Game.Instance.IsPowerUpCharacter[0, 0] = 48;
 			play.Do("tap BeachMenuManager/MainMenu/mainUI/Training", "tap BeachMenuManager/RewardWindow/DecideButton", "wait 0.1");
@@ -173,7 +165,7 @@ public class BeachMenuTests
 	[Fact]
 	public void LeaderboardAndAchievementButtonsOpenTheirPages()
 	{
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			List<string> lines = play.Do("tap BeachMenuManager/MainMenu/Leaderboard", "tap BeachMenuManager/MainMenu/Achievement");
 			Assert.Contains("social leaderboard", lines);
@@ -184,7 +176,7 @@ public class BeachMenuTests
 	[Fact]
 	public void TheTypeSelectOpensTheCourseSelectAndCloses()
 	{
-		using (Play play = ToMenu())
+		using (Play play = Play.ToMenu())
 		{
 			play.Do("tap BeachMenuManager/MainTutorial/CloseButton", "tap BeachMenuManager/TypeSelect/BackButton");
 			Assert.DoesNotContain("TypeSelect", play.Show());

@@ -6,12 +6,11 @@ public class CourseSelectTests
 {
 	const string Carousel = "CourseSelectSub/RotationGUIManager/Standard/";
 
-	// A new user's way to the menu: the policy, the title's tutorial, the menu's tutorial.
+	// A new user's way to the menu, past the menu's tutorial.
 	static Play ToMenu()
 	{
-		Play play = new Play();
-		play.Do("tap PrivacyPolicy/AgreeButton", "tap TitleManager/GameStartButton", "tap TitleManager/Tutorial", "wait 3",
-			"tap BeachMenuManager/MainTutorial/CloseButton");
+		Play play = Play.ToMenu();
+		play.Do("tap BeachMenuManager/MainTutorial/CloseButton");
 		return play;
 	}
 

@@ -21,6 +21,14 @@ public sealed class Play : IDisposable
 		Host.Start(args.ToArray());
 	}
 
+	// A new user's way to the menu: agree to the policy, start, the title's tutorial.
+	public static Play ToMenu(params string[] options)
+	{
+		Play play = new Play(null, options);
+		play.Do("tap PrivacyPolicy/AgreeButton", "tap TitleManager/GameStartButton", "tap TitleManager/Tutorial", "wait 3");
+		return play;
+	}
+
 	// Runs the commands; returns the lines that they printed.
 	public List<string> Do(params string[] commands)
 	{
