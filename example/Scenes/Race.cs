@@ -119,9 +119,9 @@ static partial class Scenes
 		GameObject obj = Obj("GameDemoCamera");
 		obj.AddComponent<Camera>();
 		GameDemoCamera demo = obj.AddComponent<GameDemoCamera>();
-		Set(demo, "mDemoMove", new GameDemoCamera.DemoMove[] {
-			new GameDemoCamera.DemoMove { StartPos = new Vector3(0f, 6f, FlagZ + 6f), StartAngle = new Vector3(25f, 180f, 0f), EndPos = new Vector3(0f, 3f, -6f), EndAngle = new Vector3(15f, 0f, 0f), MoveTime = 6f },
-			new GameDemoCamera.DemoMove { StartPos = new Vector3(-6f, 2f, -4f), StartAngle = new Vector3(10f, 40f, 0f), EndPos = new Vector3(6f, 2f, -4f), EndAngle = new Vector3(10f, -40f, 0f), MoveTime = 3f },
+		Set(demo, "mDemoMove", new Player2.MoveCamera[] {
+			new Player2.MoveCamera { StartPos = new Vector3(0f, 6f, FlagZ + 6f), StartAngle = new Vector3(25f, 180f, 0f), EndPos = new Vector3(0f, 3f, -6f), EndAngle = new Vector3(15f, 0f, 0f), MoveTime = 6f },
+			new Player2.MoveCamera { StartPos = new Vector3(-6f, 2f, -4f), StartAngle = new Vector3(10f, 40f, 0f), EndPos = new Vector3(6f, 2f, -4f), EndAngle = new Vector3(10f, -40f, 0f), MoveTime = 3f },
 		});
 		return demo;
 	}

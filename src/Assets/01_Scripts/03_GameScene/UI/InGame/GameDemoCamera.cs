@@ -14,24 +14,8 @@ public class GameDemoCamera : MonoBehaviour
 		GameStart,		// スタートデモ
 	}
 
-	// カメラの動き
-	[System.Serializable]
-	public class DemoMove
-	{
-		[SerializeField]
-		public Vector3 StartPos;
-		[SerializeField]
-		public Vector3 StartAngle;
-		[SerializeField]
-		public Vector3 EndPos;
-		[SerializeField]
-		public Vector3 EndAngle;
-		[SerializeField]
-		public float MoveTime;
-	}
-
 	[SerializeField]
-	private DemoMove[] mDemoMove = new DemoMove[2];	// DemoType ごと
+	private Player2.MoveCamera[] mDemoMove = new Player2.MoveCamera[2];	// DemoType ごと
 
 	private int mNowDemoType = -1;
 
@@ -61,7 +45,7 @@ public class GameDemoCamera : MonoBehaviour
 		StartCoroutine("CameraMove", mDemoMove[mNowDemoType]);
 	}
 
-	private IEnumerator CameraMove(DemoMove move)
+	private IEnumerator CameraMove(Player2.MoveCamera move)
 	{
 		for (float time = 0.0f; time < move.MoveTime; time += Time.deltaTime)
 		{
