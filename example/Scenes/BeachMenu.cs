@@ -18,23 +18,22 @@ static partial class Scenes
 		tk2dButton training = Button("Training", mainUI, root, "OpenReward");
 		tk2dButton charachange = Button("Charachange", mainUI, root, "OpenCharSelect");
 		GameObject charaWindow = Obj("CharaWindow00", mainUI);
-		GameObject canvas = Obj("Canvas", Obj("Chara", charaWindow));
-		canvas.AddComponent<Canvas>();
+		GameObject canvas = GuiCanvas("Canvas", Obj("Chara", charaWindow));
 		foreach (string stat in new[] { "MaxSpeed", "Acceleration", "Reflection" })
 		{
 			GameObject gage = Obj("Gage", Sprite(stat, charaWindow).gameObject);
 			Sprite("Meter00", gage, "chara_para_meter_00");
 			Sprite("Meter01", gage, "chara_para_meter_01");
-			Obj(stat + "_Num", canvas).AddComponent<Text>();
+			GuiText(stat + "_Num", canvas);
 		}
-		GameObject charaText = Obj("Chara_Text", canvas);
-		charaText.AddComponent<Text>();
+		GameObject charaText = GuiText("Chara_Text", canvas).gameObject;
 		AutoTextSetter charaTextSetter = charaText.AddComponent<AutoTextSetter>();
 		Set(charaTextSetter, "textFileName", "CharaText");
 		Set(charaTextSetter, "pageNum", 16);
 		Sprite("CharaName", Obj("CharaInfoFrame", charaWindow));
 
 		GameObject gameStart = Button("GameStart", mainMenu, root, "OpenTypeSelect").gameObject;
+		gameStart.AddComponent<ButtonSoundEvent>().buttonUpSoundName = "SE_Decide";
 		GameObject help = Button("Help", mainMenu, root, "OpenHelp").gameObject;
 		Button("Leaderboard", mainMenu, root, "PushLeaderboard");
 		Button("Achievement", mainMenu, root, "PushAchievement");
@@ -43,6 +42,11 @@ static partial class Scenes
 		GameObject option = Obj("Option", mainMenu);
 		VolumeBar("BGM", option, VolumeController.VolumeType.BGM, 60f);
 		VolumeBar("SE", option, VolumeController.VolumeType.SE, -20f);
+		for (int i = 0; i < 3; i++)
+		{
+			MoreGameTile(option, i);
+		}
+		SeaSurface(Obj("Beach"));
 
 		GameObject typeSelect = Obj("TypeSelect", root, false);
 		Button("Standard", typeSelect, root, "PushStandard");
@@ -60,6 +64,8 @@ static partial class Scenes
 		GameObject helpObj = Obj("Help", root, false);
 		HelpMenu helpMenu = helpObj.AddComponent<HelpMenu>();
 		GameObject helpText = Obj("HelpText", helpObj);
+		helpText.transform.localPosition = new Vector3(0f, 40f, 0f);
+		helpText.AddComponent<AutoScalePosition>();
 		helpText.AddComponent<tk2dTextMesh>();
 		AutoTextSetter helpTextSetter = helpText.AddComponent<AutoTextSetter>();
 		Set(helpTextSetter, "textFileName", "HelpText");
@@ -83,6 +89,7 @@ static partial class Scenes
 			Sprite("UpNum_00", Sprite(stat, growUpChara).gameObject);
 		}
 		Button("CloseButton", growUp, root, "CloseGrowUpWindow");
+		GrowUpEffect(growUp);
 
 		GameObject tutorial = Obj("MainTutorial", root, false);
 		Button("CloseButton", tutorial, root, "CloseMainTutorial");
@@ -90,6 +97,7 @@ static partial class Scenes
 		GameObject upgrade = Obj("UpgradeWindow", root, false);
 		GameObject restore = Obj("RestoreWindow", root, false);
 		restore.AddComponent<RestorePurchasesWindow>();
+		Button("CloseButton", restore, root, "CloseRestoreWindow");
 
 		MenuProductionManager production = Obj("MenuProductionManager").AddComponent<MenuProductionManager>();
 		Set(production, "menuParts", new Transform[] { gameStart.transform, help.transform });
@@ -117,6 +125,7 @@ static partial class Scenes
 		bar.transform.localPosition = new Vector3(0f, y, 0f);
 		bar.AddComponent<tk2dSprite>();
 		bar.AddComponent<BoxCollider>().size = new Vector3(440f, 40f, 1f);
+		bar.AddComponent<AutoScaleSpriteButton>();
 		bar.AddComponent<tk2dButton>();
 		VolumeController volume = bar.AddComponent<VolumeController>();
 		Set(volume, "volumeType", type);

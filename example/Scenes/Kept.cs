@@ -26,6 +26,7 @@ static partial class Scenes
 		Fade fade = fadeObj.AddComponent<Fade>();
 		GameObject filter = Obj("Filter", fadeObj, false);
 		filter.AddComponent<MeshRenderer>().material.color = new Color(0f, 0f, 0f, 0f);
+		ScreenFilter(filter, 100);
 		Set(fade, "filter", filter);
 
 		Obj("AdmobAllManager").AddComponent<AdmobAllManager>();
@@ -39,12 +40,17 @@ static partial class Scenes
 		rect.loadObj = Obj("Loading", rectObj, false);
 		rect.loadCameraObj = Obj("LoadingCamera", rectObj, false);
 		rect.filter = Obj("Filter", rectObj, false);
+		rect.filter.AddComponent<MeshRenderer>();
+		ScreenFilter(rect.filter, 90);
+		LoadingMark(rect.loadObj, rect.loadCameraObj);
+		Button("CloseButton", rect.filter, rectObj, "hide");
 		Obj("AdmobRewardManager").AddComponent<AdmobRewardManager>();
 
 		// The game's own full-screen ads, shown when no interstitial is loaded.
 		GameObject ownObj = Obj("TormeToRectangle");
 		TormeToRectangle own = ownObj.AddComponent<TormeToRectangle>();
 		GameObject display = Obj("Display", ownObj, false);
+		display.AddComponent<AutoScaleSprite>();
 		Set(own, "m_AdTormeToSprite", display.AddComponent<tk2dSprite>());
 		Set(own, "m_SpriteName", "rectangle_");
 		Set(own, "m_DisplayObject", display);
@@ -65,14 +71,19 @@ static partial class Scenes
 		Obj("GoogleAnalyticsV3").AddComponent<GoogleAnalyticsV3>();
 		Obj("GooglePlayGameManager").AddComponent<GooglePlayGameManager>();
 		SocialManager social = Obj("SocialManager").AddComponent<SocialManager>();
-		AchievementInfo[] achievements = new AchievementInfo[16];
-		for (int i = 0; i < achievements.Length; i++)
+		// A course's clear, done at once, for each course; and one done in steps (ten flags got).
+		AchievementInfo[] achievements = new AchievementInfo[17];
+		for (int i = 0; i < 16; i++)
 		{
 			achievements[i] = new AchievementInfo();
 			Set(achievements[i], "name", "Stage" + i.ToString("D2"));
 			Set(achievements[i], "id_Android", "achievement_stage_" + i.ToString("D2"));
 			Set(achievements[i], "num", 1f);
 		}
+		achievements[16] = new AchievementInfo();
+		Set(achievements[16], "name", "GetFlag");
+		Set(achievements[16], "id_Android", "achievement_get_flag");
+		Set(achievements[16], "num", 10f);
 		Set(social, "achievements", achievements);
 		Obj("TouchManager").AddComponent<TouchManager>();
 
@@ -81,6 +92,8 @@ static partial class Scenes
 		tk2dCamera guiCamera = cameraObj.AddComponent<tk2dCamera>();
 		guiCamera.NativeResolution = new Vector2(960f, 540f);
 		guiCamera.TargetResolution = new Vector2(Screen.width, Screen.height);
+		// Utility looks the GUICamera up once, as it starts: a new game in the same process (a test after another) hands it this one.
+		typeof(Utility).GetField("guiCamera_Tk2dCamera", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, guiCamera);
 
 		foreach (GameObject root in new GameObject[] { ownObj, GameObject.Find("GoogleAnalyticsV3"),
 			GameObject.Find("GooglePlayGameManager"), GameObject.Find("TouchManager"), cameraObj })

@@ -21,8 +21,10 @@ static partial class Scenes
 		Kept();
 		GameObject root = Obj("TitleManager");
 		TitleManager title = root.AddComponent<TitleManager>();
-		GameObject start = Button("GameStartButton", root, root, "TouchGameStart").gameObject;
-		Button("Tutorial", root, root, "TouchTutorial");
+		Sprite("Background", root).gameObject.AddComponent<AutoScaleSpriteXY>();
+		GameObject start = Touchable(Button("GameStartButton", root, root, "TouchGameStart"), 0f, -150f, 320f, 80f);
+		start.AddComponent<ButtonSoundEvent>().buttonDownSoundName = "SE_Decide";
+		Touchable(Button("Tutorial", root, root, "TouchTutorial"), 0f, -150f, 320f, 80f);
 		GameObject touch = Button("TouchScreen", root, root, "TouchGameStart").gameObject;
 		Set(title, "gameStartButton", start);
 		Set(title, "TouchScreen", touch);
@@ -35,8 +37,9 @@ static partial class Scenes
 		Kept();
 		GameObject root = Obj("TitleGUIManager");
 		TitleGUIManager title = root.AddComponent<TitleGUIManager>();
-		GameObject start = Button("GameStartButton", root, root, "TouchGameStart").gameObject;
-		Button("Tutorial", root, root, "TouchTutorial", false);
+		GameObject start = Touchable(Button("GameStartButton", root, root, "TouchGameStart"), 0f, -150f, 320f, 80f);
+		start.AddComponent<ButtonSoundEvent>().buttonDownSoundName = "SE_Decide";
+		Touchable(Button("Tutorial", root, root, "TouchTutorial", false), 0f, -150f, 320f, 80f);
 		GameObject touch = Button("TouchScreen", root, root, "TouchGameStart").gameObject;
 		GameObject tutorial = Obj("TutorialWindow", root, false);
 		Button("CloseButton", tutorial, root, "CloseTutorial");
@@ -51,7 +54,8 @@ static partial class Scenes
 		GameObject window = Obj("PrivacyPolicy", null, active);
 		PrivacyPolicy policy = window.AddComponent<PrivacyPolicy>();
 		Set(policy, "showOnAgree", showOnAgree);
-		Button("AgreeButton", window, window, "Agree");
+		ScrollText("PolicyText", GuiCanvas("Canvas", window), 800f, 360f);
+		Button("AgreeButton", window, window, "Agree").gameObject.AddComponent<Tk2dAlphaSet>();
 		return window;
 	}
 }

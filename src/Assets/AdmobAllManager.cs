@@ -58,9 +58,19 @@ public class AdmobAllManager : Singleton<AdmobAllManager>
 		}
 	}
 
+	// 全画面広告の次はクールタイムのレクタングルバナー (出せない時はレクタングル側が自社広告を出し、カウンターを1にする)
 	public void AdmobInterstitialShow()
 	{
-		AdMobInterstitialManager.Instance.show();
+		if (mInterstitialCounter == 0)
+		{
+			mInterstitialCounter = 1;
+			AdMobInterstitialManager.Instance.show();
+		}
+		else
+		{
+			mInterstitialCounter = 0;
+			AdmobRectangleManager.Instance.show();
+		}
 	}
 
 	public bool IsShowingAdmobInterstitia()

@@ -127,12 +127,18 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { }
 	}
 
-	public class Animation : Behaviour
+	// Plays its clip once when enabled (playAutomatically) or told to; the clip is art, so the stand-in knows only its length.
+	public class Animation : MonoBehaviour
 	{
-		public bool isPlaying => false;
-		public bool Play() => false;
-		public bool Play(string animation) => false;
-		public void Stop() { }
+		public bool playAutomatically = true;
+		public float clipLength;
+		float left;
+		public bool isPlaying => left > 0f;
+		public bool Play() { left = clipLength; return clipLength > 0f; }
+		public bool Play(string animation) => Play();
+		public void Stop() { left = 0f; }
+		void OnEnable() { if (playAutomatically) Play(); }
+		void Update() { left -= Time.deltaTime; }
 	}
 
 	public class ParticleSystem : Component

@@ -550,6 +550,7 @@ public class BeachMenuManager : MonoBehaviour {
 
     public void OpenRestore()
     {
+        restoreWindow.GetComponent<RestorePurchasesWindow>().Open();
     }
 
 	/// <summary>
