@@ -6,39 +6,13 @@ public class RaceTests
 {
 	const string Main = "BeachGameGUIManager/Main/";
 
-	// A new user's way to the first race: the menu's tutorial, Game Start, Standard, the first course's page, Entry.
-	static Play ToRace()
-	{
-		Play play = Play.ToMenu();
-		play.Do("tap BeachMenuManager/MainTutorial/CloseButton", "tap BeachMenuManager/MainMenu/GameStart", "tap BeachMenuManager/TypeSelect/Standard",
-			"wait 1", "tap CourseSelectSub/RotationGUIManager/Standard/EnterButton", "tap CupSelect/Window/EntryButton", "wait 2");
-		return play;
-	}
-
-	// Runs frames a tenth of a second at a time, SECONDS at most, until WHEN holds; whether it held.
-	static bool Until(Play play, Func<bool> when, float seconds)
-	{
-		for (float time = 0f; time < seconds; time += 0.1f)
-		{
-			if (when())
-			{
-				return true;
-			}
-			play.Do("wait 0.1");
-		}
-		return when();
-	}
-
-	static bool Shown(string path) => GameObject.Find("/" + path) != null;
-
-	static Player2.PlayerState State(int runner) => CharacterModelManager.Instance.GetCharaData(runner).NowState;
+	static Player2.PlayerState State(int runner) => Play.Runner(runner).NowState;
 
 	// The race from the signal on: the course demo skipped, the countdown run out.
 	static Play ToSignal()
 	{
-		Play play = ToRace();
-		play.Do("tap BeachGameGUIManager/SkipButton");
-		Assert.True(Until(play, () => play.Lines.Contains("sound SE_Start"), 6f));
+		Play play = Play.ToRace();
+		play.ToSignal();
 		return play;
 	}
 
@@ -47,14 +21,14 @@ public class RaceTests
 	{
 		Play play = ToSignal();
 		play.Do("tap " + Main + "StartSprite");
-		Assert.True(Until(play, () => State(0) == Player2.PlayerState.Dush, 3f));
+		Assert.True(play.Until(() => State(0) == Player2.PlayerState.Dush, 3f));
 		return play;
 	}
 
 	[Fact]
 	public void TheRaceStartsWithTheRunnersDownTheFlagsUpTheCourseDemoAndTheSignal()
 	{
-		using (Play play = ToRace())
+		using (Play play = Play.ToRace())
 		{
 			Assert.Contains("scene Standard00", play.Lines);
 			Assert.Contains("sound BGM_ST", play.Lines);
@@ -78,12 +52,12 @@ public class RaceTests
 			Assert.DoesNotContain("Length", screen);
 			Assert.Contains("Ready sprite=ready", screen);
 			Assert.Contains("StartSprite", screen);
-			Assert.True(Until(play, () => play.Lines.Contains("sound SE_Start"), 6f));
+			Assert.True(play.Until(() => play.Lines.Contains("sound SE_Start"), 6f));
 			Assert.Equal(BeachGameBase.GameState.GameMain, BeachGameBase.Instance.NowGameState);
 			screen = play.Show();
 			Assert.DoesNotContain("Ready sprite=ready", screen);
 			Assert.Contains("Start sprite=start", screen);
-			Assert.True(Until(play, () => !Shown("BeachGameGUIManager/Production/ReadyAnim/Start"), 2f));
+			Assert.True(play.Until(() => !Play.Shown("BeachGameGUIManager/Production/ReadyAnim/Start"), 2f));
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
 		}
 	}
@@ -91,7 +65,7 @@ public class RaceTests
 	[Fact]
 	public void AFalseStartCountsOneAndRestartsTheRoundAndASecondLosesIt()
 	{
-		using (Play play = ToRace())
+		using (Play play = Play.ToRace())
 		{
 			play.Do("tap BeachGameGUIManager/SkipButton", "wait 1");
 			Assert.Contains("sound SE_Frying", play.Do("tap " + Main + "StartSprite"));
@@ -119,7 +93,7 @@ public class RaceTests
 			play.Do("tap " + Main + "StartSprite");
 			Assert.Equal(Player2.PlayerState.StartDush, State(0));
 			Assert.DoesNotContain("StartSprite", play.Show());
-			Assert.True(Until(play, () => State(0) == Player2.PlayerState.Dush, 3f));
+			Assert.True(play.Until(() => State(0) == Player2.PlayerState.Dush, 3f));
 
 			Transform needle = GameObject.Find("/" + Main + "SpeedMeter/MeterNeedle").transform;
 			Transform player = CharacterModelManager.Instance.GetCharaData(0).transform;
@@ -146,7 +120,7 @@ public class RaceTests
 		{
 			// Run taps while getting up hurry it.
 			play.Do("tap " + Main + "StartSprite");
-			Assert.True(Until(play, () => { play.Do("tap " + Main + "RunButton"); return State(0) == Player2.PlayerState.Dush; }, 3f));
+			Assert.True(play.Until(() => { play.Do("tap " + Main + "RunButton"); return State(0) == Player2.PlayerState.Dush; }, 3f));
 			// Five taps: three quarters of the meter, in the safe zone.
 			play.Do("tap " + Main + "RunButton", "tap " + Main + "RunButton", "tap " + Main + "RunButton", "tap " + Main + "RunButton", "tap " + Main + "RunButton");
 			Transform gauge = GameObject.Find("/" + Main + "SpeedMeter/Meter_Dash").transform;
@@ -155,7 +129,7 @@ public class RaceTests
 			Assert.True(filled > 0.1f);
 			play.Do("wait 1");
 			Assert.True(gauge.localScale.x > filled);
-			Assert.True(Until(play, () => Shown(Main + "SpeedMeter/SpeedMeter_Dash"), 4f));
+			Assert.True(play.Until(() => Play.Shown(Main + "SpeedMeter/SpeedMeter_Dash"), 4f));
 			Assert.True(BeachGameGUIManager.Instance.boostTime);
 			Assert.False(CharacterModelManager.Instance.GetCharaData(0).StumbleFlag);
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
@@ -170,9 +144,9 @@ public class RaceTests
 			play.Do("tap " + Main + "RunButton", "tap " + Main + "RunButton");
 			Assert.Contains("JumpButton", play.Show());
 			play.Do("tap " + Main + "JumpButton");
-			Assert.True(Until(play, () => State(0) == Player2.PlayerState.Jump, 1f));
+			Assert.True(play.Until(() => State(0) == Player2.PlayerState.Jump, 1f));
 			Assert.True(CharacterModelManager.Instance.GetCharaData(0).transform.position.y > 0.1f);
-			Assert.True(Until(play, () => State(0) == Player2.PlayerState.Dush, 2f));
+			Assert.True(play.Until(() => State(0) == Player2.PlayerState.Dush, 2f));
 			Assert.Contains("sound SE_Jump_1", play.Lines);
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
 		}
@@ -185,16 +159,16 @@ public class RaceTests
 		{
 			play.Do("tap " + Main + "RunButton", "tap " + Main + "RunButton", "tap " + Main + "RunButton", "tap " + Main + "RunButton");
 			// Far from the flags there is nothing to catch.
-			Assert.False(Shown(Main + "CatchButton_Analog"));
-			Assert.True(Until(play, () => Shown(Main + "CatchButton_Analog"), 5f));
+			Assert.False(Play.Shown(Main + "CatchButton_Analog"));
+			Assert.True(play.Until(() => Play.Shown(Main + "CatchButton_Analog"), 5f));
 			play.Do("tap " + Main + "CatchButton_Analog");
-			Assert.True(Until(play, () => play.Lines.Contains("sound JIN_FlagGet"), 6f));
+			Assert.True(play.Until(() => play.Lines.Contains("sound JIN_FlagGet"), 6f));
 			// The flag in the player's hand, the get-flag banner.
 			Flag flag = CharacterModelManager.Instance.GetCharaData(0).GetComponentInChildren<Flag>();
 			Assert.True(flag.CatchFlag);
 			Assert.Equal("hand_L", flag.transform.parent.name);
 			Assert.Contains("GetFlagSlide sprite=getflag_1st_00", play.Show());
-			Assert.True(Until(play, () => Shown("BeachGameGUIManager/Result"), 6f));
+			Assert.True(play.Until(() => Play.Shown("BeachGameGUIManager/Result"), 6f));
 			Assert.Equal(BeachGameBase.GameState.Result, BeachGameBase.Instance.NowGameState);
 			Assert.Contains("NextStage", play.Show());
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
@@ -204,16 +178,16 @@ public class RaceTests
 	[Fact]
 	public void TheOpponentsGetUpRunAndCatchTheFlagsAndAPlayerLeftWithoutOneLosesTheRound()
 	{
-		using (Play play = ToRace())
+		using (Play play = Play.ToRace())
 		{
 			// The course demo runs its course to the signal; the player stays down.
-			Assert.True(Until(play, () => play.Lines.Contains("sound SE_Start"), 12f));
+			Assert.True(play.Until(() => play.Lines.Contains("sound SE_Start"), 12f));
 			for (int runner = 1; runner < 4; runner++)
 			{
 				Assert.Equal(Player2.PlayerState.Standby, State(runner));
 			}
-			Assert.True(Until(play, () => State(1) != Player2.PlayerState.Standby && State(2) != Player2.PlayerState.Standby && State(3) != Player2.PlayerState.Standby, 2f));
-			Assert.True(Until(play, () => play.Lines.Contains("sound JIN_FlagMiss"), 15f));
+			Assert.True(play.Until(() => State(1) != Player2.PlayerState.Standby && State(2) != Player2.PlayerState.Standby && State(3) != Player2.PlayerState.Standby, 2f));
+			Assert.True(play.Until(() => play.Lines.Contains("sound JIN_FlagMiss"), 15f));
 			for (int runner = 1; runner < 4; runner++)
 			{
 				Player2 npc = CharacterModelManager.Instance.GetCharaData(runner);
@@ -223,7 +197,7 @@ public class RaceTests
 			Assert.Equal(Player2.PlayerState.Standby, State(0));
 			Assert.True(Game.Instance.NotGet);
 			Assert.Contains("StageFailed sprite=stage_failed", play.Show());
-			Assert.False(Shown("BeachGameGUIManager/Main"));
+			Assert.False(Play.Shown("BeachGameGUIManager/Main"));
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
 		}
 	}
@@ -232,7 +206,7 @@ public class RaceTests
 	public void RunningVibratesWhileVibrationIsOnAndTheSwitchTurnsItOffAndOn()
 	{
 		// The switch shows during the course demo.
-		using (Play play = ToRace())
+		using (Play play = Play.ToRace())
 		{
 			play.Do("tap BeachGameGUIManager/VibrationSwitch");
 			Assert.False(Game.Instance.IsVibration);
@@ -240,7 +214,7 @@ public class RaceTests
 			Run(play);
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("vibrate"));
 		}
-		using (Play play = ToRace())
+		using (Play play = Play.ToRace())
 		{
 			play.Do("tap BeachGameGUIManager/VibrationSwitch");
 			Assert.Contains("vibrate 500", play.Do("tap BeachGameGUIManager/VibrationSwitch"));
@@ -256,9 +230,9 @@ public class RaceTests
 	{
 		play.Do("tap BeachGameGUIManager/SkipButton");
 		Assert.DoesNotContain("VibrationSwitch", play.Show());
-		Assert.True(Until(play, () => play.Lines.Contains("sound SE_Start"), 6f));
+		Assert.True(play.Until(() => play.Lines.Contains("sound SE_Start"), 6f));
 		play.Do("tap " + Main + "StartSprite");
-		Assert.True(Until(play, () => State(0) == Player2.PlayerState.Dush, 3f));
+		Assert.True(play.Until(() => State(0) == Player2.PlayerState.Dush, 3f));
 		play.Do("tap " + Main + "RunButton", "tap " + Main + "RunButton", "wait 2");
 	}
 }

@@ -4,14 +4,19 @@ using UnityEngine;
 
 static partial class Scenes
 {
-	// The runners' start points on the start line (z 0), a round each: 4 runners, then 3, then 2 (a tournament drops the runners
-	// left without a flag). They lie with their heads away from the flags (angle 180) and turn round as they get up.
+	// The runners' start points on the start line (z 0) for 4, 3 and 2 runners. They lie with their heads away from the flags
+	// (angle 180) and turn round as they get up.
 	static readonly float[][] StartX = { new[] { -3f, -1f, 1f, 3f }, new[] { -2f, 0f, 2f }, new[] { -1f, 1f } };
 	// The flags, one fewer than the runners, 20 m on.
 	static readonly float[][] FlagX = { new[] { -2f, 0f, 2f }, new[] { -1f, 1f }, new[] { 0f } };
 	const float FlagZ = 20f;
+	// The rounds of a course, each a row of the tables above. A tournament drops the runners left without a flag: 4, then 3, then 2.
+	// A point match keeps all 4 until one reaches the course's points (its last round is the play-off of the two that tie); six rounds
+	// of 3 flags give out 18 points, more than 4 runners hold while none has 5.
+	static readonly int[] TournamentRounds = { 0, 1, 2 };
+	static readonly int[] PointMatchRounds = { 0, 0, 0, 0, 0, 0, 2 };
 
-	// Flag Hunt: the points where a flag may stand (x, z, open), and a round each how many of them are candidates and how many get a flag.
+	// Flag Hunt: the points where a flag may stand (x, z, open), and for each row how many of them are candidates.
 	static readonly float[,] HuntPoints = { { -6f, 12f, 1f }, { 6f, 12f, 0f }, { -3f, 18f, 0f }, { 3f, 18f, 1f }, { -6f, 24f, 1f }, { 6f, 24f, 0f }, { 0f, 28f, 1f }, { 0f, 14f, 0f } };
 	static readonly int[] HuntCandidates = { 5, 4, 3 };
 
@@ -33,34 +38,35 @@ static partial class Scenes
 		RaceProduction(gui.gameObject);
 
 		BeachGameBase game = Obj("BeachGameBase").AddComponent<BeachGameBase>();
-		Array rounds = Array.CreateInstance(Nested("StagePosData"), StartX.Length);
-		for (int round = 0; round < StartX.Length; round++)
+		int[] rows = Game.Instance.SelectCourseRule == Mission.CourseRule.PointMatch ? PointMatchRounds : TournamentRounds;
+		Array rounds = Array.CreateInstance(Nested("StagePosData"), rows.Length);
+		int[] huntCandidates = new int[rows.Length];
+		int[] huntFlags = new int[rows.Length];
+		for (int round = 0; round < rows.Length; round++)
 		{
-			Array starts = Array.CreateInstance(Nested("StartData"), StartX[round].Length);
+			int row = rows[round];
+			Array starts = Array.CreateInstance(Nested("StartData"), StartX[row].Length);
 			for (int i = 0; i < starts.Length; i++)
 			{
-				starts.SetValue(Data("StartData", "mStartPosData", new Vector3(StartX[round][i], 0f, 0f), "angle", 180f), i);
+				starts.SetValue(Data("StartData", "mStartPosData", new Vector3(StartX[row][i], 0f, 0f), "angle", 180f), i);
 			}
-			Vector3[] flags = new Vector3[FlagX[round].Length];
+			Vector3[] flags = new Vector3[FlagX[row].Length];
 			for (int i = 0; i < flags.Length; i++)
 			{
-				flags[i] = new Vector3(FlagX[round][i], 0f, FlagZ);
+				flags[i] = new Vector3(FlagX[row][i], 0f, FlagZ);
 			}
 			rounds.SetValue(Data("StagePosData", "mStartData", starts, "mFlagPosData", flags), round);
+			huntCandidates[round] = HuntCandidates[row];
+			huntFlags[round] = flags.Length;
 		}
 		Array points = Array.CreateInstance(Nested("FlagPoaData"), HuntPoints.GetLength(0));
 		for (int i = 0; i < points.Length; i++)
 		{
 			points.SetValue(Data("FlagPoaData", "pos", new Vector3(HuntPoints[i, 0], 0f, HuntPoints[i, 1]), "openFlag", HuntPoints[i, 2] > 0f), i);
 		}
-		int[] huntFlags = new int[FlagX.Length];
-		for (int round = 0; round < huntFlags.Length; round++)
-		{
-			huntFlags[round] = FlagX[round].Length;
-		}
 		Set(game, "mStagePosData", rounds);
 		Set(game, "mFlagModel", flag);
-		Set(game, "mFlagPointData", Data("FlagPointData", "mFlagPointPos", points, "mSetCandidateNum", HuntCandidates, "mSetFlagPointNum", huntFlags));
+		Set(game, "mFlagPointData", Data("FlagPointData", "mFlagPointPos", points, "mSetCandidateNum", huntCandidates, "mSetFlagPointNum", huntFlags));
 	}
 
 	// BeachGameBase's serialized classes are its private nested ones.
@@ -76,7 +82,8 @@ static partial class Scenes
 		return data;
 	}
 
-	// The sand: a ground collider (layer Ground) whose top is y 0, wide enough that no runner's side rays leave it.
+	// The sand: a ground collider (layer Ground) whose top is y 0, 24 m wide: the lanes and the Flag Hunt points keep the runners' side rays
+	// on it; a runner steered 10 m aside leaves the course.
 	// A sea course (StageNo 4 and 10) has the sea from z 10 on, its floor at y -1 (deeper than the swim depth -0.7),
 	// and the buoys that carry the flags there.
 	static void Course(bool sea)
@@ -86,21 +93,64 @@ static partial class Scenes
 		sand.layer = LayerMask.NameToLayer("Ground");
 		BoxCollider ground = sand.AddComponent<BoxCollider>();
 		ground.center = new Vector3(0f, -0.5f, sea ? -15f : 15f);
-		ground.size = new Vector3(60f, 1f, sea ? 50f : 100f);
+		ground.size = new Vector3(24f, 1f, sea ? 50f : 100f);
 		if (!sea)
 		{
+			if (Game.Instance.SelectCupType == Mission.CupType.Standard && Game.Instance.StageNo >= 3)
+			{
+				SandObstacles(beach);
+			}
 			return;
 		}
 		GameObject seaFloor = Obj("Sea", beach);
 		seaFloor.layer = LayerMask.NameToLayer("Ground");
 		BoxCollider floor = seaFloor.AddComponent<BoxCollider>();
 		floor.center = new Vector3(0f, -1.5f, 35f);
-		floor.size = new Vector3(60f, 1f, 50f);
+		floor.size = new Vector3(24f, 1f, 50f);
+		SeaSurface(beach);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject buoy = Obj("buoy" + i);
 			Obj("flag_00", Obj("buoy_null", buoy)).AddComponent<MeshRenderer>();
 		}
+		// Jellyfish drifting in rows between the shore and the buoys (layer Obstacle: the swimmers' look-ahead ray finds them).
+		for (int i = 0; i < 9; i++)
+		{
+			Vector3 pos = new Vector3(-2f + 2f * (i % 3), -0.23f, 12f + 3f * (i / 3));
+			GameObject jellyfish = Obstacle("Jellyfish", beach, "Jellyfish", "Obstacle", pos, new Vector3(2f, 0.6f, 1.5f));
+			jellyfish.AddComponent<Jellyfish>();
+			jellyfish.AddComponent<JellyfishMove>();
+		}
+	}
+
+	// The Standard cup's sand courses from the fourth on: a row of sand castles across the lanes 6 m out (Castle; its trigger, layer
+	// Obstacle2, two levels down, where the runners' messages and the NPCs' look-ahead ray find it), and a log of driftwood 12 m out
+	// (Driftwood; layer Ground, where the NPCs look for it, so it is a low step too).
+	static void SandObstacles(GameObject beach)
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject castle = Obj("Castle" + i.ToString("D2"), beach);
+			castle.transform.position = new Vector3(-3f + 2f * i, 0f, 6f);
+			castle.AddComponent<Castle>();
+			GameObject model = Obj("castle_model", castle);
+			model.AddComponent<Animator>().controllerName = "Castle";
+			Obstacle("Hit", model, "Castle", "Obstacle2", castle.transform.position + new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.6f));
+		}
+		Obstacle("DriftWood", beach, "DriftWoodSand", "Ground", new Vector3(0f, 0f, 12f), new Vector3(8f, 0.6f, 0.6f)).AddComponent<Driftwood>();
+	}
+
+	// An object at POS with a trigger box of SIZE round it, its tag and layer.
+	static GameObject Obstacle(string name, GameObject parent, string tag, string layer, Vector3 pos, Vector3 size)
+	{
+		GameObject obstacle = Obj(name, parent);
+		obstacle.transform.position = pos;
+		obstacle.tag = tag;
+		obstacle.layer = LayerMask.NameToLayer(layer);
+		BoxCollider box = obstacle.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = true;
+		return obstacle;
 	}
 
 	// The flag prefab `BeachFlag`: Flag and its model `flag_00`.
@@ -270,6 +320,7 @@ static partial class Scenes
 			Sprite("UpNum_00", Sprite(stat, growUpChara).gameObject);
 		}
 		Button("CloseButton", growUp, gui, "ReturnMenu2");
+		GrowUpEffect(growUp);
 		return result;
 	}
 

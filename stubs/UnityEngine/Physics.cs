@@ -170,23 +170,26 @@ namespace UnityEngine
 
 		static List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
 
-		// Trigger messages for every pair of live colliders on different objects, one a trigger, whose boxes overlap.
+		// Trigger messages for every pair of live colliders on different objects, one a trigger, one on a body that moves (under a
+		// Rigidbody or a CharacterController), whose boxes overlap: two pieces of scenery send none, as in Unity.
 		internal static void Step()
 		{
 			List<Collider> cols = new List<Collider>();
 			List<Bounds> boxes = new List<Bounds>();
+			List<bool> moving = new List<bool>();
 			foreach (Component c in Engine.components)
 				if (c is Collider col && col.Live)
 				{
 					cols.Add(col);
 					boxes.Add(col.bounds);
+					moving.Add(col.GetComponentInParent<CharacterController>() != null || col.GetComponentInParent<Rigidbody>() != null);
 				}
 			List<(Collider, Collider)> now = new List<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && boxes[i].Intersects(boxes[j])) now.Add((a, b));
+					if ((a.isTrigger || b.isTrigger) && (moving[i] || moving[j]) && a.gameObject != b.gameObject && boxes[i].Intersects(boxes[j])) now.Add((a, b));
 				}
 			HashSet<(Collider, Collider)> before = new HashSet<(Collider, Collider)>(touching);
 			foreach ((Collider a, Collider b) in now) Notify(a, b, before.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");

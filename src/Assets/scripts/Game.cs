@@ -194,6 +194,8 @@ public class Game : Singleton<Game>
 		}
 		else if (RewardShowID == rewardShowID.Retry)
 		{
+			// 一度だけ : リトライ後の負けではもう出さない (GameProductionManager.StartLoseAnim)
+			IsRewardRestart = true;
 			Singleton<GameProductionManager>.Instance.RetrySuccess();
 		}
 		RewardShowID = rewardShowID.No;
