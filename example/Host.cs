@@ -2,7 +2,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -127,27 +126,18 @@ public static class Host
 		if (mesh != null) line.Append(" text=\"").Append(OneLine(mesh.text)).Append('"');
 		else if (text != null) line.Append(" text=\"").Append(OneLine(text.text)).Append('"');
 		if (go.GetComponent<tk2dButton>() != null) line.Append(" [button]");
-		Component player = go.GetComponent("Player2");
+		Player2 player = go.GetComponent<Player2>();
 		if (player != null)
 		{
 			Vector3 p = player.transform.position;
-			line.Append(" state=").Append(Member(player, "PlayerState"))
+			line.Append(" state=").Append(player.NowState)
 				.Append(" pos=(").Append(F2(p.x)).Append(',').Append(F2(p.y)).Append(',').Append(F2(p.z)).Append(')');
 		}
-		Component flag = go.GetComponent("Flag");
-		if (flag != null) line.Append(" caught=").Append(flag.GetType().GetProperty("CatchFlag").GetValue(flag));
+		Flag flag = go.GetComponent<Flag>();
+		if (flag != null) line.Append(" caught=").Append(flag.CatchFlag);
 		Engine.Output(line.ToString());
 		foreach (Transform child in go.transform) Show(child.gameObject, depth + 1);
 	}
 
 	static string F2(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
-
-	// The first instance field whose type has that name (Player2's mNowState).
-	static object Member(object target, string typeName)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (f.FieldType.Name == typeName) return f.GetValue(target);
-		return null;
-	}
 }
