@@ -80,16 +80,7 @@ static partial class Scenes
 		GameObject reward = Obj("RewardWindow", root, false);
 		Button("DecideButton", reward, root, "DecideReward");
 		Button("CloseButton", reward, root, "CloseRewardWindow");
-		GameObject growUp = Obj("GrowUp", root, false);
-		Sprite("Title", growUp);
-		GameObject growUpChara = Obj("CharaWindow", growUp);
-		Sprite("Charactor_00", growUpChara);
-		foreach (string stat in new[] { "MaxSpeed", "Acceleration", "Reflection" })
-		{
-			Sprite("UpNum_00", Sprite(stat, growUpChara).gameObject);
-		}
-		Button("CloseButton", growUp, root, "CloseGrowUpWindow");
-		GrowUpEffect(growUp);
+		GrowUpWindow(Obj("GrowUp", root, false), root, "CloseGrowUpWindow");
 
 		GameObject tutorial = Obj("MainTutorial", root, false);
 		Button("CloseButton", tutorial, root, "CloseMainTutorial");
@@ -131,5 +122,19 @@ static partial class Scenes
 		Set(volume, "volumeType", type);
 		Set(volume, "barSprite", Sprite("Bar", bar, "option_bar"));
 		Set(volume, "cursorSprite", Sprite("Cursor", bar, "option_cursor").gameObject);
+	}
+
+	// The grow-up window (menu and race): the character, each stat's rise, a close button and the one-shot effect.
+	static void GrowUpWindow(GameObject growUp, GameObject target, string closeMessage)
+	{
+		Sprite("Title", growUp);
+		GameObject growUpChara = Obj("CharaWindow", growUp);
+		Sprite("Charactor_00", growUpChara);
+		foreach (string stat in new[] { "MaxSpeed", "Acceleration", "Reflection" })
+		{
+			Sprite("UpNum_00", Sprite(stat, growUpChara).gameObject);
+		}
+		Button("CloseButton", growUp, target, closeMessage);
+		GrowUpEffect(growUp);
 	}
 }

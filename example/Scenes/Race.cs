@@ -311,16 +311,7 @@ static partial class Scenes
 		Sprite("Name", Sprite("Chara", charaOpen).gameObject);
 		Button("CloseButton", charaOpen, gui, "RetryReturnMenu");
 
-		GameObject growUp = Sprite("GrowUp", result, "window_growup", false).gameObject;
-		Sprite("Title", growUp);
-		GameObject growUpChara = Obj("CharaWindow", growUp);
-		Sprite("Charactor_00", growUpChara);
-		foreach (string stat in new[] { "MaxSpeed", "Acceleration", "Reflection" })
-		{
-			Sprite("UpNum_00", Sprite(stat, growUpChara).gameObject);
-		}
-		Button("CloseButton", growUp, gui, "ReturnMenu2");
-		GrowUpEffect(growUp);
+		GrowUpWindow(Sprite("GrowUp", result, "window_growup", false).gameObject, gui, "ReturnMenu2");
 		return result;
 	}
 
