@@ -25,12 +25,7 @@ static partial class Scenes
 		GameObject confirm = Obj("ConfirmWindow", managerObj, false);
 
 		// The window that a rewarded video's unlock opens.
-		GameObject nextCup = Obj("NextCupOpenWindow", managerObj, false);
-		GameObject nextLv = Obj("NextLv", nextCup);
-		Sprite("Stage_Num", nextLv);
-		Sprite("Lv_Num", nextLv);
-		Sprite("Title", nextCup);
-		Sprite("Text", nextCup);
+		GameObject nextCup = NextCupOpenWindow(Obj("NextCupOpenWindow", managerObj, false));
 		Button("OKButton", nextCup, managerObj, "CloseCupOpenWindow");
 
 		GameObject cupObj = CoursePage(menu, selector);
@@ -138,5 +133,16 @@ static partial class Scenes
 		Set(page, "rotationSelector", selector);
 		Set(page, "CharaImage", charaImage);
 		return root;
+	}
+
+	// The window that shows a newly opened course (course select and race result): its number, level, title and text.
+	static GameObject NextCupOpenWindow(GameObject window)
+	{
+		GameObject nextLv = Obj("NextLv", window);
+		Sprite("Stage_Num", nextLv);
+		Sprite("Lv_Num", nextLv);
+		Sprite("Title", window);
+		Sprite("Text", window);
+		return window;
 	}
 }

@@ -298,12 +298,7 @@ static partial class Scenes
 		Button("YesButton", retireWindow, gui, "ReturnMenu3");
 		Button("NoButton", retireWindow, gui, "CloseRetireWindow");
 
-		GameObject nextCup = Sprite("NextCupOpenWindow", result, "window_next_level", false).gameObject;
-		GameObject nextLv = Obj("NextLv", nextCup);
-		Sprite("Stage_Num", nextLv);
-		Sprite("Lv_Num", nextLv);
-		Sprite("Title", nextCup);
-		Sprite("Text", nextCup);
+		GameObject nextCup = NextCupOpenWindow(Sprite("NextCupOpenWindow", result, "window_next_level", false).gameObject);
 		Button("CloseButton", nextCup, gui, "ReturnMenu3");
 
 		GameObject charaOpen = Sprite("CharaOpenWindow", result, "window_get_a_new", false).gameObject;
