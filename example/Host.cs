@@ -13,6 +13,7 @@ public static class Host
 		Start(args);
 		string line;
 		while ((line = Console.ReadLine()) != null && Command(line)) { }
+		Engine.Quit();
 	}
 
 	// Options, a clean engine, the scenes registered and the first one loaded, then one frame.
@@ -77,7 +78,9 @@ public static class Host
 			case "keyup": Input.HostKey(arg, false); break;
 			case "tilt": Input.HostGravity(Number(arg)); break;
 			case "show": foreach (GameObject root in Engine.Roots) Show(root, 0); break;
-			case "quit": return false;
+			case "quit":
+				Engine.Quit();
+				return false;
 			default: Engine.Output("unknown command " + line); break;
 		}
 		return !Engine.QuitRequested;

@@ -14,10 +14,12 @@ public class AdsAndGuiTests
 	}
 
 	[Fact]
-	public void TheBannerShowsWithTheCourseSelectAndHidesWhenItClosesAndAtAFade()
+	public void TheBannerShowsWithTheCourseSelectAndHidesWhenItClosesAndAtAFadeAndOnEachStart()
 	{
+		string data;
 		using (Play play = ToMenu())
 		{
+			data = play.Data;
 			play.Do("tap BeachMenuManager/MainMenu/GameStart");
 			for (int i = 0; i < 2; i++)
 			{
@@ -32,6 +34,11 @@ public class AdsAndGuiTests
 			Assert.Contains("ad banner hide", fade);
 			Assert.Contains("ad amazon close", fade);
 			Assert.False(Game.Instance.IsUpgrade);
+		}
+		using (Play again = new Play(data))
+		{
+			again.Do("tap TitleManager/GameStartButton", "wait 2", "tap BeachMenuManager/MainMenu/GameStart");
+			Assert.Contains("ad amazon show", again.Do("tap BeachMenuManager/TypeSelect/Standard", "wait 1"));
 		}
 	}
 

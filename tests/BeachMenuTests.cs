@@ -66,6 +66,7 @@ public class BeachMenuTests
 			screen = play.Show();
 			Assert.DoesNotContain("CharaSelect", screen);
 			Assert.Contains("CharaName sprite=name_chara_03_en", screen);
+			Assert.Contains("Chara03(Clone) state=Wait pos=(0.00,0.00,0.00)", screen);
 			Assert.Contains("MaxSpeed_Num text=\"65/100\"", screen);
 			Assert.Contains("Acceleration_Num text=\"38/100\"", screen);
 			Assert.Contains("Reflection_Num text=\"48/100\"", screen);
@@ -101,10 +102,12 @@ public class BeachMenuTests
 	}
 
 	[Fact]
-	public void VolumeBarsFollowATouchAlongThem()
+	public void VolumeBarsFollowATouchAlongThemAndTheVolumesAreKeptWhenTheGameEnds()
 	{
+		string data;
 		using (Play play = Play.ToMenu())
 		{
+			data = play.Data;
 			// The BGM bar is 400 pixels wide at the screen's centre, 60 pixels up; the SE bar 20 pixels down.
 			play.Do("swipe 680 330 580 330");
 			Assert.Equal(0.75f, Game.Instance.BGMVolume, 2);
@@ -117,6 +120,12 @@ public class BeachMenuTests
 				if (source.loop && source.clip != null && source.clip.name == "SE_Ocean") ocean = source;
 			}
 			Assert.Equal(0.05f, ocean.volume, 2);
+			play.Do("quit");
+		}
+		using (Play again = new Play(data))
+		{
+			Assert.Equal(0.75f, Game.Instance.BGMVolume, 2);
+			Assert.Equal(0.05f, Game.Instance.SEVolume, 2);
 		}
 	}
 
@@ -147,6 +156,23 @@ public class BeachMenuTests
 		using (Play again = new Play(data))
 		{
 			Assert.InRange(Game.Instance.IsPowerUpCharacter[1, 0], 5, 7);
+		}
+	}
+
+	[Fact]
+	public void AStatShowsItsWholeValue()
+	{
+		string data;
+		using (Play play = Play.ToMenu())
+		{
+			data = play.Data;
+			Game.Instance.IsPowerUpCharacter[0, 0] = 3;
+			play.Do("tap BeachMenuManager/MainTutorial/CloseButton");
+		}
+		using (Play again = new Play(data))
+		{
+			again.Do("tap TitleManager/GameStartButton", "wait 2");
+			Assert.Contains("MaxSpeed_Num text=\"53/100\"", again.Show());
 		}
 	}
 

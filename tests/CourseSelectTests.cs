@@ -97,6 +97,7 @@ public class CourseSelectTests
 			Assert.Contains("Name sprite=cosel_name_npc_03_en", screen);
 			Assert.Contains("EntryButton", screen);
 			Assert.DoesNotContain("Clear", screen);
+			Assert.DoesNotContain("  LeftButton", screen);
 
 			// Two pages on: the third course, a locked Flag Hunt with other opponents and no entry.
 			play.Do("tap CupSelect/RightButton", "tap CupSelect/RightButton");
@@ -107,6 +108,7 @@ public class CourseSelectTests
 			Assert.Contains("Name sprite=cosel_name_npc_06_en", screen);
 			Assert.Contains("    Lock", screen);
 			Assert.DoesNotContain("EntryButton", screen);
+			Assert.Contains("  LeftButton", screen);
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
 		}
 	}
@@ -172,6 +174,22 @@ public class CourseSelectTests
 		using (Play again = new Play(data))
 		{
 			Assert.True(Game.Instance.GetStageUnlockFlg(Mission.CupType.Standard, 1));
+		}
+	}
+
+	[Fact]
+	public void ALockedCourseWithoutTheAdBadgeOpensNeitherItsPageNorAVideoFromItsIcon()
+	{
+		using (Play play = ToCourseSelect())
+		{
+			play.Do("swipe 700 270 300 270", "wait 0.5", "swipe 700 270 300 270", "wait 0.5");
+			string screen = play.Show();
+			Assert.Contains("Ad sprite=so_ad_en", Icon(screen, "Course01"));
+			Assert.Contains("Lock", Icon(screen, "Course02"));
+			List<string> lines = play.Do("tap " + Carousel + "Course02", "wait 0.5");
+			Assert.DoesNotContain("ad reward show", lines);
+			Assert.False(Game.Instance.GetStageUnlockFlg(Mission.CupType.Standard, 2));
+			Assert.False(Play.Shown("CupSelect"));
 		}
 	}
 

@@ -86,14 +86,14 @@ public class CupTests
 		using (Play play = ToPointWindow())
 		{
 			Assert.Equal(1, Game.Instance.TournamentCharaPoint[0]);
-			Assert.Equal(3, Game.Instance.TournamentCharaPoint.Sum());
+			Assert.Equal(2, Game.Instance.TournamentCharaPoint.Sum());
 			string screen = play.Show();
 			Assert.Contains("Title sprite=title_3p_en", screen);
 			Assert.Contains("TitleNum sprite=title_3", screen);
 			Assert.Contains("StageNum sprite=title_r1", screen);
 			Assert.Contains("Name sprite=cosel_name_pc_00_en", screen);
-			Assert.Equal(3, Count(screen, "GetFlag sprite=result_getflag"));
-			Assert.Equal(3, Count(screen, "Flag sprite=result_flag"));
+			Assert.Equal(2, Count(screen, "GetFlag sprite=result_getflag"));
+			Assert.Equal(2, Count(screen, "Flag sprite=result_flag"));
 			Assert.Equal(0f, Time.timeScale);
 
 			// No runner has the points yet: the next round, no one out.
@@ -101,7 +101,24 @@ public class CupTests
 			Assert.Equal(1, Game.Instance.GameNowStageNum);
 			screen = play.Show();
 			Assert.Equal(4, Count(screen, "(Clone) state=Standby"));
-			Assert.Equal(3, Count(screen, "BeachFlag(Clone) caught=False"));
+			Assert.Equal(2, Count(screen, "BeachFlag(Clone) caught=False"));
+			Assert.True(NoErrors(play));
+		}
+	}
+
+	[Fact]
+	public void WithEveryRunnerOnePointShortNoMoreThanTwoReachThePointsSoAWinningPlayerGoesToThePlayOff()
+	{
+		using (Play play = Play.ToRace(1))
+		{
+			Game.Instance.TournamentCharaPoint = new[] { 2, 2, 2, 2 };
+			play.WinRound();
+			Assert.True(play.Until(() => Play.Shown(Result + "NextStage"), 5f));
+			Assert.Equal(3, Game.Instance.TournamentCharaPoint[0]);
+			Assert.Equal(2, Game.Instance.TournamentCharaPoint.Count(points => points == 3));
+			play.Do("tap " + Result + "NextStage", "wait 3");
+			Assert.Equal(BeachGameBase.Instance.StageNum - 1, Game.Instance.GameNowStageNum);
+			Assert.DoesNotContain("sound JIN_Lose", play.Lines);
 			Assert.True(NoErrors(play));
 		}
 	}
@@ -115,8 +132,9 @@ public class CupTests
 			Assert.True(play.Until(() => Play.Shown("GameProductionManager/RetryUI"), 5f));
 			play.Do("tap GameProductionManager/RetryUI/CancelButton");
 			Assert.True(play.Until(() => Play.Shown(Result + "NextStage"), 8f));
-			Assert.Equal(new[] { 0, 1, 1, 1 }, Game.Instance.TournamentCharaPoint);
-			Assert.Equal(3, Count(play.Show(), "GetFlag sprite=result_getflag"));
+			Assert.Equal(0, Game.Instance.TournamentCharaPoint[0]);
+			Assert.Equal(2, Game.Instance.TournamentCharaPoint.Sum());
+			Assert.Equal(2, Count(play.Show(), "GetFlag sprite=result_getflag"));
 			Assert.DoesNotContain("sound JIN_Lose", play.Lines);
 			Assert.Contains("scene Standard01", play.Do("tap " + Result + "NextStage", "wait 3"));
 			Assert.Equal(1, Game.Instance.GameNowStageNum);
@@ -330,8 +348,10 @@ public class CupTests
 		using (Play play = Play.ToRace(4))
 		{
 			FlagManager flags = FlagManager.Instance;
+			// Course 5 is 35 m long: its flags stand 35 m out.
 			for (int i = 0; i < 3; i++)
 			{
+				Assert.Equal(35f, flags.GetFlagPos(i).z);
 				Assert.Equal(flags.GetFlagPos(i), GameObject.Find("/buoy" + i).transform.position);
 			}
 			play.ToSignal();
@@ -341,7 +361,7 @@ public class CupTests
 			Assert.True(Play.Runner(0).transform.position.y < 0f);
 
 			// An opponent's swimming catch: the buoy's flag gone, the flag in the swimmer's hand.
-			Assert.True(play.Until(() => Enumerable.Range(1, 3).Any(npc => Play.Runner(npc).GetComponentInChildren<Flag>() != null), 15f));
+			Assert.True(play.Until(() => Enumerable.Range(1, 3).Any(npc => Play.Runner(npc).GetComponentInChildren<Flag>() != null), 30f));
 			Player2 swimmer = Enumerable.Range(1, 3).Select(Play.Runner).First(npc => npc.GetComponentInChildren<Flag>() != null);
 			Assert.True(swimmer.transform.position.y < 0f);
 			Assert.Equal("hand_L", swimmer.GetComponentInChildren<Flag>().transform.parent.name);

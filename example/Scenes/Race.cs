@@ -4,21 +4,23 @@ using UnityEngine;
 
 static partial class Scenes
 {
-	// The runners' start points on the start line (z 0) for 4, 3 and 2 runners. They lie with their heads away from the flags
+	// The runners' start points on the start line (z 0) for 4, 3 and 2 runners, and 4 again. They lie with their heads away from the flags
 	// (angle 180) and turn round as they get up.
-	static readonly float[][] StartX = { new[] { -3f, -1f, 1f, 3f }, new[] { -2f, 0f, 2f }, new[] { -1f, 1f } };
-	// The flags, one fewer than the runners, 20 m on.
-	static readonly float[][] FlagX = { new[] { -2f, 0f, 2f }, new[] { -1f, 1f }, new[] { 0f } };
-	const float FlagZ = 20f;
+	static readonly float[][] StartX = { new[] { -3f, -1f, 1f, 3f }, new[] { -2f, 0f, 2f }, new[] { -1f, 1f }, new[] { -3f, -1f, 1f, 3f } };
+	// The flags: one fewer than the runners; two for the 4 of a point match's round.
+	static readonly float[][] FlagX = { new[] { -2f, 0f, 2f }, new[] { -1f, 1f }, new[] { 0f }, new[] { -1f, 1f } };
+	// How far out the flags stand, by the course's length (Mission.CourseLength): 20, 35 or 50 m.
+	static readonly float[] FlagZ = { 20f, 35f, 50f };
 	// The rounds of a course, each a row of the tables above. A tournament drops the runners left without a flag: 4, then 3, then 2.
-	// A point match keeps all 4 until one reaches the course's points (its last round is the play-off of the two that tie); six rounds
-	// of 3 flags give out 18 points, more than 4 runners hold while none has 5.
+	// A point match keeps all 4 until one reaches the course's points (its last round is the play-off of the two that tie). Its rounds
+	// have two flags, so that no more than two runners reach the points in one round; nine of them give out 18 points, more than
+	// 4 runners hold while none has 5.
 	static readonly int[] TournamentRounds = { 0, 1, 2 };
-	static readonly int[] PointMatchRounds = { 0, 0, 0, 0, 0, 0, 2 };
+	static readonly int[] PointMatchRounds = { 3, 3, 3, 3, 3, 3, 3, 3, 3, 2 };
 
 	// Flag Hunt: the points where a flag may stand (x, z, open), and for each row how many of them are candidates.
 	static readonly float[,] HuntPoints = { { -6f, 12f, 1f }, { 6f, 12f, 0f }, { -3f, 18f, 0f }, { 3f, 18f, 1f }, { -6f, 24f, 1f }, { 6f, 24f, 0f }, { 0f, 28f, 1f }, { 0f, 14f, 0f } };
-	static readonly int[] HuntCandidates = { 5, 4, 3 };
+	static readonly int[] HuntCandidates = { 5, 4, 3, 4 };
 
 	// A race (StandardNN, FlagHuntNN, testStage2): one plain course for every race scene, the runners, the flags, the NPCs' AI,
 	// the course demo's camera, the race GUI and its production.
@@ -32,7 +34,8 @@ static partial class Scenes
 		Set(Obj("FlagManager").AddComponent<FlagManager>(), "FlagModel", flag);
 		Obj("NPCAIManager").AddComponent<NPCAIManager>();
 
-		GameDemoCamera demo = DemoCamera();
+		float flagZ = FlagZ[(int)Game.Instance.SelectCourseLength];
+		GameDemoCamera demo = DemoCamera(flagZ);
 		// The GUI before BeachGameBase: its Start keeps or hides the tutorial before BeachGameBase's Start marks the course demo seen.
 		BeachGameGUIManager gui = RaceGUI(demo);
 		RaceProduction(gui.gameObject);
@@ -53,7 +56,7 @@ static partial class Scenes
 			Vector3[] flags = new Vector3[FlagX[row].Length];
 			for (int i = 0; i < flags.Length; i++)
 			{
-				flags[i] = new Vector3(FlagX[row][i], 0f, FlagZ);
+				flags[i] = new Vector3(FlagX[row][i], 0f, flagZ);
 			}
 			rounds.SetValue(Data("StagePosData", "mStartData", starts, "mFlagPosData", flags), round);
 			huntCandidates[round] = HuntCandidates[row];
@@ -164,13 +167,13 @@ static partial class Scenes
 
 	// The course demo's camera: over the course from the flags back to the start line; the start demo (rounds after the first)
 	// across the runners.
-	static GameDemoCamera DemoCamera()
+	static GameDemoCamera DemoCamera(float flagZ)
 	{
 		GameObject obj = Obj("GameDemoCamera");
 		obj.AddComponent<Camera>();
 		GameDemoCamera demo = obj.AddComponent<GameDemoCamera>();
 		Set(demo, "mDemoMove", new Player2.MoveCamera[] {
-			new Player2.MoveCamera { StartPos = new Vector3(0f, 6f, FlagZ + 6f), StartAngle = new Vector3(25f, 180f, 0f), EndPos = new Vector3(0f, 3f, -6f), EndAngle = new Vector3(15f, 0f, 0f), MoveTime = 6f },
+			new Player2.MoveCamera { StartPos = new Vector3(0f, 6f, flagZ + 6f), StartAngle = new Vector3(25f, 180f, 0f), EndPos = new Vector3(0f, 3f, -6f), EndAngle = new Vector3(15f, 0f, 0f), MoveTime = 6f },
 			new Player2.MoveCamera { StartPos = new Vector3(-6f, 2f, -4f), StartAngle = new Vector3(10f, 40f, 0f), EndPos = new Vector3(6f, 2f, -4f), EndAngle = new Vector3(10f, -40f, 0f), MoveTime = 3f },
 		});
 		return demo;

@@ -37,10 +37,11 @@ static partial class Scenes
 		Kept();
 		GameObject root = Obj("TitleGUIManager");
 		TitleGUIManager title = root.AddComponent<TitleGUIManager>();
-		GameObject start = Touchable(Button("GameStartButton", root, root, "TouchGameStart"), 0f, -150f, 320f, 80f);
+		// The start shows when the privacy policy is agreed.
+		GameObject start = Touchable(Button("GameStartButton", root, root, "TouchGameStart", false), 0f, -150f, 320f, 80f);
 		start.AddComponent<ButtonSoundEvent>().buttonDownSoundName = "SE_Decide";
 		Touchable(Button("Tutorial", root, root, "TouchTutorial", false), 0f, -150f, 320f, 80f);
-		GameObject touch = Button("TouchScreen", root, root, "TouchGameStart").gameObject;
+		GameObject touch = Button("TouchScreen", root, root, "TouchGameStart", false).gameObject;
 		GameObject tutorial = Obj("TutorialWindow", root, false);
 		Button("CloseButton", tutorial, root, "CloseTutorial");
 		Set(title, "gameStartButton", start);

@@ -27,6 +27,15 @@ public class AdmobAllManager : Singleton<AdmobAllManager>
 		DontDestroyOnLoad(this.gameObject);
 	}
 
+	// 起動時にバナーを用意する (課金済みなら出さない)
+	void Start()
+	{
+		if (!Singleton<Game>.Instance.IsUpgrade)
+		{
+			ReferenceInstall();
+		}
+	}
+
 	public void ReferenceInstall()
 	{
 		AdMobManager.instance.ReferenceInstall();

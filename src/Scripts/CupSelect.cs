@@ -185,15 +185,8 @@ public class CupSelect : MonoBehaviour
 			mNowSelectLv = 0;
 		}
 			
-		if (mNowSelectLv == 0)
-		{
-			this.transform.Find("LeftButton").gameObject.SetActive(false);
-		}
-		
-		if (mNowSelectLv == mOpenLvNum - 1)
-		{
-			this.transform.Find("RightButton").gameObject.SetActive(false);
-		}
+		this.transform.Find("LeftButton").gameObject.SetActive(mNowSelectLv != 0);
+		this.transform.Find("RightButton").gameObject.SetActive(mNowSelectLv != mOpenLvNum - 1);
 
 		// GUIカメラを取得
 		GameObject			guiCameraGameObject = GameObject.Find("GUICamera");
@@ -383,15 +376,8 @@ public class CupSelect : MonoBehaviour
 			mNowSelectLv = 0;
 		}
 
-		if(mNowSelectLv == 0)
-		{
-			this.transform.Find("LeftButton").gameObject.SetActive(false);
-		}
-
-		if(mNowSelectLv == mOpenLvNum-1)
-		{
-			this.transform.Find("RightButton").gameObject.SetActive(false);
-		}
+		this.transform.Find("LeftButton").gameObject.SetActive(mNowSelectLv != 0);
+		this.transform.Find("RightButton").gameObject.SetActive(mNowSelectLv != mOpenLvNum-1);
 
 		// GUIカメラを取得
 		GameObject			guiCameraGameObject = GameObject.Find("GUICamera");

@@ -22,7 +22,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
 		internal static string loadedLevel = "";
 		static string pendingScene;
-		static bool inFrame, loading;
+		static bool inFrame, loading, quitSent;
 		static int building;
 
 		internal static void Print(string line) => Output?.Invoke(line);
@@ -79,6 +79,15 @@ namespace UnityEngine
 			finally { loading = false; }
 		}
 
+		// The game ends (quit, or the end of input): OnApplicationQuit to every active behaviour, once.
+		public static void Quit()
+		{
+			if (quitSent) return;
+			quitSent = true;
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.awoken && !b.destroyed && b.isActiveAndEnabled) Send(b, "OnApplicationQuit");
+		}
+
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Ceiling(Math.Round(seconds * 30.0, 4));
@@ -87,6 +96,8 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			// A destroy asked between frames (a tap, a scene's build) is done before the next frame, as in Unity.
+			RunDestroys();
 			inFrame = true;
 			Time.BeginFrame();
 			try
@@ -154,6 +165,7 @@ namespace UnityEngine
 			inFrame = loading = false;
 			building = 0;
 			QuitRequested = false;
+			quitSent = false;
 			Time.Reset();
 			Input.Reset();
 			Screen.Reset();

@@ -113,6 +113,12 @@ public class Game : Singleton<Game>
 		}
 	}
 
+	// 終了時 : プレイヤーが変えた音量などを残す
+	void OnApplicationQuit()
+	{
+		Save();
+	}
+
 	public void Save()
 	{
 		mSaveData.Save();

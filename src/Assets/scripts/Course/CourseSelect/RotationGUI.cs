@@ -126,6 +126,13 @@ public class RotationGUI : MonoBehaviour
 		{
 			targetButton.enabled = mMove == 0.0f && !IsSwiping;
 		}
+
+		// 鍵のかかった中央のコースは、広告で開けるもの (Ad) のほかアイコンから開かない
+		for (int i = 0; i < icons.Length; i++)
+		{
+			Transform ad = icons[i].transform.Find("Ad");
+			icons[i].GetComponent<tk2dButton>().enabled = i != mCenter || !mRotationInfo[i].locks || (ad != null && ad.gameObject.activeSelf);
+		}
 	}
 
 	// アイコンが指についてくる。アイコン1つ分動かすと1つ回り、離したときは近い方へ止まる (フリックなら1つ回る)

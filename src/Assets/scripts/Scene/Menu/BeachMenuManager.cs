@@ -292,7 +292,7 @@ public class BeachMenuManager : MonoBehaviour {
 
         obj = base.transform.Find("MainMenu/mainUI/CharaWindow00/Chara/Canvas/MaxSpeed_Num").gameObject;
         powerUp *= 100;
-        int num = (int)powerUp;
+        int num = Mathf.RoundToInt(powerUp);
         obj.GetComponent<Text>().text = num.ToString() + "/100";
 
         // Acceleration
@@ -311,7 +311,7 @@ public class BeachMenuManager : MonoBehaviour {
         
         obj = base.transform.Find("MainMenu/mainUI/CharaWindow00/Chara/Canvas/Acceleration_Num").gameObject;
         powerUp *= 100;
-        num = (int)powerUp;
+        num = Mathf.RoundToInt(powerUp);
         obj.GetComponent<Text>().text = num.ToString() + "/100";
 
         // Reflection
@@ -330,7 +330,7 @@ public class BeachMenuManager : MonoBehaviour {
 
         obj = base.transform.Find("MainMenu/mainUI/CharaWindow00/Chara/Canvas/Reflection_Num").gameObject;
         powerUp *= 100;
-        num = (int)powerUp;
+        num = Mathf.RoundToInt(powerUp);
         obj.GetComponent<Text>().text = num.ToString() + "/100";
     }
 	
