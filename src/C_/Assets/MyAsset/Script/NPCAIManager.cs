@@ -101,7 +101,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 		for(int n=0;n<charaManager.CharaNowNum;n++){
 			if(n == 0) continue;
 			if(charaManager.GetNowState(n) < Player2.PlayerState.StartDush) continue;
-			if(charaManager.GetNowState(n) >= Player2.PlayerState.Result) continue;
+			if(charaManager.GetNowState(n) >= Player2.PlayerState.JumpCatch) continue;
 			if(charaManager.GetCharaData(n).FlagCatchSuccess) continue;
 			if(!charaManager.NPCGetTargetMovePoint(n) && charaManager.NPCGetTargetFlag(n) == -1) continue;
 			if(flagManager.GetCatchFlag(charaManager.NPCGetTargetFlag(n))) continue;
@@ -119,7 +119,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 			if(charaManager.NPCGetTargetFlag(n) == -1) continue;
 			if(charaManager.GetNowState(n) < Player2.PlayerState.StartDush) continue;
 			if(charaManager.GetNowState(n) == Player2.PlayerState.Swim) continue;
-			if(charaManager.GetNowState(n) >= Player2.PlayerState.Result) continue;
+			if(charaManager.GetNowState(n) >= Player2.PlayerState.JumpCatch) continue;
 			if(flagManager.GetCatchFlag(charaManager.NPCGetTargetFlag(n))) continue;
 			charaManager.GetCharaData(n).JumpCatchCheck();
 		}
@@ -348,7 +348,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 			}
 			if(charaManager.NPCGetTargetFlag(n) == -1) continue;
 			if(charaManager.NPCGetCatchFlagSuccess(n)) continue;
-			if(charaManager.GetNowState(n) >= Player2.PlayerState.Result) continue;
+			if(charaManager.GetNowState(n) >= Player2.PlayerState.JumpCatch) continue;
 			NPCSetTarget(n);
 		}
 	}
@@ -358,7 +358,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 		for(int n=0;n<charaManager.CharaNowNum;n++){
 			if(n == 0) continue;
 			if(charaManager.GetNowState(n) < Player2.PlayerState.StartDush) continue;
-			if(charaManager.GetNowState(n) >= Player2.PlayerState.Result) continue;
+			if(charaManager.GetNowState(n) >= Player2.PlayerState.JumpCatch) continue;
 			charaManager.GetCharaData(n).NPCCheckObjCollision();
 		}
 	}
