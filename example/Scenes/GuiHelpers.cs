@@ -85,7 +85,9 @@ static partial class Scenes
 	{
 		GameObject effect = Obj("Effect", window);
 		Animation animation = effect.AddComponent<Animation>();
-		animation.clipLength = 1f;
+		AnimationClip clip = new AnimationClip { legacy = true };
+		clip.SetCurve("", typeof(Transform), "localScale.x", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+		animation.clip = clip;
 		Set(effect.AddComponent<SimpleEffect>(), "targetAnimation", animation);
 	}
 }

@@ -131,14 +131,28 @@ namespace UnityEngine
 	public class Animation : MonoBehaviour
 	{
 		public bool playAutomatically = true;
-		public float clipLength;
+		public AnimationClip clip;
 		float left;
 		public bool isPlaying => left > 0f;
-		public bool Play() { left = clipLength; return clipLength > 0f; }
+		public bool Play() { left = clip != null ? clip.length : 0f; return left > 0f; }
 		public bool Play(string animation) => Play();
 		public void Stop() { left = 0f; }
 		void OnEnable() { if (playAutomatically) Play(); }
 		void Update() { left -= Time.deltaTime; }
+	}
+
+	// A clip keeps of its curves only where they end: its length.
+	public sealed class AnimationClip : Object
+	{
+		public bool legacy;
+		public float length { get; private set; }
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) => length = Mathf.Max(length, curve.endTime);
+	}
+
+	public class AnimationCurve
+	{
+		internal float endTime;
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve { endTime = timeEnd };
 	}
 
 	public class ParticleSystem : Component
