@@ -68,6 +68,12 @@ public class AdsAndGuiTests
 				Assert.Contains("CompleteFadeIn", lines);
 				Assert.DoesNotContain("Display", play.Show());
 				Assert.Equal(1f, Time.timeScale);
+
+				// Ads fill again: the interstitial's next turn (after the rectangle's) loads one anew and shows it.
+				InterstitialAd.NoFill = false;
+				play.Do("tap BeachMenuManager/MainTutorial/CloseButton", "tap BeachMenuManager/MainMenu/GameStart", "tap BeachMenuManager/TypeSelect/Standard", "wait 1",
+					"tap CourseSelectSub/RotationGUIManager/BackButton", "wait 0.5", "tap AdmobRectangleManager/Filter/CloseButton", "tap BeachMenuManager/TypeSelect/Standard", "wait 1");
+				Assert.Contains("ad interstitial show", play.Do("tap CourseSelectSub/RotationGUIManager/BackButton"));
 			}
 		}
 		finally
@@ -96,6 +102,10 @@ public class AdsAndGuiTests
 			Assert.Contains("ad banner hide", play.Do("tap AdmobRectangleManager/Filter/CloseButton"));
 			Assert.DoesNotContain("\n  Loading", play.Show());
 			Assert.Equal(1f, Time.timeScale);
+
+			// The turn after comes back to the interstitial: a new one was loaded as the first closed.
+			play.Do("tap BeachMenuManager/TypeSelect/Standard", "wait 1");
+			Assert.Contains("ad interstitial show", play.Do("tap CourseSelectSub/RotationGUIManager/BackButton"));
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
 		}
 	}

@@ -69,9 +69,14 @@ public class AdMobInterstitialManager : MonoBehaviour
         if (Instance != this) return;
         if (Application.isEditor == true) return;
 
-        androidAdmobID = "ca-app-pub-0000000000000000/0000000000";
+        Request();
+    }
+
+    // 広告は一度閉じるか読み込みに失敗すると使えないので、リクエストのたびに作る
+    public void Request()
+    {
         //広告作成、アドモブのIDをいれる
-        admobInterstitial = new GoogleMobileAds.Api.InterstitialAd(androidAdmobID);
+        admobInterstitial = new GoogleMobileAds.Api.InterstitialAd(Application.platform == RuntimePlatform.IPhonePlayer ? iPhoneAdmobID : androidAdmobID);
         //広告ロード成功時にコールバックされるデリゲートを作成
         admobInterstitial.OnAdLoaded += (object handler, System.EventArgs EventArgs) => {
             isLoad = true;
@@ -92,11 +97,6 @@ public class AdMobInterstitialManager : MonoBehaviour
             admobInterstitial.Destroy();
             Debug.Log("interstitialAd Lode Failed");
         };
-        Request();
-    }
-
-    public void Request()
-    {
         //Adリクエストを作成
         GoogleMobileAds.Api.AdRequest request = new GoogleMobileAds.Api.AdRequest.Builder().Build();
         //Adリクエストを通じて広告を読み込み
@@ -134,6 +134,8 @@ public class AdMobInterstitialManager : MonoBehaviour
 
         Debug.Log("interstitialAd show start");
 
+        // 読み込めていなかったら読み込みなおす
+        if (isAgainRequest && !admobInterstitial.IsLoaded()) Request();
 
         if (admobInterstitial.IsLoaded())
         {

@@ -115,11 +115,11 @@ public class MoreGameView : MonoBehaviour {
                 string md;
 		switch (Application.systemLanguage) {
 		case SystemLanguage.Japanese:
-			m = "_jp";
+			m = "jp";
                 md = "_jp";
                 break;
 		default:
-			m = "_en";
+			m = "en";
                 md = "";
                 break;
 		}

@@ -203,6 +203,9 @@ public class TormeToRectangle : MonoBehaviour
 			{
 				mAdUrl = m_AdUrl_Amazon_jp;
 				mAdDisplay = m_AdDisplay_Amazon;
+			} else if ( Application.platform == RuntimePlatform.IPhonePlayer ) {
+				mAdUrl = m_AdUrl_ios_jp;
+				mAdDisplay = m_AdDisplay_ios;
 			} else {
 				mAdUrl = m_AdUrl_Android_jp;
 				mAdDisplay = m_AdDisplay_Android;
@@ -213,6 +216,9 @@ public class TormeToRectangle : MonoBehaviour
 			{
 				mAdUrl = m_AdUrl_Amazon;
 				mAdDisplay = m_AdDisplay_Amazon;
+			} else if ( Application.platform == RuntimePlatform.IPhonePlayer ) {
+				mAdUrl = m_AdUrl_ios;
+				mAdDisplay = m_AdDisplay_ios;
 			} else {
 				mAdUrl = m_AdUrl_Android;
 				mAdDisplay = m_AdDisplay_Android;
@@ -237,7 +243,7 @@ public class TormeToRectangle : MonoBehaviour
 		}
 
 		/*押せるまでの時間の制御*/
-		mPushTime =  Mathf.Clamp( mPushTime + Time.fixedDeltaTime , 0f , PushOkTime );
+		mPushTime =  Mathf.Clamp( mPushTime + Time.unscaledDeltaTime , 0f , PushOkTime );
 	}
 
 
