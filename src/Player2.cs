@@ -2070,7 +2070,7 @@ public class Player2 : MonoBehaviour
                 
 		        float rad = ( Mathf.Acos( tCos ) * 180.0f ) / Mathf.PI;
 		        
-            	if ( rad < 45.0f || rad > -45.0f )
+            	if ( rad < 45.0f && rad > -45.0f )
             	{
                 	Debug.Log( "NPCSetTargetPoint change flagManager.GetSelectFlagNum(i) " + flagManager.GetSelectFlagNum(i) );
                     

@@ -76,6 +76,10 @@ public class CourseSelectTests
 			screen = play.Show();
 			Assert.Contains("Course13", screen);
 			Assert.DoesNotContain("Course02", screen);
+
+			// A second flick within a quarter second of the first is a flick too, not a long touch.
+			List<string> lines = play.Do("swipe 500 270 420 270", "swipe 500 270 420 270");
+			Assert.Equal(new[] { "Flick : Left", "Flick : Left" }, lines.FindAll(line => line.StartsWith("Flick") || line == "Long Touch"));
 			Assert.DoesNotContain(play.Lines, line => line.StartsWith("error"));
 		}
 	}

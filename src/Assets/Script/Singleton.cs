@@ -6,7 +6,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 
 	private void OnDestroy()
 	{
-		mInstance = null;
+		if( mInstance == this ) mInstance = null;
 	}
 
 	public static T Instance

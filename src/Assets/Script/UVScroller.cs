@@ -63,7 +63,7 @@ public class UVScroller : MonoBehaviour
 			float progress = (float)nowFrame / (float)maxFrame;
 
 			nowFrame ++;
-			if ( nowFrame > maxFrame ) nowFrame = 0;
+			if ( nowFrame >= maxFrame ) nowFrame = 0;
 
 			return progress;
         }

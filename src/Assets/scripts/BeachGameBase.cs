@@ -261,12 +261,12 @@ public class BeachGameBase : Singleton<BeachGameBase>
 					}
 
 					// 公開型が一つもない ＆ 最後のキャンディデートフラグ
-					if (!openFlagRegular && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && !mFlagPointData.mFlagPointPos[number2].openFlag)
+					if (mFlagPointData.mSetCandidateNum[mNowStage] > 1 && !openFlagRegular && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && !mFlagPointData.mFlagPointPos[number2].openFlag)
 					{
 						continue;
 					}
 
-					if (!openFlagSpecial && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && mFlagPointData.mFlagPointPos[number2].openFlag)
+					if (mFlagPointData.mSetCandidateNum[mNowStage] > 1 && !openFlagSpecial && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && mFlagPointData.mFlagPointPos[number2].openFlag)
 					{
 						continue;
 					}

@@ -19,6 +19,13 @@ public class ButtonSoundEvent : MonoBehaviour {
         parent.ButtonUpEvent += ButtonUpSound;
     }
 
+    void OnDestroy() {
+        if (parent != null) {
+            parent.ButtonDownEvent -= ButtonDownSound;
+            parent.ButtonUpEvent -= ButtonUpSound;
+        }
+    }
+
     public void ButtonDownSound(tk2dButton source) {
         if (buttonDownSoundName != null && buttonDownSoundName.Length > 0) {
             Singleton<SoundManager>.Instance.PlaySE(this.buttonDownSoundName);

@@ -20,7 +20,7 @@ public class Common {
     // マルチタッチ用
     public static Vector3 GetTouchPosition(int num) {
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
-            if (Input.touchCount > 0) {
+            if (Input.touchCount > num) {
                 return Input.GetTouch(num).position;
             }
             return Vector3.zero;

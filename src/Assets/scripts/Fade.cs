@@ -148,9 +148,8 @@ public class Fade : Singleton<Fade> {
 
 	void CompleteFadeOut(){
 		Debug.Log ("CompleteFadeOut");
-		if( mCallbackTarget == null || mCallbackMethodName == null || mCallbackMethodName.Length == 0 )
-			{return;}
-		mCallbackTarget.SendMessage( mCallbackMethodName );
+		if( mCallbackTarget != null && mCallbackMethodName != null && mCallbackMethodName.Length != 0 )
+			{mCallbackTarget.SendMessage( mCallbackMethodName );}
 		if (!Singleton<Game>.Instance.IsRestartSkip) {
 			if (!AdsNoFlag) {
 				if (!loseFlag) {

@@ -209,7 +209,7 @@ public class SoundManager : Singleton<SoundManager> {
 			return false;
 		}
 
-		if ( mBGMNames[ (int)type ] == bgmName )
+		if ( mBGMNames[ (int)type ] == bgmName && mBGMSources[ (int)type ].isPlaying )
 		{
 			Debug.Log( bgmName + " is already playing." );
 			return false;	// 既に再生中

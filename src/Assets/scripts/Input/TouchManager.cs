@@ -33,6 +33,7 @@ public class TouchManager : Singleton<TouchManager>
 			mIsPressed = true;
 			mTouchStartPos = Input.mousePosition;
 
+			CancelInvoke("FlickOff");
 			Invoke("FlickOff", 0.25f);
 		}
 

@@ -6,6 +6,7 @@ public static class Utility {
     static GameObject guiCamera = null;
     static tk2dCamera guiCamera_Tk2dCamera = null;
     static Camera guiCamera_Camera = null;
+    static bool seeded = false;
 
     static Utility() {
         guiCamera = GameObject.Find("GUICamera");
@@ -31,12 +32,18 @@ public static class Utility {
     /// <param name="max">最大値</param>
     /// <returns></returns>
     public static float Random(float min = 0.0f,float max = 100.0f) {
-        UnityEngine.Random.InitState((DateTime.Now.Hour) * 60 * 60 * 1000 + (DateTime.Now.Minute) * 60 * 1000 + (DateTime.Now.Second) * 1000 + (DateTime.Now.Millisecond));
+        if (!seeded) {
+            seeded = true;
+            UnityEngine.Random.InitState((DateTime.Now.Hour) * 60 * 60 * 1000 + (DateTime.Now.Minute) * 60 * 1000 + (DateTime.Now.Second) * 1000 + (DateTime.Now.Millisecond));
+        }
         return UnityEngine.Random.Range(min, max);
     }
 
     public static int Random(int min = 0,int max = 100) {
-        UnityEngine.Random.InitState((DateTime.Now.Hour) * 60 * 60 * 1000 + (DateTime.Now.Minute) * 60 * 1000 + (DateTime.Now.Second) * 1000 + (DateTime.Now.Millisecond));
+        if (!seeded) {
+            seeded = true;
+            UnityEngine.Random.InitState((DateTime.Now.Hour) * 60 * 60 * 1000 + (DateTime.Now.Minute) * 60 * 1000 + (DateTime.Now.Second) * 1000 + (DateTime.Now.Millisecond));
+        }
         return UnityEngine.Random.Range(min, max);
     }
 

@@ -54,7 +54,7 @@ public class FlagManager : Singleton<FlagManager> {
 	// 情報の削除
 	public void ResetData(){
 		for(int i=0;i<flagNowNum;i++){
-			Destroy(flagData[i]);
+			Destroy(flagData[i].gameObject);
 		}
 		flagNowNum = 0;
 	}

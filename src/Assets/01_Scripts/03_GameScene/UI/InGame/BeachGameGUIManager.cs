@@ -1056,7 +1056,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                     }
                     else
                     {
-                        GameObject gameObject5 = Object.Instantiate<GameObject>(gameObject4, gameObject4.transform.position + new Vector3(56f * (float)j, 0f, 0f), Quaternion.identity);
+                        GameObject gameObject5 = Object.Instantiate<GameObject>(gameObject4, gameObject4.transform.position + new Vector3(56f * (float)j * num, 0f, 0f), Quaternion.identity);
                         gameObject5.transform.parent = gameObject3.transform;
                     }
                 }
@@ -1419,7 +1419,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         if (Singleton<Game>.Instance.OpenCharaFlg)
         {
             Singleton<Game>.Instance.OpenCharaFlg = false;
-            this.OpenNextCupOpenWindow();
+            this.OpenCharaOpenWindow();
             return;
         }
         if (Singleton<Game>.Instance.OpenStageFlg)

@@ -63,8 +63,8 @@ public class AutoScaleSpriteButton : MonoBehaviour {
 		//下のはtk2dUI用のコライダー拡大率を設定する
 		if (boxCollider != null) {
 			Vector3 Center  = boxCollider.center;
-			Center.x *= scale.x;
-			Center.y *= scale.y;
+			Center.x *= ScaleSize;
+			Center.y *= ScaleSize;
 			boxCollider.center = Center;
 
 			//Scale取得
