@@ -242,9 +242,9 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMap", false);
             Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore", true);
-            GameObject gameObject = this.mainGUI.transform.Find("FlagMap").gameObject;
-            tk2dSprite tk2dSprite = (tk2dSprite)gameObject.GetComponent("tk2dSprite");
-            tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("sonar_area");
+            GameObject flagMapObj = this.mainGUI.transform.Find("FlagMap").gameObject;
+            tk2dSprite flagMapSprite = (tk2dSprite)flagMapObj.GetComponent("tk2dSprite");
+            flagMapSprite.spriteId = flagMapSprite.GetSpriteIdByName("sonar_area");
         }
         if (Singleton<Game>.Instance.StageDemoFlg)
         {
@@ -461,16 +461,16 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         }
         else
         {
-            tk2dSprite tk2dSprite;
+            tk2dSprite jumpSprite;
             if (this.analogFlag)
             {
-                tk2dSprite = (tk2dSprite)this.JumpButton_Analog.gameObject.GetComponent("tk2dSprite");
+                jumpSprite = (tk2dSprite)this.JumpButton_Analog.gameObject.GetComponent("tk2dSprite");
             }
             else
             {
-                tk2dSprite = (tk2dSprite)this.JumpButton.gameObject.GetComponent("tk2dSprite");
+                jumpSprite = (tk2dSprite)this.JumpButton.gameObject.GetComponent("tk2dSprite");
             }
-            tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("button_jump_on");
+            jumpSprite.spriteId = jumpSprite.GetSpriteIdByName("button_jump_on");
         }
     }
 
@@ -484,89 +484,89 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             this.FlagMapDisplayWaitTimer += Time.deltaTime;
         }
-        int num = 10;
+        int mapWaitTime = 10;
         if (Singleton<Game>.Instance.StageNo == 5)
         {
-            num = 10;
+            mapWaitTime = 10;
         }
         if (Singleton<Game>.Instance.StageNo == 8)
         {
-            num = 13;
+            mapWaitTime = 13;
         }
         if (Singleton<Game>.Instance.StageNo == 11)
         {
-            num = 15;
+            mapWaitTime = 15;
         }
         if (Singleton<Game>.Instance.StageNo == 14)
         {
-            num = 20;
+            mapWaitTime = 20;
         }
-        int num2 = num - (int)this.FlagMapDisplayWaitTimer;
-        if (num2 < 0)
+        int remainTime = mapWaitTime - (int)this.FlagMapDisplayWaitTimer;
+        if (remainTime < 0)
         {
-            num2 = 0;
+            remainTime = 0;
         }
-        tk2dSprite component = base.transform.Find("Main/FlagMapBefore/Num00").gameObject.GetComponent<tk2dSprite>();
-        component.spriteId = component.GetSpriteIdByName("sonar_num_" + (num2 % 10).ToString("D1"));
-        if (num2 < 10)
+        tk2dSprite digitSprite = base.transform.Find("Main/FlagMapBefore/Num00").gameObject.GetComponent<tk2dSprite>();
+        digitSprite.spriteId = digitSprite.GetSpriteIdByName("sonar_num_" + (remainTime % 10).ToString("D1"));
+        if (remainTime < 10)
         {
             Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore/Num01", false);
         }
         else
         {
-            component = base.transform.Find("Main/FlagMapBefore/Num01").gameObject.GetComponent<tk2dSprite>();
-            component.spriteId = component.GetSpriteIdByName("sonar_num_" + (num2 / 10).ToString("D1"));
+            digitSprite = base.transform.Find("Main/FlagMapBefore/Num01").gameObject.GetComponent<tk2dSprite>();
+            digitSprite.spriteId = digitSprite.GetSpriteIdByName("sonar_num_" + (remainTime / 10).ToString("D1"));
         }
-        if (this.FlagMapDisplayWaitTimer < (float)num)
+        if (this.FlagMapDisplayWaitTimer < mapWaitTime)
         {
             return;
         }
         Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMap", true);
         Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore", false);
-        GameObject gameObject = this.mainGUI.transform.Find("FlagMap").gameObject;
-        GameObject gameObject2 = gameObject.transform.Find("Player").gameObject;
-        Vector3 vector = Singleton<CharacterModelManager>.Instance.GetCharaData(0).transform.localPosition;
-        Vector3 vector2 = new Vector3(0f, 0f, 0f);
-        float num3 = 1.25f;
+        GameObject flagMapObj = this.mainGUI.transform.Find("FlagMap").gameObject;
+        GameObject playerObj = flagMapObj.transform.Find("Player").gameObject;
+        Vector3 playerPos = Singleton<CharacterModelManager>.Instance.GetCharaData(0).transform.localPosition;
+        Vector3 mapPos = new Vector3(0f, 0f, 0f);
+        float mapScale = 1.25f;
         if (this.mData.mapType == Mission.MapTypeNum.MapType01)
         {
-            num3 /= 1.36f;
+            mapScale /= 1.36f;
         }
         if (this.mData.mapType == Mission.MapTypeNum.MapType02)
         {
-            vector.x -= 9f;
-            vector.z -= 20f;
-            num3 = 1.5f;
+            playerPos.x -= 9f;
+            playerPos.z -= 20f;
+            mapScale = 1.5f;
         }
         if (this.mData.mapType == Mission.MapTypeNum.MapType03)
         {
-            vector.x -= 3.45f;
-            vector.z -= 35f;
-            num3 = 1.36f;
+            playerPos.x -= 3.45f;
+            playerPos.z -= 35f;
+            mapScale = 1.36f;
         }
         if (this.mData.mapType == Mission.MapTypeNum.MapType04)
         {
-            num3 = 1.25f;
+            mapScale = 1.25f;
         }
-        GameObject gameObject3 = GameObject.Find("GUICamera");
-        tk2dCamera component2 = gameObject3.GetComponent<tk2dCamera>();
-        float num4 = component2.TargetResolution.x / component2.NativeResolution.x;
-        float num5 = component2.TargetResolution.y / component2.NativeResolution.y;
-        vector2.x = -vector.z * num3 * num4;
-        vector2.y = vector.x * num3 * num5;
-        vector2.z = gameObject2.transform.localPosition.z;
-        gameObject2.transform.localPosition = vector2;
-        gameObject2.transform.rotation = Quaternion.Euler(0f, 0f, -Singleton<CharacterModelManager>.Instance.GetCharaData(0).GetPlayerAngle() + 90f);
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        float widthRate = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        float heightRate = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
+        mapPos.x = -playerPos.z * mapScale * widthRate;
+        mapPos.y = playerPos.x * mapScale * heightRate;
+        mapPos.z = playerObj.transform.localPosition.z;
+        playerObj.transform.localPosition = mapPos;
+        playerObj.transform.rotation = Quaternion.Euler(0f, 0f, -Singleton<CharacterModelManager>.Instance.GetCharaData(0).GetPlayerAngle() + 90f);
         for (int i = 0; i < Singleton<FlagManager>.Instance.FlagNowNum; i++)
         {
-            GameObject gameObject4 = gameObject.transform.Find("Flag" + i.ToString("D2")).gameObject;
+            GameObject flagObj = flagMapObj.transform.Find("Flag" + i.ToString("D2")).gameObject;
             if (!Singleton<FlagManager>.Instance.GetCatchFlag(i))
             {
-                gameObject4.SetActive(true);
+                flagObj.SetActive(true);
             }
             else
             {
-                gameObject4.SetActive(false);
+                flagObj.SetActive(false);
             }
             Vector3 flagPos = Singleton<FlagManager>.Instance.GetFlagPos(i);
             if (this.mData.mapType == Mission.MapTypeNum.MapType02)
@@ -578,19 +578,19 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             {
                 flagPos.z -= 35f;
             }
-            vector2 = new Vector3(0f, 0f, 0f);
-            vector2.x = -flagPos.z * num3 * num4;
-            vector2.y = flagPos.x * num3 * num5;
-            vector2.z = gameObject4.transform.localPosition.z;
-            gameObject4.transform.localPosition = vector2;
+            mapPos = new Vector3(0f, 0f, 0f);
+            mapPos.x = -flagPos.z * mapScale * widthRate;
+            mapPos.y = flagPos.x * mapScale * heightRate;
+            mapPos.z = flagObj.transform.localPosition.z;
+            flagObj.transform.localPosition = mapPos;
         }
     }
 
     private void OnGUI()
     {
-        float num = (float)Screen.width / 960f;
-        float num2 = (float)Screen.height / 540f;
-        if (Debug.isDebugBuild && GUI.Button(new Rect(560f * num, 8f * num2, 128f * num, 64f * num2), "ReStart"))
+        float widthRate = Screen.width / 960f;
+        float heightRate = Screen.height / 540f;
+        if (Debug.isDebugBuild && GUI.Button(new Rect(560f * widthRate, 8f * heightRate, 128f * widthRate, 64f * heightRate), "ReStart"))
         {
             this.Restart();
             Debug.Log("Restartが呼ばれました");
