@@ -673,21 +673,21 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
 
     private float AnalogAngleMath()
     {
-        float num = 1f;
-        float num2 = this.controlManager.WidthPercentage();
-        float num3 = Mathf.Clamp(this.acceleRight - 0.2f, 0f, 1f);
-        float num4 = Mathf.Lerp(0f * num, 25f * num, num3);
-        if (num2 < 0f)
+        float angleScale = 1f;
+        float padSide = this.controlManager.WidthPercentage();
+        float speedRate = Mathf.Clamp(this.acceleRight - 0.2f, 0f, 1f);
+        float angleReduce = Mathf.Lerp(0f * angleScale, 25f * angleScale, speedRate);
+        if (padSide < 0f)
         {
-            num2 *= -1f;
-            return Mathf.Lerp(0f * num, -50f * num + num4, num2);
+            padSide *= -1f;
+            return Mathf.Lerp(0f * angleScale, -50f * angleScale + angleReduce, padSide);
         }
-        return Mathf.Lerp(0f * num, 50f * num - num4, num2);
+        return Mathf.Lerp(0f * angleScale, 50f * angleScale - angleReduce, padSide);
     }
 
     private void WalkUpdate()
     {
-        float num = this.controlManager.HighPercentage();
+        float padAccele = this.controlManager.HighPercentage();
         if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).DownState != Player2.downState.Run)
         {
             return;
@@ -696,7 +696,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             return;
         }
-        if (num > 0f)
+        if (padAccele > 0f)
         {
             if (this.notDownRight)
             {
@@ -705,7 +705,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             this.touchRight = true;
             this.notDownRight = true;
             base.StartCoroutine("SetNotDownTimeRight");
-            if (num * 0.95f < this.acceleRight)
+            if (padAccele * 0.95f < this.acceleRight)
             {
                 this.AcceleBure += 0.004f;
             }
@@ -725,26 +725,26 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                     this.acceleRight = 0f;
                 }
             }
-            else if (num + this.AcceleBure > this.acceleRight)
+            else if (padAccele + this.AcceleBure > this.acceleRight)
             {
-                float num2 = 0.5f;
+                float acceleRate = 0.5f;
                 if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState == Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(0).SwimTreadWaterTimer < 60)
                 {
-                    num2 = 0.05f;
+                    acceleRate = 0.05f;
                 }
                 else if (this.acceleRight > 0.9f)
                 {
-                    num2 = 0.05f;
+                    acceleRate = 0.05f;
                 }
                 else if (this.acceleRight > 0.8f)
                 {
-                    num2 = 0.1f;
+                    acceleRate = 0.1f;
                 }
                 else if (this.acceleRight > 0.7f)
                 {
-                    num2 = 0.2f;
+                    acceleRate = 0.2f;
                 }
-                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate * num2;
+                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate * acceleRate;
                 if (this.acceleRight >= 1f)
                 {
                     this.acceleRight = 1f;
