@@ -757,18 +757,18 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
 
     private void MeterNeedle()
     {
-        float num = this.acceleRight;
-        if (num < 0f)
+        float needleRate = this.acceleRight;
+        if (needleRate < 0f)
         {
-            num = 0f;
+            needleRate = 0f;
         }
-        num /= 1f;
-        if (num > 1f - this.RedSize && !this.BoostTime)
+        needleRate /= 1f;
+        if (needleRate > 1f - this.RedSize && !this.BoostTime)
         {
             this.charaManager.GetCharaData(0).StumbleSet();
             this.StumbleCount = 0;
         }
-        if (num > 1f - (this.RedSize + this.SafeSize))
+        if (needleRate > 1f - (this.RedSize + this.SafeSize))
         {
             if (this.charaManager.GetCharaData(0).StumbleFlag)
             {
@@ -789,9 +789,8 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         }
         if (this.BoostTime)
         {
-            Transform transform = base.transform.Find("Main/SpeedMeter/SpeedMeter_Dash");
-            GameObject gameObject = transform.gameObject;
-            if (gameObject)
+            GameObject dashObj = base.transform.Find("Main/SpeedMeter/SpeedMeter_Dash").gameObject;
+            if (dashObj)
             {
                 this.DashCount -= 0.5f;
                 if (this.DashCount <= 0f)
@@ -800,157 +799,150 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                     this.AcceleBure = 0f;
                     this.DashCount = 0f;
                     this.BoostTime = false;
-                    gameObject.SetActive(false);
+                    dashObj.SetActive(false);
                 }
                 else
                 {
                     this.BoostCount++;
                     if (this.BoostCount / 8 % 2 == 0)
                     {
-                        gameObject.SetActive(true);
+                        dashObj.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        dashObj.SetActive(false);
                     }
                 }
             }
         }
-        Transform transform2 = base.transform.Find("Main/SpeedMeter/SpeedMeter_Danger");
-        GameObject gameObject2 = transform2.gameObject;
-        if (gameObject2)
+        GameObject dangerObj = base.transform.Find("Main/SpeedMeter/SpeedMeter_Danger").gameObject;
+        if (dangerObj)
         {
             if (this.charaManager.GetCharaData(0).StumbleFlag)
             {
                 this.StumbleCount++;
-                gameObject2.SetActive(true);
+                dangerObj.SetActive(true);
             }
             else if (this.StumbleCount != 0)
             {
-                gameObject2.SetActive(false);
+                dangerObj.SetActive(false);
                 this.StumbleCount = 0;
             }
         }
-        GameObject gameObject3 = GameObject.Find("GUICamera");
-        tk2dCamera component = gameObject3.GetComponent<tk2dCamera>();
-        Vector2 vector;
-        vector.x = component.TargetResolution.x / component.NativeResolution.x;
-        Transform transform3 = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
-        if (!transform3)
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        Vector2 resolutionRate;
+        resolutionRate.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        Transform needleMin = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
+        if (!needleMin)
         {
             return;
         }
-        float num2 = transform3.position.x * -2f * vector.x;
-        Transform transform4 = base.transform.Find("Main/SpeedMeter/MeterNeedle");
-        GameObject gameObject4 = transform4.gameObject;
-        if (!gameObject4)
+        float meterWidth = needleMin.position.x * -2f * resolutionRate.x;
+        GameObject needleObj = base.transform.Find("Main/SpeedMeter/MeterNeedle").gameObject;
+        if (!needleObj)
         {
             return;
         }
-        Vector3 position = gameObject4.transform.position;
-        gameObject4.transform.position = new Vector3(transform3.position.x * vector.x + num * num2, position.y, position.z);
+        Vector3 position = needleObj.transform.position;
+        needleObj.transform.position = new Vector3(needleMin.position.x * resolutionRate.x + needleRate * meterWidth, position.y, position.z);
     }
 
     private void MeterGauge()
     {
-        float num = this.RedSize;
-        GameObject gameObject = GameObject.Find("GUICamera");
-        tk2dCamera component = gameObject.GetComponent<tk2dCamera>();
-        Vector2 vector;
-        vector.x = component.TargetResolution.x / component.NativeResolution.x;
-        Transform transform = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
-        if (!transform)
+        float gaugeSize = this.RedSize;
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        Vector2 resolutionRate;
+        resolutionRate.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        Transform needleMin = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
+        if (!needleMin)
         {
             return;
         }
-        float num2 = transform.position.x * -1f * vector.x;
-        Transform transform2 = base.transform.Find("Main/SpeedMeter/Meter_Gauge");
-        GameObject gameObject2 = transform2.gameObject;
-        if (!gameObject2)
+        float meterHalfWidth = needleMin.position.x * -1f * resolutionRate.x;
+        GameObject gaugeObj = base.transform.Find("Main/SpeedMeter/Meter_Gauge").gameObject;
+        if (!gaugeObj)
         {
             return;
         }
-        Vector3 position = gameObject2.transform.position;
+        Vector3 position = gaugeObj.transform.position;
         if (this.BoostTime)
         {
-            gameObject2.transform.position = new Vector3(-3000f, position.y, position.z);
+            gaugeObj.transform.position = new Vector3(-3000f, position.y, position.z);
         }
         else
         {
-            gameObject2.transform.position = new Vector3(num2 * (1f - num), position.y, position.z);
+            gaugeObj.transform.position = new Vector3(meterHalfWidth * (1f - gaugeSize), position.y, position.z);
         }
-        Vector3 localScale = gameObject2.transform.localScale;
-        gameObject2.transform.localScale = new Vector3(num, localScale.y, localScale.z);
+        Vector3 localScale = gaugeObj.transform.localScale;
+        gaugeObj.transform.localScale = new Vector3(gaugeSize, localScale.y, localScale.z);
     }
 
     private void MeterSafeGauge()
     {
-        float num = this.SafeSize;
-        GameObject gameObject = GameObject.Find("GUICamera");
-        tk2dCamera component = gameObject.GetComponent<tk2dCamera>();
-        Vector2 vector;
-        vector.x = component.TargetResolution.x / component.NativeResolution.x;
-        Transform transform = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
-        if (!transform)
+        float gaugeSize = this.SafeSize;
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        Vector2 resolutionRate;
+        resolutionRate.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        Transform needleMin = base.transform.Find("Main/SpeedMeter/MeterNeedle_Min");
+        if (!needleMin)
         {
             return;
         }
-        float num2 = transform.position.x * -1f * vector.x;
-        Transform transform2 = base.transform.Find("Main/SpeedMeter/Meter_Gauge_Safe");
-        GameObject gameObject2 = transform2.gameObject;
-        if (!gameObject2)
+        float meterHalfWidth = needleMin.position.x * -1f * resolutionRate.x;
+        GameObject gaugeObj = base.transform.Find("Main/SpeedMeter/Meter_Gauge_Safe").gameObject;
+        if (!gaugeObj)
         {
             return;
         }
-        gameObject2.SetActive(true);
-        Vector3 position = gameObject2.transform.position;
+        gaugeObj.SetActive(true);
+        Vector3 position = gaugeObj.transform.position;
         if (this.BoostTime)
         {
-            gameObject2.transform.position = new Vector3(-3000f, position.y, position.z);
+            gaugeObj.transform.position = new Vector3(-3000f, position.y, position.z);
         }
         else
         {
-            gameObject2.transform.position = new Vector3(num2 * (1f - num) - num2 * (this.RedSize * 2f), position.y, position.z);
+            gaugeObj.transform.position = new Vector3(meterHalfWidth * (1f - gaugeSize) - meterHalfWidth * (this.RedSize * 2f), position.y, position.z);
         }
-        Vector3 localScale = gameObject2.transform.localScale;
-        gameObject2.transform.localScale = new Vector3(num, localScale.y, localScale.z);
+        Vector3 localScale = gaugeObj.transform.localScale;
+        gaugeObj.transform.localScale = new Vector3(gaugeSize, localScale.y, localScale.z);
     }
 
     private void MeterDashGauge()
     {
-        GameObject gameObject = GameObject.Find("GUICamera");
-        tk2dCamera component = gameObject.GetComponent<tk2dCamera>();
-        Vector2 vector;
-        vector.x = component.TargetResolution.x / component.NativeResolution.x;
-        float num = this.DashCount / 100f;
-        if (num > 1f)
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        Vector2 resolutionRate;
+        resolutionRate.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        float dashRate = this.DashCount / 100f;
+        if (dashRate > 1f)
         {
-            num = 1f;
+            dashRate = 1f;
         }
-        Transform transform = base.transform.Find("Main/SpeedMeter/Meter_Dash_Min");
-        GameObject gameObject2 = transform.gameObject;
-        if (!gameObject2)
-        {
-            return;
-        }
-        Transform transform2 = base.transform.Find("Main/SpeedMeter/Meter_Dash_Max");
-        GameObject gameObject3 = transform2.gameObject;
-        if (!gameObject3)
+        GameObject dashMinObj = base.transform.Find("Main/SpeedMeter/Meter_Dash_Min").gameObject;
+        if (!dashMinObj)
         {
             return;
         }
-        float num2 = gameObject3.transform.position.x * vector.x + gameObject2.transform.position.x * vector.x;
-        Transform transform3 = base.transform.Find("Main/SpeedMeter/Meter_Dash");
-        GameObject gameObject4 = transform3.gameObject;
-        if (!gameObject4)
+        GameObject dashMaxObj = base.transform.Find("Main/SpeedMeter/Meter_Dash_Max").gameObject;
+        if (!dashMaxObj)
         {
             return;
         }
-        gameObject4.SetActive(true);
-        Vector3 position = gameObject4.transform.position;
-        gameObject4.transform.position = new Vector3(gameObject2.transform.position.x * vector.x, position.y, position.z);
-        Vector3 localScale = gameObject4.transform.localScale;
-        gameObject4.transform.localScale = new Vector3(num, localScale.y, localScale.z);
+        float dashEndsSum = dashMaxObj.transform.position.x * resolutionRate.x + dashMinObj.transform.position.x * resolutionRate.x;
+        GameObject dashObj = base.transform.Find("Main/SpeedMeter/Meter_Dash").gameObject;
+        if (!dashObj)
+        {
+            return;
+        }
+        dashObj.SetActive(true);
+        Vector3 position = dashObj.transform.position;
+        dashObj.transform.position = new Vector3(dashMinObj.transform.position.x * resolutionRate.x, position.y, position.z);
+        Vector3 localScale = dashObj.transform.localScale;
+        dashObj.transform.localScale = new Vector3(dashRate, localScale.y, localScale.z);
     }
 
     public void SetResultGUIActive(bool active)
