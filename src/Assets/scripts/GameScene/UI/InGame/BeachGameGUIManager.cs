@@ -986,70 +986,70 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
 
     public void PointMatchWindowOpen()
     {
-        GameObject gameObject = this.resultGUI.transform.Find("Window").gameObject;
-        tk2dSprite tk2dSprite = (tk2dSprite)gameObject.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
-        string text = "title_3p";
+        GameObject windowObj = this.resultGUI.transform.Find("Window").gameObject;
+        tk2dSprite titleSprite = (tk2dSprite)windowObj.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string titleSpriteName = "title_3p";
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text += "_en";
+            titleSpriteName += "_en";
         }
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text);
-        tk2dSprite = (tk2dSprite)gameObject.transform.Find("TitleNum").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("title_" + Singleton<Game>.Instance.RuleGetPoint.ToString());
-        tk2dSprite = (tk2dSprite)gameObject.transform.Find("Stage").gameObject.GetComponent("tk2dSprite");
-        string text2 = "title_round";
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(titleSpriteName);
+        titleSprite = (tk2dSprite)windowObj.transform.Find("TitleNum").gameObject.GetComponent("tk2dSprite");
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName("title_" + Singleton<Game>.Instance.RuleGetPoint.ToString());
+        titleSprite = (tk2dSprite)windowObj.transform.Find("Stage").gameObject.GetComponent("tk2dSprite");
+        string roundSpriteName = "title_round";
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text2 += "_en";
+            roundSpriteName += "_en";
         }
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text2);
-        GameObject gameObject2 = GameObject.Find("GUICamera");
-        tk2dCamera component = gameObject2.GetComponent<tk2dCamera>();
-        float num = component.TargetResolution.x / component.NativeResolution.x;
-        float num2 = component.TargetResolution.y / component.NativeResolution.y;
-        tk2dSprite tk2dSprite2 = (tk2dSprite)gameObject.transform.Find("StageNum").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName("title_r" + (Singleton<Game>.Instance.GameNowStageNum + 1).ToString());
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(roundSpriteName);
+        GameObject GUICamObj = GameObject.Find("GUICamera");
+        tk2dCamera viewCamera = GUICamObj.GetComponent<tk2dCamera>();
+        float widthRate = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        float heightRate = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
+        tk2dSprite stageNumSprite = (tk2dSprite)windowObj.transform.Find("StageNum").gameObject.GetComponent("tk2dSprite");
+        stageNumSprite.spriteId = stageNumSprite.GetSpriteIdByName("title_r" + (Singleton<Game>.Instance.GameNowStageNum + 1).ToString());
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            Vector3 position = gameObject.transform.Find("StageNum").gameObject.transform.position;
+            Vector3 position = windowObj.transform.Find("StageNum").gameObject.transform.position;
             position.x = 314f;
-            gameObject.transform.Find("StageNum").gameObject.transform.position = position;
+            windowObj.transform.Find("StageNum").gameObject.transform.position = position;
         }
         for (int i = 0; i < 4; i++)
         {
-            string text3 = "Chara0" + i.ToString();
-            GameObject gameObject3 = gameObject.transform.Find(text3).gameObject;
-            tk2dSprite tk2dSprite3 = (tk2dSprite)gameObject3.GetComponent("tk2dSprite");
-            tk2dSprite tk2dSprite4 = (tk2dSprite)gameObject3.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
-            tk2dSprite3.spriteId = tk2dSprite3.GetSpriteIdByName("cosel_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2"));
-            string text4 = string.Empty;
+            string name = "Chara0" + i.ToString();
+            GameObject charObj = windowObj.transform.Find(name).gameObject;
+            tk2dSprite charaSprite = (tk2dSprite)charObj.GetComponent("tk2dSprite");
+            tk2dSprite nameSprite = (tk2dSprite)charObj.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
+            charaSprite.spriteId = charaSprite.GetSpriteIdByName("cosel_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2"));
+            string nameSpriteName = string.Empty;
             if (i == 0)
             {
-                text4 = "cosel_name_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
+                nameSpriteName = "cosel_name_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
             }
             else
             {
-                text4 = "cosel_name_npc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
+                nameSpriteName = "cosel_name_npc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
             }
             if (Application.systemLanguage != SystemLanguage.Japanese)
             {
-                text4 += "_en";
+                nameSpriteName += "_en";
             }
-            tk2dSprite4.spriteId = tk2dSprite4.GetSpriteIdByName(text4);
-            gameObject3.transform.Find("GetFlag").gameObject.SetActive(false);
+            nameSprite.spriteId = nameSprite.GetSpriteIdByName(nameSpriteName);
+            charObj.transform.Find("GetFlag").gameObject.SetActive(false);
             for (int j = 0; j < Singleton<Game>.Instance.TournamentCharaPoint[i]; j++)
             {
                 if (!Singleton<CharacterModelManager>.Instance.GetCharaData(i).FlagCatchSuccess || j != Singleton<Game>.Instance.TournamentCharaPoint[i] - 1)
                 {
-                    GameObject gameObject4 = gameObject3.transform.Find("Flag").gameObject;
+                    GameObject flagObj = charObj.transform.Find("Flag").gameObject;
                     if (j == 0)
                     {
-                        gameObject4.SetActive(true);
+                        flagObj.SetActive(true);
                     }
                     else
                     {
-                        GameObject gameObject5 = Object.Instantiate<GameObject>(gameObject4, gameObject4.transform.position + new Vector3(56f * (float)j * num, 0f, 0f), Quaternion.identity);
-                        gameObject5.transform.parent = gameObject3.transform;
+                        GameObject flagCopy = Object.Instantiate<GameObject>(flagObj, flagObj.transform.position + new Vector3(56f * j * widthRate, 0f, 0f), Quaternion.identity);
+                        flagCopy.transform.parent = charObj.transform;
                     }
                 }
             }
@@ -1077,15 +1077,15 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             if (Singleton<CharacterModelManager>.Instance.GetCharaData(i).FlagCatchSuccess)
             {
                 GameObject flagObj = charObj.transform.Find("Flag").gameObject;
-                int num = Singleton<Game>.Instance.TournamentCharaPoint[i] - 1;
-                if (num == 0)
+                int flagIndex = Singleton<Game>.Instance.TournamentCharaPoint[i] - 1;
+                if (flagIndex == 0)
                 {
                     flagObj.SetActive(true);
                 }
                 else
                 {
-                    GameObject obj = Object.Instantiate<GameObject>(flagObj, flagObj.transform.position + new Vector3(56f * (float)num * widthRate, 0f, 0f), Quaternion.identity);
-                    obj.transform.parent = charObj.transform;
+                    GameObject flagCopy = Object.Instantiate<GameObject>(flagObj, flagObj.transform.position + new Vector3(56f * flagIndex * widthRate, 0f, 0f), Quaternion.identity);
+                    flagCopy.transform.parent = charObj.transform;
                 }
             }
         }
