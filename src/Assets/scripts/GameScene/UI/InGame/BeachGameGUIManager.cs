@@ -1282,25 +1282,25 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                 }
                 return;
             }
-            int num = 0;
-            bool flag = false;
+            int clearCount = 0;
+            bool playerClear = false;
             for (int i = 0; i < 4; i++)
             {
                 if (Singleton<Game>.Instance.TournamentCharaPoint[i] == Singleton<Game>.Instance.RuleGetPoint)
                 {
-                    num++;
+                    clearCount++;
                     if (i == 0)
                     {
-                        flag = true;
+                        playerClear = true;
                     }
                 }
             }
-            if (num > 0 && !flag)
+            if (clearCount > 0 && !playerClear)
             {
                 Singleton<Fade>.Instance.FadeOut(0.5f, base.gameObject, "LoseCompleteFadeOut");
                 return;
             }
-            switch (num)
+            switch (clearCount)
             {
                 case 1:
                     {
@@ -1336,13 +1336,13 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
     public void OpenRetireWindow()
     {
         this.resultGUI.transform.Find("RetireWindow").gameObject.SetActive(true);
-        tk2dSprite tk2dSprite = (tk2dSprite)this.resultGUI.transform.Find("RetireWindow/Window").transform.Find("Title").gameObject.GetComponent("tk2dSprite");
-        string text = "retire_title";
+        tk2dSprite titleSprite = (tk2dSprite)this.resultGUI.transform.Find("RetireWindow/Window").transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string titleSpriteName = "retire_title";
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text += "_en";
+            titleSpriteName += "_en";
         }
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text);
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(titleSpriteName);
         this.resultGUI.transform.Find("NextStage").gameObject.SetActive(false);
     }
 
@@ -1357,10 +1357,10 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         base.transform.Find("Production").gameObject.SetActive(false);
         this.resultGUI.transform.Find("NextCupOpenWindow").gameObject.SetActive(false);
         this.resultGUI.transform.Find("CharaOpenWindow").gameObject.SetActive(false);
-        int num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
-        num += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
-        num += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
-        if (num < 300)
+        int parameterTotal = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
+        parameterTotal += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
+        parameterTotal += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
+        if (parameterTotal < 300)
         {
             this.OpenGrowUpWindow();
         }
