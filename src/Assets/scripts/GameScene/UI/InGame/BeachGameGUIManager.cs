@@ -1428,122 +1428,121 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
     public void OpenNextCupOpenWindow()
     {
         this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
-        GameObject gameObject = this.resultGUI.transform.Find("NextCupOpenWindow").gameObject;
-        gameObject.SetActive(true);
-        tk2dSprite tk2dSprite = (tk2dSprite)this.resultGUI.transform.Find("NextCupOpenWindow/NextLv/Stage_Num").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("thum_lv_" + Singleton<Game>.Instance.OpenStageNum.ToString("D2"));
-        tk2dSprite = (tk2dSprite)this.resultGUI.transform.Find("NextCupOpenWindow/NextLv/Lv_Num").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_d_" + (Singleton<Game>.Instance.OpenStageNum + 1).ToString("D2"));
-        tk2dSprite tk2dSprite2 = (tk2dSprite)gameObject.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
-        string text = "window_title_next_level";
+        GameObject windowObj = this.resultGUI.transform.Find("NextCupOpenWindow").gameObject;
+        windowObj.SetActive(true);
+        tk2dSprite nextLvSprite = (tk2dSprite)this.resultGUI.transform.Find("NextCupOpenWindow/NextLv/Stage_Num").gameObject.GetComponent("tk2dSprite");
+        nextLvSprite.spriteId = nextLvSprite.GetSpriteIdByName("thum_lv_" + Singleton<Game>.Instance.OpenStageNum.ToString("D2"));
+        nextLvSprite = (tk2dSprite)this.resultGUI.transform.Find("NextCupOpenWindow/NextLv/Lv_Num").gameObject.GetComponent("tk2dSprite");
+        nextLvSprite.spriteId = nextLvSprite.GetSpriteIdByName("num_d_" + (Singleton<Game>.Instance.OpenStageNum + 1).ToString("D2"));
+        tk2dSprite titleSprite = (tk2dSprite)windowObj.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string titleSpriteName = "window_title_next_level";
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text += "_en";
+            titleSpriteName += "_en";
         }
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text);
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(titleSpriteName);
         Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
     }
 
     public void OpenCharaOpenWindow()
     {
         this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
-        GameObject gameObject = this.resultGUI.transform.Find("CharaOpenWindow").gameObject;
-        gameObject.SetActive(true);
-        tk2dSprite tk2dSprite = (tk2dSprite)gameObject.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
-        string text = "window_title_get_a_new";
+        GameObject windowObj = this.resultGUI.transform.Find("CharaOpenWindow").gameObject;
+        windowObj.SetActive(true);
+        tk2dSprite titleSprite = (tk2dSprite)windowObj.transform.Find("Title").gameObject.GetComponent("tk2dSprite");
+        string titleSpriteName = "window_title_get_a_new";
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text += "_en";
+            titleSpriteName += "_en";
         }
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(text);
-        tk2dSprite tk2dSprite2 = (tk2dSprite)gameObject.transform.Find("Chara").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite tk2dSprite3 = (tk2dSprite)gameObject.transform.Find("Chara").gameObject.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName("chara_" + ((int)this.mData.openChara).ToString("D2"));
-        string text2 = string.Empty;
-        text2 = "cosel_name_pc_" + ((int)this.mData.openChara).ToString("D2");
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(titleSpriteName);
+        tk2dSprite charaSprite = (tk2dSprite)windowObj.transform.Find("Chara").gameObject.GetComponent("tk2dSprite");
+        tk2dSprite nameSprite = (tk2dSprite)windowObj.transform.Find("Chara").gameObject.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
+        charaSprite.spriteId = charaSprite.GetSpriteIdByName("chara_" + ((int)this.mData.openChara).ToString("D2"));
+        string nameSpriteName = "cosel_name_pc_" + ((int)this.mData.openChara).ToString("D2");
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text2 += "_en";
+            nameSpriteName += "_en";
         }
-        tk2dSprite3.spriteId = tk2dSprite3.GetSpriteIdByName(text2);
+        nameSprite.spriteId = nameSprite.GetSpriteIdByName(nameSpriteName);
         Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
     }
 
     public void OpenGrowUpWindow()
     {
         this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
-        GameObject gameObject = this.resultGUI.transform.Find("GrowUp").gameObject;
-        gameObject.SetActive(true);
-        int num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpSpeed;
-        if (num > 100)
+        GameObject windowObj = this.resultGUI.transform.Find("GrowUp").gameObject;
+        windowObj.SetActive(true);
+        int grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpSpeed;
+        if (grownParameter > 100)
         {
             Singleton<Game>.Instance.growUpSpeed = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed - Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
         }
-        num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpAcceleration;
-        if (num > 100)
+        grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpAcceleration;
+        if (grownParameter > 100)
         {
             Singleton<Game>.Instance.growUpAcceleration = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele - Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
         }
-        num = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpReflection;
-        if (num > 100)
+        grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpReflection;
+        if (grownParameter > 100)
         {
             Singleton<Game>.Instance.growUpReflection = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection - Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
         }
         Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpSpeed;
         Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpAcceleration;
         Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpReflection;
-        tk2dSprite tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Charactor_00").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("getnew_" + Singleton<Game>.Instance.IsUseCharaType.ToString("D2"));
-        tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/MaxSpeed/UpNum_00").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpSpeed.ToString("D1"));
-        tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Acceleration/UpNum_00").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpAcceleration.ToString("D1"));
-        tk2dSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Reflection/UpNum_00").gameObject.GetComponent("tk2dSprite");
-        tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpReflection.ToString("D1"));
-        tk2dSprite tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/Title").gameObject.GetComponent("tk2dSprite");
-        string text = string.Empty;
+        tk2dSprite charaWindowSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Charactor_00").gameObject.GetComponent("tk2dSprite");
+        charaWindowSprite.spriteId = charaWindowSprite.GetSpriteIdByName("getnew_" + Singleton<Game>.Instance.IsUseCharaType.ToString("D2"));
+        charaWindowSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/MaxSpeed/UpNum_00").gameObject.GetComponent("tk2dSprite");
+        charaWindowSprite.spriteId = charaWindowSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpSpeed.ToString("D1"));
+        charaWindowSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Acceleration/UpNum_00").gameObject.GetComponent("tk2dSprite");
+        charaWindowSprite.spriteId = charaWindowSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpAcceleration.ToString("D1"));
+        charaWindowSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Reflection/UpNum_00").gameObject.GetComponent("tk2dSprite");
+        charaWindowSprite.spriteId = charaWindowSprite.GetSpriteIdByName("num_e_" + Singleton<Game>.Instance.growUpReflection.ToString("D1"));
+        tk2dSprite titleSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/Title").gameObject.GetComponent("tk2dSprite");
+        string titleSpriteName = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text = "window_title_growup_en";
+            titleSpriteName = "window_title_growup_en";
         }
         else
         {
-            text = "window_title_growup_jp";
+            titleSpriteName = "window_title_growup_jp";
         }
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text);
-        tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/MaxSpeed").gameObject.GetComponent("tk2dSprite");
-        string text2 = string.Empty;
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(titleSpriteName);
+        titleSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/MaxSpeed").gameObject.GetComponent("tk2dSprite");
+        string speedSpriteName = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text2 = "chara_para_titile_maxspeed";
+            speedSpriteName = "chara_para_titile_maxspeed";
         }
         else
         {
-            text2 = "chara_para_titile_maxspeed_jp";
+            speedSpriteName = "chara_para_titile_maxspeed_jp";
         }
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text2);
-        tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Acceleration").gameObject.GetComponent("tk2dSprite");
-        string text3 = string.Empty;
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(speedSpriteName);
+        titleSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Acceleration").gameObject.GetComponent("tk2dSprite");
+        string acceleSpriteName = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text3 = "chara_para_titile_acceleration";
+            acceleSpriteName = "chara_para_titile_acceleration";
         }
         else
         {
-            text3 = "chara_para_titile_acceleration_jp";
+            acceleSpriteName = "chara_para_titile_acceleration_jp";
         }
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text3);
-        tk2dSprite2 = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Reflection").gameObject.GetComponent("tk2dSprite");
-        string text4 = string.Empty;
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(acceleSpriteName);
+        titleSprite = (tk2dSprite)base.transform.Find("Result/GrowUp/CharaWindow/Reflection").gameObject.GetComponent("tk2dSprite");
+        string reflectionSpriteName = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            text4 = "chara_para_titile_reflection";
+            reflectionSpriteName = "chara_para_titile_reflection";
         }
         else
         {
-            text4 = "chara_para_titile_reflection_jp";
+            reflectionSpriteName = "chara_para_titile_reflection_jp";
         }
-        tk2dSprite2.spriteId = tk2dSprite2.GetSpriteIdByName(text4);
+        titleSprite.spriteId = titleSprite.GetSpriteIdByName(reflectionSpriteName);
         Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
     }
 
