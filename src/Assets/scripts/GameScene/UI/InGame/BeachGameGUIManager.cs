@@ -386,12 +386,12 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             {
                 if (!this.analogFlag)
                 {
-                    float num = Input.gyro.gravity.x * 180f / 3.14159274f;
+                    float tiltAngle = Input.gyro.gravity.x * 180f / Mathf.PI;
                     if (!Application.isEditor)
                     {
-                        if ((num >= this.accelerationAngle[0] || num <= -this.accelerationAngle[0]) && num < this.accelerationAngle[1] && num > -this.accelerationAngle[1])
+                        if ((tiltAngle >= this.accelerationAngle[0] || tiltAngle <= -this.accelerationAngle[0]) && tiltAngle < this.accelerationAngle[1] && tiltAngle > -this.accelerationAngle[1])
                         {
-                            this.charaManager.AddAngle(0, num * this.angleCoefficient * Time.deltaTime);
+                            this.charaManager.AddAngle(0, tiltAngle * this.angleCoefficient * Time.deltaTime);
                         }
                         else
                         {
