@@ -911,7 +911,7 @@ public class Player2 : MonoBehaviour
 		
 		mVibrationWaitTime = DefineTable.Instance.GameParame.GetMoveTimerRate( runSpeed );
 		
-		if ( charIndex == 0 && runSpeed != 0.0f )
+		if ( charIndex == PLAYER_INDEX && runSpeed != 0.0f )
 		{
 		    if (  ( mNowState == PlayerState.Standby ) ||
 		          ( mNowState == PlayerState.StartDush )||
@@ -1142,7 +1142,7 @@ public class Player2 : MonoBehaviour
                         break;
                 }
                 
-                if ( charIndex == 0 )
+                if ( charIndex == PLAYER_INDEX )
                 {
                     Debug.Log( "anim:animDushState:" + str );
                 }
@@ -1211,7 +1211,7 @@ public class Player2 : MonoBehaviour
 	    else
 	    {
 
-            if ( charIndex == 0 )
+            if ( charIndex == PLAYER_INDEX )
             {
                 if ( mAnimator.GetFloat("animStepSE") >= 0.85f )
                 {
@@ -1617,7 +1617,7 @@ public class Player2 : MonoBehaviour
 
 	    mAnimator.SetBool( "animStartDush", true );
 
-        if ( charIndex != 0 )
+        if ( charIndex != PLAYER_INDEX )
         {
             mAnimator.SetInteger( "animStartAngleState", 1 );
         }
@@ -1697,11 +1697,11 @@ public class Player2 : MonoBehaviour
 			    
                 mNowState = PlayerState.Dush;
                 
-                if ( charIndex != 0 )
+                if ( charIndex != PLAYER_INDEX )
                 {
                     runSpeed = NPCStartDushSpeed;
                 }
-                if ( charIndex == 0 )
+                if ( charIndex == PLAYER_INDEX )
                 {
                     if (BeachGameGUIManager.Instance.analogFlag == true)
                     {
@@ -1725,7 +1725,7 @@ public class Player2 : MonoBehaviour
 	{
 	    yield return new WaitForSeconds( 0.5f );
 
-        if ( charIndex == 0 && Game.Instance.SelectCupType == Mission.CupType.Standard )
+        if ( charIndex == PLAYER_INDEX && Game.Instance.SelectCupType == Mission.CupType.Standard )
         {
             // 現在対象のフラッグ
             int nowFlag = -1;
@@ -1895,7 +1895,7 @@ public class Player2 : MonoBehaviour
 
 	    float length = 1.5f - runSpeed;
 
-	    if ( charIndex == 0 )
+	    if ( charIndex == PLAYER_INDEX )
 	    {
 		    int nowVal = BeachGameGUIManager.Instance.CountLeft;
 		    int nowValB = BeachGameGUIManager.Instance.CountRight;
@@ -1923,7 +1923,7 @@ public class Player2 : MonoBehaviour
 
 	    float length = 1.5f - runSpeed;
 
-	    if ( charIndex == 0 )
+	    if ( charIndex == PLAYER_INDEX )
 	    {
 		    int nowVal = BeachGameGUIManager.Instance.CountLeft;
 		    int nowValB = BeachGameGUIManager.Instance.CountRight;
@@ -2214,7 +2214,7 @@ public class Player2 : MonoBehaviour
         
         mAnimator.SetBool("animSwimToBound", true);
         
-        if ( charIndex == 0 )
+        if ( charIndex == PLAYER_INDEX )
         {
             Debug.Log( "anim:animMogakuToTreadWater" );
         }
@@ -2236,7 +2236,7 @@ public class Player2 : MonoBehaviour
         
         mAnimator.SetBool( "animMogakuToTreadWater", false );
         
-        if ( charIndex == 0 )
+        if ( charIndex == PLAYER_INDEX )
         {
             Debug.Log( "anim:animMogakuToTreadWater" );
         }
@@ -2358,7 +2358,7 @@ public class Player2 : MonoBehaviour
 				
 				for( int i = 0; i < CharacterModelManager.Instance.CharaNowNum; i++ )
 				{
-				    if ( i == 0 )
+				    if ( i == PLAYER_INDEX )
 				    {
     				    continue;
     				}
@@ -2975,7 +2975,7 @@ public class Player2 : MonoBehaviour
     		            mAnimator.SetBool( "animDushToSwim", true );
     		            mAnimator.SetBool( "animSwimToDush", false );
     		            
-    		            if ( charIndex == 0 )
+    		            if ( charIndex == PLAYER_INDEX )
     		            {
     		                Debug.Log( "anim:animDushToSwim" );
     		            }
@@ -3048,7 +3048,7 @@ public class Player2 : MonoBehaviour
                         
                         mSwimTreadWater = true;
                         
-			            if ( charIndex == 0 )
+			            if ( charIndex == PLAYER_INDEX )
 			            {
 			                Debug.Log( "anim:animSwimToTreadWater" );
 			            }
@@ -3065,7 +3065,7 @@ public class Player2 : MonoBehaviour
                         
 		                mSwimTreadWaterTimer = 0;
 
-			            if ( charIndex == 0 )
+			            if ( charIndex == PLAYER_INDEX )
 			            {
 			                Debug.Log( "anim:animTreadWaterToOyogi" );
 			            }
@@ -3082,7 +3082,7 @@ public class Player2 : MonoBehaviour
                         
 		                mSwimTreadWaterTimer = 0;
 
-			            if ( charIndex == 0 )
+			            if ( charIndex == PLAYER_INDEX )
 			            {
 			                Debug.Log( "anim:animSwimToDush" + mHitYpos );
 			            }
@@ -3184,7 +3184,7 @@ public class Player2 : MonoBehaviour
 
 	    StartCoroutine("JumpStartWait");
 	    
-		if ( charIndex == 0 )
+		if ( charIndex == PLAYER_INDEX )
 		{
 		    Debug.Log( "anim:animJumpStart" );
 		}
@@ -3236,7 +3236,7 @@ public class Player2 : MonoBehaviour
 		            mSwimVal = 0.0f;
 		            mSwimTime = 0.0f;
 		            
-		            if ( charIndex == 0 )
+		            if ( charIndex == PLAYER_INDEX )
 		            {
 		                Debug.Log( "anim:animDushToTreadWater" );
 		            }
@@ -4170,7 +4170,7 @@ public class Player2 : MonoBehaviour
                         mAnimator.SetBool( "animFallToTreadWater", false );
                         mAnimator.SetBool( "animSwimToDush", false );
 
-			            if ( charIndex == 0 )
+			            if ( charIndex == PLAYER_INDEX )
 			            {
 			                Debug.Log( "anim:animFall" );
 			            }
@@ -4216,7 +4216,7 @@ public class Player2 : MonoBehaviour
                                 
                                 mAnimator.SetBool( "animFall", false );
                                 
-                                if ( charIndex == 0 )
+                                if ( charIndex == PLAYER_INDEX )
                                 {
                                     Debug.Log( "anim:animFallToTreadWater" );
                                 }
@@ -4226,7 +4226,7 @@ public class Player2 : MonoBehaviour
                         {
                             mAnimator.SetBool( "animFallEnd", true );
                             mAnimator.SetBool( "animFall", false );
-				            if ( charIndex == 0 )
+				            if ( charIndex == PLAYER_INDEX )
 				            {
 				                Debug.Log( "anim:animFallEnd" );
 				            }
