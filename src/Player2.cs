@@ -606,7 +606,7 @@ public class Player2 : MonoBehaviour
         mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_body00", typeof(Texture)) as Texture;
 
 
-        float aspect        = (float)Screen.width / (float)Screen.height;
+        float aspect        = (float)Screen.width / Screen.height;
 
         float fitAspect     = 16.0f / 9.0f;
 
@@ -693,7 +693,7 @@ public class Player2 : MonoBehaviour
 		    mushRate = 2.0f;
 		}
 
-        NPCStamina = NPCStaminaMax = (int)( (float)NPCStaminaBase * (float)NPCStaminaRate * Random.Range( 0.5f, 1.5f ) ) * mushRate;
+        NPCStamina = NPCStaminaMax = (int)( NPCStaminaBase * NPCStaminaRate * Random.Range( 0.5f, 1.5f ) ) * mushRate;
 		
 		NPCCoolTimeFlg = false;
 		
@@ -1199,9 +1199,9 @@ public class Player2 : MonoBehaviour
                 }
             }
             
-            if ( (int)Game.Instance.GameProgression < rank )
+            if ( Game.Instance.GameProgression < rank )
             {
-                Game.Instance.GameProgression = (int)rank;
+                Game.Instance.GameProgression = rank;
             }
         }
 
@@ -1443,7 +1443,7 @@ public class Player2 : MonoBehaviour
 
         if ( Game.Instance.GameProgression < rank )
         {
-            Game.Instance.GameProgression = (int)rank;
+            Game.Instance.GameProgression = rank;
         }
         
 		if ( mNowState == PlayerState.Dush ||
