@@ -562,9 +562,7 @@ public class Player2 : MonoBehaviour
 
 		Debug.Log( "useCharaType " + useCharaType );
 
-        int num = (int)useCharaType;
-
-        string str = "pc" + num.ToString("D2");
+        string pcName = "pc" + ((int)useCharaType).ToString("D2");
 
         Renderer rend;
 
@@ -574,7 +572,7 @@ public class Player2 : MonoBehaviour
 
         mate = rend.materials[0];
 
-        mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_hair00", typeof(Texture)) as Texture;
+        mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_hair00", typeof(Texture)) as Texture;
 	    
         rend = transform.Find(mStringPCNum).transform.Find("body").GetComponent<Renderer>();
 
@@ -585,11 +583,11 @@ public class Player2 : MonoBehaviour
 	        
 	        if ( i == mFaceMaterialIndex )
 	        {
-	            mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_face00", typeof(Texture)) as Texture;
+	            mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_face00", typeof(Texture)) as Texture;
 	        }
             else
 	        {
-	            mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_body00", typeof(Texture)) as Texture;
+	            mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_body00", typeof(Texture)) as Texture;
 	        }
 	    }
 
@@ -597,13 +595,13 @@ public class Player2 : MonoBehaviour
 
         mate = rend.materials[0];
 
-        mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_body00", typeof(Texture)) as Texture;
+        mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_body00", typeof(Texture)) as Texture;
 
         rend = transform.Find(mStringPCNum).transform.Find("hand_01").GetComponent<Renderer>();
 
         mate = rend.materials[0];
 
-        mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_body00", typeof(Texture)) as Texture;
+        mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_body00", typeof(Texture)) as Texture;
 
 
         float aspect        = (float)Screen.width / Screen.height;
@@ -2891,9 +2889,7 @@ public class Player2 : MonoBehaviour
     {
         Material mate = faceRenderer.materials[ mFaceMaterialIndex ];
 	    
-	    int num = (int)useCharaType;
-	
-        string str = "pc" + num.ToString("D2");
+        string pcName = "pc" + ((int)useCharaType).ToString("D2");
 
         switch( face )
         {
@@ -2904,17 +2900,17 @@ public class Player2 : MonoBehaviour
 
         case FaceType.Happy:
         	
-	        mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_face01", typeof(Texture)) as Texture;
+	        mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_face01", typeof(Texture)) as Texture;
             break;
 
         case FaceType.Happier:
         	
-	        mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_face02", typeof(Texture)) as Texture;
+	        mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_face02", typeof(Texture)) as Texture;
             break;
 
         case FaceType.Bad:
         	
-	        mate.mainTexture = Resources.Load("Texture/Character/" + str + "/" + str + "_face03", typeof(Texture)) as Texture;
+	        mate.mainTexture = Resources.Load("Texture/Character/" + pcName + "/" + pcName + "_face03", typeof(Texture)) as Texture;
             break;
 
         default:
@@ -2929,9 +2925,9 @@ public class Player2 : MonoBehaviour
         modelObj.transform.Find( "hand_00" ).gameObject.SetActive( false );
         modelObj.transform.Find( "hand_01" ).gameObject.SetActive( false );
         
-        string str = "hand_0" + (int)type;
+        string handName = "hand_0" + (int)type;
         
-        modelObj.transform.Find( str ).gameObject.SetActive( true );
+        modelObj.transform.Find( handName ).gameObject.SetActive( true );
     }
     
 	public enum FaceType
