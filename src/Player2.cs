@@ -1089,63 +1089,63 @@ public class Player2 : MonoBehaviour
 		    
 		    int animType = mAnimator.GetInteger( "animDushState" );
 		    
-		    int my = 0;
+		    int dushState = 0;
 		    while( true )
 		    {
-		        if ( runSpeed <= mDushMotionRate[ my ] )
+		        if ( runSpeed <= mDushMotionRate[ dushState ] )
 		        {
 		            break;
 		        }
 		        
-		        my++;
+		        dushState++;
 		        
-		        if ( my == 3 )
+		        if ( dushState == 3 )
 		        {
 		            break;
 		        }
 		    }
 		    
-		    if ( animType != my &&
+		    if ( animType != dushState &&
 		         mNowState < PlayerState.Jump &&
 		         !mAnimator.GetBool( "animStaggersFlg" )
 		        )
 		    {
     		    float time = mAnimator.GetFloat( "animDushMotionTime" );
 
-                mAnimator.SetInteger( "animDushState", my );
+                mAnimator.SetInteger( "animDushState", dushState );
 			    
-			    string str = string.Empty;
+			    string motionName = string.Empty;
 			    
-			    if ( mHitYpos < -0.2f && my >= 2 )
+			    if ( mHitYpos < -0.2f && dushState >= 2 )
 			    {
-			        my = 1;
+			        dushState = 1;
 			    }
 			    
-                switch( my )
+                switch( dushState )
                 {
                     case 0:
-                        str = "walk";
+                        motionName = "walk";
                         break;
                     case 1:
-                        str = "dush_low";
+                        motionName = "dush_low";
                         break;
                     case 2:
-                        str = "dush";
+                        motionName = "dush";
                         break;
                     case 3:
-                        str = "dush_hight";
+                        motionName = "dush_hight";
                         break;
                     default:
-                        str = "dush";
+                        motionName = "dush";
                         break;
                 }
                 
                 if ( charIndex == PLAYER_INDEX )
                 {
-                    Debug.Log( "anim:animDushState:" + str );
+                    Debug.Log( "anim:animDushState:" + motionName );
                 }
                 
-                mAnimator.CrossFade( str, 0.45f, -1, time );
+                mAnimator.CrossFade( motionName, 0.45f, -1, time );
 
 		    }
 
@@ -1625,14 +1625,14 @@ public class Player2 : MonoBehaviour
 	    {
 	        if ( mAnimator.GetFloat( "animStartTurnChange" ) < 1.0f && !fAnimStartTurnChange )
 	        {
-	        	float I = Mathf.Atan2( Input.gyro.gravity.y, Input.gyro.gravity.x ) * 180.0f / Mathf.PI + 90.0f;
+	        	float tiltAngle = Mathf.Atan2( Input.gyro.gravity.y, Input.gyro.gravity.x ) * 180.0f / Mathf.PI + 90.0f;
 
-				if ( I >= 5.0f ) 
+				if ( tiltAngle >= 5.0f ) 
 				{
 		            mAnimator.SetInteger( "animStartAngleState", 1 );
 	        		rotateSucces = true;
 				}
-				else if ( I <= -5.0f ) 
+				else if ( tiltAngle <= -5.0f ) 
 				{
 		            mAnimator.SetInteger( "animStartAngleState", 2 );
 	        		rotateSucces = true;
@@ -1859,8 +1859,8 @@ public class Player2 : MonoBehaviour
 
 
 		
-		float vec = oldAngle - transform.localEulerAngles.y; 
-        if ( ( vec >= 0.1f || vec <= -0.1f ) && runSpeed <= 0.0f )
+		float angleDelta = oldAngle - transform.localEulerAngles.y; 
+        if ( ( angleDelta >= 0.1f || angleDelta <= -0.1f ) && runSpeed <= 0.0f )
         {
 			mAnimator.SetBool( "animTurnFlg", true );
 			
@@ -1895,10 +1895,10 @@ public class Player2 : MonoBehaviour
 
 	    if ( charIndex == PLAYER_INDEX )
 	    {
-		    int nowVal = BeachGameGUIManager.Instance.CountLeft;
-		    int nowValB = BeachGameGUIManager.Instance.CountRight;
+		    int countLeft = BeachGameGUIManager.Instance.CountLeft;
+		    int countRight = BeachGameGUIManager.Instance.CountRight;
 		    
-		    if ( System.Math.Abs( nowVal - nowValB ) >= 2 )
+		    if ( System.Math.Abs( countLeft - countRight ) >= 2 )
 		    {
 		        length = 1.5f;
 		    }
@@ -1923,10 +1923,10 @@ public class Player2 : MonoBehaviour
 
 	    if ( charIndex == PLAYER_INDEX )
 	    {
-		    int nowVal = BeachGameGUIManager.Instance.CountLeft;
-		    int nowValB = BeachGameGUIManager.Instance.CountRight;
+		    int countLeft = BeachGameGUIManager.Instance.CountLeft;
+		    int countRight = BeachGameGUIManager.Instance.CountRight;
 		    
-		    if ( System.Math.Abs( nowVal - nowValB ) >= 2 )
+		    if ( System.Math.Abs( countLeft - countRight ) >= 2 )
 		    {
 		        length = 1.5f;
 		    }
@@ -1952,11 +1952,11 @@ public class Player2 : MonoBehaviour
 		    return;
 		}
         
-        float hitpos = 1.0f;
+        float turnRate = 1.0f;
         
         if ( mRunningCatchFailedPenalty == true )
         {
-            hitpos = 0.5f;
+            turnRate = 0.5f;
         }
         
         Vector3 vec = transform.localPosition - mNPCTargetPos;
@@ -1969,7 +1969,7 @@ public class Player2 : MonoBehaviour
 	    }
 	    else
 	    {
-		    transform.rotation = Quaternion.Slerp( transform.rotation, Quaternion.LookRotation( pos - transform.position ), time * hitpos );
+		    transform.rotation = Quaternion.Slerp( transform.rotation, Quaternion.LookRotation( pos - transform.position ), time * turnRate );
             mNewAngle = transform.localEulerAngles.y;
         }
 	}
@@ -2820,7 +2820,7 @@ public class Player2 : MonoBehaviour
 	    }
 	}
 
-	public void StartResult( bool result )
+	public void StartResult( bool win )
 	{
 	    mNowState = PlayerState.Result;
 	    
@@ -2831,7 +2831,7 @@ public class Player2 : MonoBehaviour
 
 	    mResultCamera = null;
 
-	    if ( result == true )
+	    if ( win == true )
 	    {
 		    mAnimator.Play( "Win" );
 
