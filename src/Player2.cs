@@ -3902,10 +3902,10 @@ public class Player2 : MonoBehaviour
 
             ang *= Mathf.Deg2Rad;
                 
-            float bsin = Mathf.Sqrt( vec.x * vec.x + vec.z * vec.z ) * 3.5f;
+            float pushSpeed = Mathf.Sqrt( vec.x * vec.x + vec.z * vec.z ) * 3.5f;
             
-            pos.x -= Mathf.Sin( ang ) * bsin * Time.deltaTime;
-            pos.z -= Mathf.Cos( ang ) * bsin * Time.deltaTime;
+            pos.x -= Mathf.Sin( ang ) * pushSpeed * Time.deltaTime;
+            pos.z -= Mathf.Cos( ang ) * pushSpeed * Time.deltaTime;
             
             transform.localPosition = pos;
         }
@@ -3973,10 +3973,10 @@ public class Player2 : MonoBehaviour
 
             ang *= Mathf.Deg2Rad;
             
-            float bsin = Mathf.Sqrt( vec.x * vec.x + vec.z * vec.z );
+            float pushSpeed = Mathf.Sqrt( vec.x * vec.x + vec.z * vec.z );
 
-            pos.x -= Mathf.Sin( ang ) * bsin * Time.deltaTime;
-            pos.z -= Mathf.Cos( ang ) * bsin * Time.deltaTime;
+            pos.x -= Mathf.Sin( ang ) * pushSpeed * Time.deltaTime;
+            pos.z -= Mathf.Cos( ang ) * pushSpeed * Time.deltaTime;
             
             transform.localPosition = pos;
         }
@@ -4078,21 +4078,21 @@ public class Player2 : MonoBehaviour
                 }
             }
             
-            Vector3 beli = mCollisionOldPos;
+            Vector3 groundPos = mCollisionOldPos;
             
             if ( nowPos.y > -10.0f )
             {
                 mCollisionOldPos = nowPos;
-                beli = nowPos;
+                groundPos = nowPos;
             }
 
-            mDownHeight = transform.position.y - beli.y;
+            mDownHeight = transform.position.y - groundPos.y;
             
             Vector3 AddPos = transform.position;
             
-            AddPos.y = beli.y;
+            AddPos.y = groundPos.y;
             
-            mHitYpos = beli.y;
+            mHitYpos = groundPos.y;
             
             if ( mSwimState == swimState.ToSwim )
             {
@@ -4189,14 +4189,14 @@ public class Player2 : MonoBehaviour
 	            
 	            AddPos.y = transform.position.y + mDownVelocity.y * Time.deltaTime;
 	            
-	            mDownHeight = AddPos.y - beli.y;
+	            mDownHeight = AddPos.y - groundPos.y;
 	            
 	            if ( mDownHeight < 0.0f )
 	            {
 	                if ( transform.position.y < 0.1f )
 	                {
 		                mDownState = downState.Run;
-		                AddPos.y = beli.y;
+		                AddPos.y = groundPos.y;
                         if ( AddPos.y < mSwimDepth )
                         {
                             if ( !mAnimator.GetBool( "animFallToTreadWater" ) )
@@ -4279,14 +4279,14 @@ public class Player2 : MonoBehaviour
 			    if (  mNowState == PlayerState.RunningCatchEnd &&
 			         mAnimator.GetFloat( "animRunnigCatchEndWait" ) < 1.0f )
 			    {
-	                Vector3 postest = transform.Find(mStringPCNum).transform.Find("koshi1").gameObject.transform.position;
+	                Vector3 waistPos = transform.Find(mStringPCNum).transform.Find("koshi1").gameObject.transform.position;
 			
-	                Vector3 testvec = mOldDemoPos - postest;
+	                Vector3 waistMove = mOldDemoPos - waistPos;
 
-	                float tl = Mathf.Sqrt( testvec.x * testvec.x + testvec.z * testvec.z );
+	                float waistMoveLength = Mathf.Sqrt( waistMove.x * waistMove.x + waistMove.z * waistMove.z );
 	                
-	                vec.x -= Mathf.Sin( ang ) * tl;
-	                vec.z -= Mathf.Cos( ang ) * tl;
+	                vec.x -= Mathf.Sin( ang ) * waistMoveLength;
+	                vec.z -= Mathf.Cos( ang ) * waistMoveLength;
 	            }
 	            else if ( mNowState == PlayerState.SwimmingCatchEnd )
 	            {
@@ -4361,14 +4361,14 @@ public class Player2 : MonoBehaviour
 			        if (  mNowState == PlayerState.RunningCatchEnd &&
 			             mAnimator.GetFloat( "animRunnigCatchEndWait" ) < 1.0f )
 			        {
-	                    Vector3 postest = transform.Find(mStringPCNum).transform.Find("koshi1").gameObject.transform.position;
+	                    Vector3 waistPos = transform.Find(mStringPCNum).transform.Find("koshi1").gameObject.transform.position;
 			
-	                    Vector3 testvec = mOldDemoPos - postest;
+	                    Vector3 waistMove = mOldDemoPos - waistPos;
 
-	                    float tl = Mathf.Sqrt( testvec.x * testvec.x + testvec.z * testvec.z );
+	                    float waistMoveLength = Mathf.Sqrt( waistMove.x * waistMove.x + waistMove.z * waistMove.z );
 	                    
-	                    vec.x -= Mathf.Sin( ang ) * tl;
-	                    vec.z -= Mathf.Cos( ang ) * tl;
+	                    vec.x -= Mathf.Sin( ang ) * waistMoveLength;
+	                    vec.z -= Mathf.Cos( ang ) * waistMoveLength;
 	                }
 	                else if ( mNowState == PlayerState.SwimmingCatchEnd )
 	                {
