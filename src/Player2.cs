@@ -1604,9 +1604,7 @@ public class Player2 : MonoBehaviour
 
 	    bool rotateSucces = false;
 
-	    float Reflection = mParameterReflectionAll;
-	    
-        float waittime = ( 1.0f - Reflection / 100.0f ) * ReflectionWaitTime;
+        float waittime = ( 1.0f - mParameterReflectionAll / 100.0f ) * ReflectionWaitTime;
         
 	    yield return new WaitForSeconds( waittime );
 	    
@@ -2165,9 +2163,7 @@ public class Player2 : MonoBehaviour
 	    {
 		    mStumbleFlag = true;
 
-		    float Reflection = mParameterReflectionAll;
-		    
-	        mStumbleTime = ( 1 - Reflection / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
+	        mStumbleTime = ( 1 - mParameterReflectionAll / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
 
             if ( mSwimState != swimState.Run )
             {
@@ -2204,9 +2200,7 @@ public class Player2 : MonoBehaviour
 	{
 	    mStumbleFlag = true;
 
-	    float Reflection = mParameterReflectionAll;
-	    
-        mStumbleTime = ( 1 - Reflection / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
+        mStumbleTime = ( 1 - mParameterReflectionAll / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
 
         mStumbleSpeed = MaxSpeed * runSpeed;
         
@@ -2224,9 +2218,7 @@ public class Player2 : MonoBehaviour
 	{
 	    mStumbleFlag = true;
 
-	    float Reflection = mParameterReflectionAll;
-	    
-        mStumbleTime = ( 1 - Reflection / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
+        mStumbleTime = ( 1 - mParameterReflectionAll / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
 
         mStumbleSpeed = MaxSpeed * runSpeed;
 
@@ -2535,11 +2527,11 @@ public class Player2 : MonoBehaviour
 	            {
 		            FlagToHand();
                     if(mTargetFlagNum == 0) 
-                    	{GameObject obj = transform.Find("/buoy0/buoy_null/flag_00").gameObject; obj.SetActive(false);}
+                    	{transform.Find("/buoy0/buoy_null/flag_00").gameObject.SetActive(false);}
                     if(mTargetFlagNum == 1) 
-                    	{GameObject obj = transform.Find("/buoy1/buoy_null/flag_00").gameObject; obj.SetActive(false);}
+                    	{transform.Find("/buoy1/buoy_null/flag_00").gameObject.SetActive(false);}
                     if(mTargetFlagNum == 2) 
-                    	{GameObject obj = transform.Find("/buoy2/buoy_null/flag_00").gameObject; obj.SetActive(false);}
+                    	{transform.Find("/buoy2/buoy_null/flag_00").gameObject.SetActive(false);}
                 }
                 
                 fCatchFlag = true;
@@ -3802,9 +3794,7 @@ public class Player2 : MonoBehaviour
             {
 		        mStumbleFlag = true;
 
-			    float Reflection = mParameterReflectionAll;
-			    
-		        mStumbleTime = ( 1 - Reflection / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
+		        mStumbleTime = ( 1 - mParameterReflectionAll / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
                 mStumbleSpeed = MaxSpeed * runSpeed;
 
                 ChangeHandType( HandType.Hand00 );
@@ -3827,9 +3817,7 @@ public class Player2 : MonoBehaviour
             {
 		        mStumbleFlag = true;
 
-			    float Reflection = mParameterReflectionAll;
-			    
-		        mStumbleTime = ( 1 - Reflection / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
+		        mStumbleTime = ( 1 - mParameterReflectionAll / 100.0f ) * StumbleTimeRange + StumbleTimeBase;
                 mStumbleSpeed = MaxSpeed * runSpeed;
 
                 ChangeHandType( HandType.Hand00 );
