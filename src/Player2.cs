@@ -1014,19 +1014,19 @@ public class Player2 : MonoBehaviour
 		}
 		ang *= Mathf.Deg2Rad;
 		
-		float TurnEnd = 1.0f;
+		float speedRate = 1.0f;
 		
 		if ( mHitYpos < -0.2f && mNowState != PlayerState.Jump )
 		{
-		    TurnEnd = 0.5f;
+		    speedRate = 0.5f;
 		}
 		if ( mSwimState != swimState.Run )
 		{
-		    TurnEnd = swimSpeedDownRate;
+		    speedRate = swimSpeedDownRate;
 		}
 		if ( mNowState == PlayerState.SwimmingCatch || mNowState == PlayerState.SwimmingCatchEnd )
 		{
-		    TurnEnd = 0.0f;
+		    speedRate = 0.0f;
 		}
 		if ( charIndex == PLAYER_INDEX && BeachGameGUIManager.Instance.boostTime == true )
 		{
@@ -1046,8 +1046,8 @@ public class Player2 : MonoBehaviour
 		        mushRate = 0.0f;
 		    }
 		    
-		    pos.x += Mathf.Sin( ang ) * MaxSpeed * mushRate * TurnEnd * Time.deltaTime;
-		    pos.z += Mathf.Cos( ang ) * MaxSpeed * mushRate * TurnEnd * Time.deltaTime;
+		    pos.x += Mathf.Sin( ang ) * MaxSpeed * mushRate * speedRate * Time.deltaTime;
+		    pos.z += Mathf.Cos( ang ) * MaxSpeed * mushRate * speedRate * Time.deltaTime;
 		    
 		    if(mNowState==PlayerState.Swim)
 		    {
@@ -1061,8 +1061,8 @@ public class Player2 : MonoBehaviour
 		    {
                 mAnimator.speed = 1.0f;
 			}
-		    pos.x += Mathf.Sin( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
-		    pos.z += Mathf.Cos( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
+		    pos.x += Mathf.Sin( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
+		    pos.z += Mathf.Cos( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
 	    }
 	    
 	    transform.localPosition = pos;
@@ -4252,16 +4252,16 @@ public class Player2 : MonoBehaviour
 
 	            ang *= Mathf.Deg2Rad;
 	            
-	            float TurnEnd = 1.0f;
+	            float speedRate = 1.0f;
 	            
 	            if ( mNowState == PlayerState.Swim )
 	            {
-	                TurnEnd = swimSpeedDownRate;
+	                speedRate = swimSpeedDownRate;
 	            }
 
 			    if ( mNowState >= PlayerState.Dush && charIndex == PLAYER_INDEX && BeachGameGUIManager.Instance.boostTime == true )
 			    {
-			        TurnEnd += 0.25f;
+			        speedRate += 0.25f;
 			    }
 
 			    if (  mNowState == PlayerState.RunningCatchEnd &&
@@ -4278,13 +4278,13 @@ public class Player2 : MonoBehaviour
 	            }
 	            else if ( mNowState == PlayerState.SwimmingCatchEnd )
 	            {
-	                vec.x -= Mathf.Sin( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
-	                vec.z -= Mathf.Cos( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
+	                vec.x -= Mathf.Sin( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
+	                vec.z -= Mathf.Cos( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
 	            }
 	            else
 	            {
-	                vec.x -= Mathf.Sin( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
-	                vec.z -= Mathf.Cos( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
+	                vec.x -= Mathf.Sin( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
+	                vec.z -= Mathf.Cos( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
 	            }
 	            
 	            transform.localPosition = vec;
@@ -4334,16 +4334,16 @@ public class Player2 : MonoBehaviour
 
 	                ang *= Mathf.Deg2Rad;
 	                
-	                float TurnEnd = 1.0f;
+	                float speedRate = 1.0f;
 	                
 	                if ( mNowState == PlayerState.Swim )
 	                {
-	                    TurnEnd = swimSpeedDownRate;
+	                    speedRate = swimSpeedDownRate;
 	                }
 
 			        if ( mNowState >= PlayerState.Dush && charIndex == PLAYER_INDEX && BeachGameGUIManager.Instance.boostTime == true )
 			        {
-			            TurnEnd += 0.25f;
+			            speedRate += 0.25f;
 			        }
 
 			        if (  mNowState == PlayerState.RunningCatchEnd &&
@@ -4365,8 +4365,8 @@ public class Player2 : MonoBehaviour
 	                }
 	                else
 	                {
-	                    vec.x += Mathf.Sin( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
-	                    vec.z += Mathf.Cos( ang ) * MaxSpeed * runSpeed * TurnEnd * Time.deltaTime;
+	                    vec.x += Mathf.Sin( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
+	                    vec.z += Mathf.Cos( ang ) * MaxSpeed * runSpeed * speedRate * Time.deltaTime;
 	                }
 	                
 	                transform.localPosition = vec;
