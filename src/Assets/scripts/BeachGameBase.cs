@@ -31,14 +31,14 @@ public class BeachGameBase : Singleton<BeachGameBase>
 		Singleton<CharacterModelManager>.Instance.GameCamera = true;
 
 		//プレイヤースタート遅延
-		int StartTime = Random.Range(0, 10);
+		int startWaitRoll = Random.Range(0, 10);
 		mGameStartWait = 2.0f;
 
-		if (StartTime < 2)
+		if (startWaitRoll < 2)
 		{
 			mGameStartWait *= 1.5f;
 		}
-		else if (StartTime < 4)
+		else if (startWaitRoll < 4)
 		{
 			mGameStartWait *= 0.5f;
 		}
@@ -60,30 +60,30 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			Singleton<SoundManager>.Instance.PlayBGM("BGM_FH", SoundManager.BGMType.Primary);
 		}
 
-		int[] temp = new int[mStagePosData[mNowStage].mStartData.Length];
+		int[] startOrder = new int[mStagePosData[mNowStage].mStartData.Length];
 
 		for (int i = 0; i < mStagePosData[mNowStage].mStartData.Length; i++)
 		{
 
-			temp[i] = i;
+			startOrder[i] = i;
 		}
 
 		System.Random rnd = new System.Random();
-		int n = temp.Length;
+		int n = startOrder.Length;
 		while (n > 1)
 		{
 			n--;
 			int k = rnd.Next(n + 1);
-			int c = temp[k];
-			temp[k] = temp[n];
-			temp[n] = c;
+			int swap = startOrder[k];
+			startOrder[k] = startOrder[n];
+			startOrder[n] = swap;
 		}
 
-		int number = 0;
+		int charaIndex = 0;
 		Player2.ModelNum GameLoadModelNum = Player2.ModelNum.Model00;
 		MissionExcelData GameStandardCondition = Resources.Load<MissionExcelData>("Data/Mission/Standard" + Singleton<Game>.Instance.StageNo.ToString("D2"));
 
-		int[] temp2 = new int[4];
+		int[] chosenCondition = new int[4];
 
 		for (int i = 0; i < Singleton<Game>.Instance.TournamentCharaType.Length; i++)
 		{
@@ -107,9 +107,9 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			mData = Resources.Load<CharaParamExcelData>("Data/Chara/" + Singleton<Game>.Instance.GameLoadCharaType.ToString());
 			GameLoadModelNum = mData.ModelNum;
 
-			StartData star = mStagePosData[mNowStage].mStartData[temp[number]];
+			StartData start = mStagePosData[mNowStage].mStartData[startOrder[charaIndex]];
 
-			Singleton<CharacterModelManager>.Instance.GetCharaModel(GameLoadModelNum, star.mStartPosData, star.angle);
+			Singleton<CharacterModelManager>.Instance.GetCharaModel(GameLoadModelNum, start.mStartPosData, start.angle);
 
 			if (i != 0)
 			{
@@ -124,27 +124,27 @@ public class BeachGameBase : Singleton<BeachGameBase>
 						continue;
 					}
 
-					bool itCanIfSameCondition = false;
+					bool sameCondition = false;
 
 					for (int j = 1; j < i; j++)
 					{
-						if (temp2[j] == NPCConditionNum)
+						if (chosenCondition[j] == NPCConditionNum)
 						{
-							itCanIfSameCondition = true;
+							sameCondition = true;
 						}
 					}
 
-					if (itCanIfSameCondition == true)
+					if (sameCondition == true)
 					{
 						continue;
 					}
 
-					temp2[i] = NPCConditionNum;
+					chosenCondition[i] = NPCConditionNum;
 					Singleton<Game>.Instance.NPCOldCondition[i] = NPCConditionNum;
 					break;
 				}
 
-				Singleton<CharacterModelManager>.Instance.GetCharaData(number).SetNPCCondition(GameStandardCondition.NPCCondition[temp2[i]]);
+				Singleton<CharacterModelManager>.Instance.GetCharaData(charaIndex).SetNPCCondition(GameStandardCondition.NPCCondition[chosenCondition[i]]);
 			}
 			else
 			{
@@ -153,9 +153,9 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			}
 
 
-			number++;
+			charaIndex++;
 
-			if (number >= mStagePosData[mNowStage].mStartData.Length)
+			if (charaIndex >= mStagePosData[mNowStage].mStartData.Length)
 			{
 				break;
 			}
@@ -163,48 +163,48 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 		if (Singleton<Game>.Instance.SelectCupType == Mission.CupType.Flag)
 		{
-			int[] flagtemp = new int[mStagePosData[mNowStage].mFlagPosData.Length];
+			int[] flagOrder = new int[mStagePosData[mNowStage].mFlagPosData.Length];
 
 			for (int i = 0; i < mStagePosData[mNowStage].mFlagPosData.Length; i++)
 			{
-				flagtemp[i] = i;
+				flagOrder[i] = i;
 			}
 
-			n = flagtemp.Length;
+			n = flagOrder.Length;
 			while (n > 1)
 			{
 				n--;
 				int k = rnd.Next(n + 1);
-				int c = flagtemp[k];
-				flagtemp[k] = flagtemp[n];
-				flagtemp[n] = c;
+				int swap = flagOrder[k];
+				flagOrder[k] = flagOrder[n];
+				flagOrder[n] = swap;
 			}
 
 			for (int i = 0; i < mStagePosData[mNowStage].mFlagPosData.Length; i++)
 			{
-				Instantiate(mFlagModel, mStagePosData[mNowStage].mFlagPosData[flagtemp[i]], Quaternion.identity);
+				Instantiate(mFlagModel, mStagePosData[mNowStage].mFlagPosData[flagOrder[i]], Quaternion.identity);
 
 				// チュートリアルのフラッグ設置場所
 				if (Singleton<Game>.Instance.StageNo == 04 || Singleton<Game>.Instance.StageNo == 10)
 				{
 					if (i == 0)
 					{
-						GameObject wall04_object = transform.Find("/buoy0").gameObject;
+						GameObject buoy0 = transform.Find("/buoy0").gameObject;
 
-						wall04_object.transform.localPosition = mStagePosData[mNowStage].mFlagPosData[flagtemp[i]];
+						buoy0.transform.localPosition = mStagePosData[mNowStage].mFlagPosData[flagOrder[i]];
 					}
 
 					if (i == 1)
 					{
-						GameObject wall05_object = transform.Find("/buoy1").gameObject;
-						wall05_object.transform.localPosition = mStagePosData[mNowStage].mFlagPosData[flagtemp[i]];
+						GameObject buoy1 = transform.Find("/buoy1").gameObject;
+						buoy1.transform.localPosition = mStagePosData[mNowStage].mFlagPosData[flagOrder[i]];
 
 					}
 
 					if (i == 2)
 					{
-						GameObject wall07_object = transform.Find("/buoy2").gameObject;
-						wall07_object.transform.localPosition = mStagePosData[mNowStage].mFlagPosData[flagtemp[i]];
+						GameObject buoy2 = transform.Find("/buoy2").gameObject;
+						buoy2.transform.localPosition = mStagePosData[mNowStage].mFlagPosData[flagOrder[i]];
 					}
 				}
 			}
@@ -214,14 +214,14 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			{
 				if (mStagePosData[mNowStage].mFlagPosData.Length <= 1)
 				{
-					GameObject wall05_object = transform.Find("/buoy1").gameObject;
-					wall05_object.SetActive(false);
+					GameObject buoy1 = transform.Find("/buoy1").gameObject;
+					buoy1.SetActive(false);
 				}
 
 				if (mStagePosData[mNowStage].mFlagPosData.Length <= 2)
 				{
-					GameObject wall07_object = transform.Find("/buoy2").gameObject;
-					wall07_object.SetActive(false);
+					GameObject buoy2 = transform.Find("/buoy2").gameObject;
+					buoy2.SetActive(false);
 				}
 			}
 		}
@@ -230,9 +230,9 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 			//フラグの候補をセット
 			{
-				int[] numberList = new int[mFlagPointData.mSetCandidateNum[mNowStage]];
+				int[] candidateList = new int[mFlagPointData.mSetCandidateNum[mNowStage]];
 				int i = 0;
-				int number2 = 0;
+				int randomIndex = 0;
 				bool openFlagRegular = false;
 				bool openFlagSpecial = false;
 
@@ -243,12 +243,12 @@ public class BeachGameBase : Singleton<BeachGameBase>
 						break;
 					}
 
-					number2 = Random.Range(0, mFlagPointData.mFlagPointPos.Length);
+					randomIndex = Random.Range(0, mFlagPointData.mFlagPointPos.Length);
 
 					bool checkOverLap = false;
 					for (int j = 0; j < i; j++)
 					{
-						if (numberList[j] == number2)
+						if (candidateList[j] == randomIndex)
 						{
 							checkOverLap = true;
 							break;
@@ -261,19 +261,19 @@ public class BeachGameBase : Singleton<BeachGameBase>
 					}
 
 					// 公開型が一つもない ＆ 最後のキャンディデートフラグ
-					if (mFlagPointData.mSetCandidateNum[mNowStage] > 1 && !openFlagRegular && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && !mFlagPointData.mFlagPointPos[number2].openFlag)
+					if (mFlagPointData.mSetCandidateNum[mNowStage] > 1 && !openFlagRegular && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && !mFlagPointData.mFlagPointPos[randomIndex].openFlag)
 					{
 						continue;
 					}
 
-					if (mFlagPointData.mSetCandidateNum[mNowStage] > 1 && !openFlagSpecial && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && mFlagPointData.mFlagPointPos[number2].openFlag)
+					if (mFlagPointData.mSetCandidateNum[mNowStage] > 1 && !openFlagSpecial && i == mFlagPointData.mSetCandidateNum[mNowStage] - 1 && mFlagPointData.mFlagPointPos[randomIndex].openFlag)
 					{
 						continue;
 					}
 
 					// 条件が追加される処理
-					numberList[i] = number2;
-					if (mFlagPointData.mFlagPointPos[number2].openFlag)
+					candidateList[i] = randomIndex;
+					if (mFlagPointData.mFlagPointPos[randomIndex].openFlag)
 					{
 						openFlagRegular = true;
 					}
@@ -287,7 +287,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 				//選ばれた候補一覧をシャッフル
 				int[] selectList = new int[mFlagPointData.mSetFlagPointNum[mNowStage]];
-				i = number2 = 0;
+				i = randomIndex = 0;
 				openFlagRegular = openFlagSpecial = false;
 
 				while (true)
@@ -297,12 +297,12 @@ public class BeachGameBase : Singleton<BeachGameBase>
 						break;
 					}
 
-					number2 = Random.Range(0, mFlagPointData.mSetCandidateNum[mNowStage]);
+					randomIndex = Random.Range(0, mFlagPointData.mSetCandidateNum[mNowStage]);
 
 					bool checkOverLap = false;
 					for (int j = 0; j < i; j++)
 					{
-						if (selectList[j] == number2)
+						if (selectList[j] == randomIndex)
 						{
 							checkOverLap = true;
 							break;
@@ -317,19 +317,19 @@ public class BeachGameBase : Singleton<BeachGameBase>
 					if (mFlagPointData.mSetFlagPointNum[mNowStage] > 1)
 					{
 						// 公開型が一つもない ＆ 最後のキャンディデートフラグ
-						if (!openFlagRegular && i == mFlagPointData.mSetFlagPointNum[mNowStage] - 1 && !mFlagPointData.mFlagPointPos[numberList[number2]].openFlag)
+						if (!openFlagRegular && i == mFlagPointData.mSetFlagPointNum[mNowStage] - 1 && !mFlagPointData.mFlagPointPos[candidateList[randomIndex]].openFlag)
 						{
 							continue;
 						}
 
-						if (!openFlagSpecial && i == mFlagPointData.mSetFlagPointNum[mNowStage] - 1 && mFlagPointData.mFlagPointPos[numberList[number2]].openFlag)
+						if (!openFlagSpecial && i == mFlagPointData.mSetFlagPointNum[mNowStage] - 1 && mFlagPointData.mFlagPointPos[candidateList[randomIndex]].openFlag)
 						{
 							continue;
 						}
 					}
 
-					selectList[i] = number2;
-					if (mFlagPointData.mFlagPointPos[numberList[number2]].openFlag)
+					selectList[i] = randomIndex;
+					if (mFlagPointData.mFlagPointPos[candidateList[randomIndex]].openFlag)
 					{
 						openFlagRegular = true;
 					}
@@ -345,7 +345,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 				FlagManager.Instance.InitializeSelectFlagNum(mFlagPointData.mSetFlagPointNum[mNowStage]);
 				for (i = 0; i < mFlagPointData.mSetFlagPointNum[mNowStage]; i++)
 				{
-					Instantiate(mFlagModel, mFlagPointData.mFlagPointPos[numberList[selectList[i]]].pos, Quaternion.identity);
+					Instantiate(mFlagModel, mFlagPointData.mFlagPointPos[candidateList[selectList[i]]].pos, Quaternion.identity);
 					FlagManager.Instance.SetSelectFlagNum(i, selectList[i]);
 				}
 
@@ -355,8 +355,8 @@ public class BeachGameBase : Singleton<BeachGameBase>
 				for (i = 0; i < mFlagPointData.mSetCandidateNum[mNowStage]; i++)
 				{
 
-					FlagManager.Instance.SetCandidatePos(i, mFlagPointData.mFlagPointPos[numberList[i]].pos);
-					FlagManager.Instance.SetFlagOpenFlg(i, mFlagPointData.mFlagPointPos[numberList[i]].openFlag);
+					FlagManager.Instance.SetCandidatePos(i, mFlagPointData.mFlagPointPos[candidateList[i]].pos);
+					FlagManager.Instance.SetFlagOpenFlg(i, mFlagPointData.mFlagPointPos[candidateList[i]].openFlag);
 				}
 			}
 		}
@@ -393,17 +393,17 @@ public class BeachGameBase : Singleton<BeachGameBase>
 	// Update is called once per frame
 	void Update()
 	{
-		int zerocount = 0;
+		int restFlagNum = 0;
 
 		for (int i = 0; i < FlagManager.Instance.FlagNowNum; i++)
 		{
 			if (FlagManager.Instance.GetFlagData(i).CatchFlag == false)
 			{
-				zerocount++;
+				restFlagNum++;
 			}
 		}
 
-		if (zerocount == 0 && CharacterModelManager.Instance.GetCharaData(0).FlagCatchSuccess == false)
+		if (restFlagNum == 0 && CharacterModelManager.Instance.GetCharaData(0).FlagCatchSuccess == false)
 		{
 			// すでに獲得不可になっている場合は何もしない
 			if (Singleton<Game>.Instance.NotGet == false)
@@ -572,17 +572,17 @@ public class BeachGameBase : Singleton<BeachGameBase>
 		{
 			if (Singleton<Game>.Instance.GameNowStageNum < Singleton<BeachGameBase>.Instance.StageNum - 1)
 			{
-				int zerocount = 0;
+				int restFlagNum = 0;
 
 				for (int i = 0; i < FlagManager.Instance.FlagNowNum; i++)
 				{
 					if (FlagManager.Instance.GetFlagData(i).CatchFlag == false)
 					{
-						zerocount++;
+						restFlagNum++;
 					}
 				}
 
-				if (zerocount > 0)
+				if (restFlagNum > 0)
 				{
 					//残りのフラグをターゲッティングしてたキャラに取らせる
 					for (int j = 0; j < FlagManager.Instance.FlagNowNum; j++)
@@ -647,17 +647,17 @@ public class BeachGameBase : Singleton<BeachGameBase>
 		{
 			if (Singleton<Game>.Instance.GameNowStageNum < Singleton<BeachGameBase>.Instance.StageNum - 1)
 			{
-				int zerocount = 0;
+				int restFlagNum = 0;
 
 				for (int i = 0; i < FlagManager.Instance.FlagNowNum; i++)
 				{
 					if (FlagManager.Instance.GetFlagData(i).CatchFlag == false)
 					{
-						zerocount++;
+						restFlagNum++;
 					}
 				}
 
-				if (zerocount > 0)
+				if (restFlagNum > 0)
 				{
 					//残りのフラグをターゲッティングしてたキャラに取らせる
 					for (int j = 0; j < FlagManager.Instance.FlagNowNum; j++)
