@@ -549,7 +549,7 @@ public class GameProductionManager : Singleton<GameProductionManager> {
 
         for (int i = 0; i < Singleton<CharacterModelManager>.Instance.CharaNowNum; i++)
         {
-            if (i == 0) continue;
+            if (i == Player2.PLAYER_INDEX) continue;
             Singleton<CharacterModelManager>.Instance.SetActive(i, false);
         }
 
@@ -649,7 +649,7 @@ public class GameProductionManager : Singleton<GameProductionManager> {
 
         for (int i = 0; i < Singleton<CharacterModelManager>.Instance.CharaNowNum; i++)
         {
-            if (i == 0) continue;
+            if (i == Player2.PLAYER_INDEX) continue;
             Singleton<CharacterModelManager>.Instance.SetActive(i, false);
         }
 
@@ -796,7 +796,7 @@ public class GameProductionManager : Singleton<GameProductionManager> {
     private void LoseCompleteFadeOut()
     {
         Singleton<Fade>.Instance.FadeIn(0.5f, this.gameObject, "CompleteFadeIn", "JIN_Lose");
-        Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(false);
+        Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).StartResult(false);
         StageFailedSprite.gameObject.SetActive(false);
         
         StageLoseStart();
@@ -834,12 +834,12 @@ public class GameProductionManager : Singleton<GameProductionManager> {
             GetFlagAnimtion.GetFlagSlide.StartAnimation(autoScaling.Scale);
         }
 
-        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).FlagCatchRank == 0)
+        if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).FlagCatchRank == 0)
         {
             Slidesprite.spriteId = Slidesprite.GetSpriteIdByName("getflag_1st_00");
             Alphasprite.spriteId = Alphasprite.GetSpriteIdByName("getflag_1st_01");
         }
-        else if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).FlagCatchRank == 1)
+        else if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).FlagCatchRank == 1)
         {
             Slidesprite.spriteId = Slidesprite.GetSpriteIdByName("getflag_2nd_00");
             Alphasprite.spriteId = Alphasprite.GetSpriteIdByName("getflag_2nd_01");

@@ -93,7 +93,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			}
 
 			// ロードの時にゲームタイプをロードする。
-			if (i == 0)
+			if (i == Player2.PLAYER_INDEX)
 			{
 				// からだけ
 				Singleton<Game>.Instance.GameLoadCharaType = (Player2.CharaType)Singleton<Game>.Instance.IsUseCharaType;
@@ -149,7 +149,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			else
 			{
 				//NPCの属性をゲーム開始時に初期化していなかったのでここで初期化する
-				Singleton<Game>.Instance.NPCOldCondition[0] = -1;
+				Singleton<Game>.Instance.NPCOldCondition[Player2.PLAYER_INDEX] = -1;
 			}
 
 
@@ -403,7 +403,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 			}
 		}
 
-		if (restFlagNum == 0 && CharacterModelManager.Instance.GetCharaData(0).FlagCatchSuccess == false)
+		if (restFlagNum == 0 && CharacterModelManager.Instance.GetCharaData(Player2.PLAYER_INDEX).FlagCatchSuccess == false)
 		{
 			// すでに獲得不可になっている場合は何もしない
 			if (Singleton<Game>.Instance.NotGet == false)
@@ -425,7 +425,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 		Singleton<GameProductionManager>.Instance.StageFailedStart();
 
-		CharacterModelManager.Instance.GetCharaData(0).SetPointMatchResultCamera();
+		CharacterModelManager.Instance.GetCharaData(Player2.PLAYER_INDEX).SetPointMatchResultCamera();
 
 		mNowGameState = GameState.Result;
 
@@ -592,7 +592,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 						bool allSameTarget = true;
 						for (int i = 0; i < CharacterModelManager.Instance.CharaNowNum; i++)
 						{
-							if (i == 0) { continue; }
+							if (i == Player2.PLAYER_INDEX) { continue; }
 							if (CharacterModelManager.Instance.GetCharaData(i).FlagCatchSuccess) { continue; }
 
 							if (CharacterModelManager.Instance.GetCharaData(i).TargetFlagNum == j) { allSameTarget = false; }
@@ -603,7 +603,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 						for (int i = 0; i < CharacterModelManager.Instance.CharaNowNum; i++)
 						{
-							if (i == 0) { continue; }
+							if (i == Player2.PLAYER_INDEX) { continue; }
 							if (CharacterModelManager.Instance.GetCharaData(i).FlagCatchSuccess) { continue; }
 							if (!allSameTarget && CharacterModelManager.Instance.GetCharaData(i).TargetFlagNum != j) { continue; }
 
@@ -622,7 +622,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 				for (int j = 0; j < CharacterModelManager.Instance.CharaNowNum; j++)
 				{
-					if (j == 0) { continue; }
+					if (j == Player2.PLAYER_INDEX) { continue; }
 					if (CharacterModelManager.Instance.GetCharaData(j).FlagCatchSuccess) { continue; }
 
 					for (int i = 0; i < Singleton<Game>.Instance.TournamentCharaType.Length; i++)
@@ -667,7 +667,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 						bool allSameTarget = true;
 						for (int i = 0; i < CharacterModelManager.Instance.CharaNowNum; i++)
 						{
-							if (i == 0) { continue; }
+							if (i == Player2.PLAYER_INDEX) { continue; }
 							if (CharacterModelManager.Instance.GetCharaData(i).FlagCatchSuccess) { continue; }
 
 							if (CharacterModelManager.Instance.GetCharaData(i).TargetFlagNum == j) { allSameTarget = false; }
@@ -678,7 +678,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 						for (int i = 0; i < CharacterModelManager.Instance.CharaNowNum; i++)
 						{
-							if (i == 0) { continue; }
+							if (i == Player2.PLAYER_INDEX) { continue; }
 							if (CharacterModelManager.Instance.GetCharaData(i).FlagCatchSuccess) { continue; }
 							if (!allSameTarget && CharacterModelManager.Instance.GetCharaData(i).TargetFlagNum != j) { continue; }
 
@@ -730,7 +730,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 				64 * h),
 				"Clear"))
 			{
-				CharacterModelManager.Instance.GetCharaData(0).DebugClear();
+				CharacterModelManager.Instance.GetCharaData(Player2.PLAYER_INDEX).DebugClear();
 
 				Debug.Log("Clearが呼ばれました");
 			}
@@ -751,7 +751,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 	private void ResultCompleteFadeOut()
 	{
-		CharacterModelManager.Instance.GetCharaData(0).StartResult(true);
+		CharacterModelManager.Instance.GetCharaData(Player2.PLAYER_INDEX).StartResult(true);
 		Singleton<GameProductionManager>.Instance.StageClearStart();
 
 		// フェードイン

@@ -68,7 +68,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 	// NPCの初期化
 	public void NPCStart(){
 		for(int n=0;n<charaManager.CharaNowNum;n++){
-			if(n == 0) continue;
+			if(n == Player2.PLAYER_INDEX) continue;
 
 			StartCoroutine("NPCStartWait",n);
 			NPCSetTarget(n);
@@ -88,7 +88,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 	// 全キャラを加速させる
 	public void NPCAccele(){
 		for(int n=0;n<charaManager.CharaNowNum;n++){
-			if(n == 0) continue;
+			if(n == Player2.PLAYER_INDEX) continue;
 			charaManager.GetCharaData(n).NPCAccele();
 		}
 	}
@@ -99,7 +99,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 	// 全キャラをターゲットに向ける
 	public void NPCLookToTarget(){
 		for(int n=0;n<charaManager.CharaNowNum;n++){
-			if(n == 0) continue;
+			if(n == Player2.PLAYER_INDEX) continue;
 			if(charaManager.GetNowState(n) < Player2.PlayerState.StartDush) continue;
 			if(charaManager.GetNowState(n) >= Player2.PlayerState.JumpCatch) continue;
 			if(charaManager.GetCharaData(n).FlagCatchSuccess) continue;
@@ -115,7 +115,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 	// キャラがターゲット位置に合わせる(フラコンのみ)
 	public void NPCJumpCatchCheck(){
 		for(int n=0;n<charaManager.CharaNowNum;n++){
-			if(n == 0) continue;
+			if(n == Player2.PLAYER_INDEX) continue;
 			if(charaManager.NPCGetTargetFlag(n) == -1) continue;
 			if(charaManager.GetNowState(n) < Player2.PlayerState.StartDush) continue;
 			if(charaManager.GetNowState(n) == Player2.PlayerState.Swim) continue;
@@ -218,7 +218,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 							nextFlag = -1;
 							for(int i=0;i<flagManager.FlagNowNum;i++){
 								if(flagManager.GetCatchFlag(i)) continue;
-								Vector3 dis = charaManager.GetCharaData(0).transform.localPosition - flagManager.GetFlagPos(i);
+								Vector3 dis = charaManager.GetCharaData(Player2.PLAYER_INDEX).transform.localPosition - flagManager.GetFlagPos(i);
 								float distance = Mathf.Sqrt(dis.x*dis.x + dis.z*dis.z);
 								if(distanceStandard >= distance || nextFlag == -1){
 									distanceStandard = distance;
@@ -326,7 +326,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 				for(int i=0;i<flagManager.GetCandidatePosNum();i++){
 					if(charaManager.GetCharaData(index).GetCheckPointFlg(i)) continue;
 					// 距離と未取得フラグを計算
-					Vector3 dis = charaManager.GetCharaData(0).transform.localPosition - flagManager.GetCandidatePos(i);
+					Vector3 dis = charaManager.GetCharaData(Player2.PLAYER_INDEX).transform.localPosition - flagManager.GetCandidatePos(i);
 					float distance = Mathf.Sqrt(dis.x*dis.x + dis.z*dis.z);
 					if(distanceStandard >= distance || nextFlag == -1){
 						distanceStandard = distance;
@@ -342,7 +342,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 	// キャラの次のターゲット指示
 	public void NPCNextTarget(){
 		for(int n=0;n<charaManager.CharaNowNum;n++){
-			if(n == 0) continue;
+			if(n == Player2.PLAYER_INDEX) continue;
 			if(charaManager.GetCharaData(n).NPCTargetAI != Player2.NPCTargetAIType.MarkPoint || Singleton<Game>.Instance.SelectCupType != Mission.CupType.FlagHunt){ // 不定の相手マークタイプ以外
 				if(!flagManager.GetCatchFlag(charaManager.GetCharaData(n).TargetFlagNum)) continue;
 			}
@@ -356,7 +356,7 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 	// キャラが障害物にあたったかどうか
 	public void NPCCheckCollision(){
 		for(int n=0;n<charaManager.CharaNowNum;n++){
-			if(n == 0) continue;
+			if(n == Player2.PLAYER_INDEX) continue;
 			if(charaManager.GetNowState(n) < Player2.PlayerState.StartDush) continue;
 			if(charaManager.GetNowState(n) >= Player2.PlayerState.JumpCatch) continue;
 			charaManager.GetCharaData(n).NPCCheckObjCollision();
