@@ -147,12 +147,12 @@ public class GameProductionManager : Singleton<GameProductionManager> {
                     if (Singleton<Game>.Instance.SelectCupType == Mission.CupType.FlagHunt) continue;
 
                     tk2dSprite titleSeaSprite = (tk2dSprite)TitleStrAnimation[i].GetComponent("tk2dSprite");
-                    string str = "title_0m";
+                    string seaTitle = "title_0m";
                     if(Application.systemLanguage != SystemLanguage.Japanese)
                     {
-                        str += "_usa";
+                        seaTitle += "_usa";
                     }
-                    titleSeaSprite.spriteId = titleSeaSprite.GetSpriteIdByName(str);
+                    titleSeaSprite.spriteId = titleSeaSprite.GetSpriteIdByName(seaTitle);
                     break;
 
                 //ポイント数
@@ -464,16 +464,16 @@ public class GameProductionManager : Singleton<GameProductionManager> {
         mFlyingFlg = true;
 
         //フライング3語テクスチャ変更
-        string localLang = "falsestart";
+        string falseStartName = "falsestart";
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            localLang += "_en";
+            falseStartName += "_en";
         }
         else
         {
-            localLang += "_jp";
+            falseStartName += "_jp";
         }
-        FlyingStartSprite.spriteId = FlyingStartSprite.GetSpriteIdByName(localLang);
+        FlyingStartSprite.spriteId = FlyingStartSprite.GetSpriteIdByName(falseStartName);
 
         FlyingStartSprite.gameObject.SetActive(true);
         StopCoroutine("EndReadyWaitTime");
@@ -984,9 +984,8 @@ public class GameProductionManager : Singleton<GameProductionManager> {
     /// </summary>
     /// <param name="time">アニメーション完了時間</param>
     /// <param name="next">終了後起動コルーチン</param>
-    private IEnumerator AnimationFadeIn(tk2dSprite obj,float time,string next)
+    private IEnumerator AnimationFadeIn(tk2dSprite sprite,float time,string next)
     {
-        tk2dSprite sprite = obj;
         sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0.0f);
         float alpha = 0.0f;
         while (true)
