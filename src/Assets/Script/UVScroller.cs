@@ -51,7 +51,7 @@ public class UVScroller : MonoBehaviour
 		if ( maxFrame < 0 )
 		{
 			/* 0 から x に進む場合は 1-?をすると x から 1 に進むのでこれで合ってる */
-			float progress = 1f - ( (float)nowFrame / (float)(-maxFrame) );
+			float progress = 1f - ( (float)nowFrame / -maxFrame );
 
 			nowFrame ++;
 			if ( nowFrame > (-maxFrame) ) nowFrame = 0;
@@ -60,7 +60,7 @@ public class UVScroller : MonoBehaviour
 
 		} else {
 
-			float progress = (float)nowFrame / (float)maxFrame;
+			float progress = (float)nowFrame / maxFrame;
 
 			nowFrame ++;
 			if ( nowFrame >= maxFrame ) nowFrame = 0;
