@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Driftwood : MonoBehaviour {
-	int isSinking;
+	int sinkState;
 	public float sinkSpeed = 2.5f;
 	public float position = -1.5f;
 
@@ -12,20 +12,20 @@ public class Driftwood : MonoBehaviour {
 
 	void Update () {
 
-		if (isSinking == 1) {
+		if (sinkState == 1) {
 			transform.position += new Vector3(0, -0.1f, 0) * sinkSpeed * Time.deltaTime;
 
 			if (transform.position.y < position)
 			{
-				isSinking++;
+				sinkState++;
 			}
 		}
-		else if (isSinking == 2) {
+		else if (sinkState == 2) {
 			transform.position += new Vector3 (0, 0.1f, 0) * sinkSpeed * Time.deltaTime;
 
 			if (transform.position.y >= 0)
 			{
-				isSinking = 0;
+				sinkState = 0;
 			}
 		}
 	}
@@ -39,7 +39,7 @@ public class Driftwood : MonoBehaviour {
 
 	public void StartSinking()
 	{
-		isSinking = 1;
+		sinkState = 1;
 		return;
 	}
 }
