@@ -159,8 +159,8 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 					restFlagIndex[restFlag] = i;
 					for(int j=0;j<restFlag;j++){
 						dis = charaManager.GetCharaData(index).transform.localPosition - flagManager.GetFlagPos(restFlagIndex[j]);
-						float distance2 = Mathf.Sqrt(dis.x*dis.x + dis.z*dis.z);
-						if(distance < distance2){
+						float listedDistance = Mathf.Sqrt(dis.x*dis.x + dis.z*dis.z);
+						if(distance < listedDistance){
 							for(int k=restFlag;k>j;k--){
 									restFlagIndex[k] = restFlagIndex[k-1];
 							}
@@ -246,11 +246,11 @@ public class NPCAIManager : Singleton<NPCAIManager> {
 			default:
 				int[] restFlagIndex = new int[flagManager.GetCandidatePosNum()];
 				int restFlag = 0;
-				int beFlag = 0;
+				int passedFlag = 0;
 				for(int i=0;i<flagManager.GetCandidatePosNum();i++){
 					if(charaManager.GetCharaData(index).GetCheckPointFlg(i)){
-						restFlagIndex[flagManager.GetCandidatePosNum() - (1 + beFlag)] = -1;
-						beFlag++;
+						restFlagIndex[flagManager.GetCandidatePosNum() - (1 + passedFlag)] = -1;
+						passedFlag++;
 						continue;
 					}
 					restFlagIndex[restFlag] = i;
