@@ -15,21 +15,20 @@ public class JellyfishMove : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		Timer += Time.deltaTime;
-		float s = Mathf.Sin(Timer * 2.5f);
-		Vector3 pos = new Vector3( this.transform.position.x , s * 0.075f - 0.23f , this.transform.position.z );
-		this.transform.position = pos;
+		float wave = Mathf.Sin(Timer * 2.5f);
+		this.transform.position = new Vector3( this.transform.position.x , wave * 0.075f - 0.23f , this.transform.position.z );
 		//向きの変更とタイマーの設定
-		if(MoveTimer < 0 && s > 0.8f){
+		if(MoveTimer < 0 && wave > 0.8f){
 			MoveId ++;
 			MoveTimer = Random.Range(400 , 700);
 		}
 		//進行方向の設定
 		if( ( MoveId % 2 ) == 0){
-			MoveVec = new Vector3( 0 , 0 , 0.4f + s * 0.2f ) ;
+			MoveVec = new Vector3( 0 , 0 , 0.4f + wave * 0.2f ) ;
 			//位置に応じてタイマーを減らす
 			if(this.transform.position.z > InitPos.z)MoveTimer --;
 		}else{
-			MoveVec = new Vector3( 0 , 0 , -0.4f - s * 0.2f ) ;
+			MoveVec = new Vector3( 0 , 0 , -0.4f - wave * 0.2f ) ;
 			//位置に応じてタイマーを減らす
 			if(this.transform.position.z < InitPos.z)MoveTimer --;
 		}
