@@ -40,16 +40,16 @@ public class RotationSelector : MonoBehaviour
 			Singleton<Game>.Instance.RewardSuccessID = Game.rewardShowID.No;
 			this.transform.Find("NextCupOpenWindow").gameObject.SetActive(true);
 
-			tk2dSprite num = this.transform.Find("NextCupOpenWindow/NextLv/Stage_Num").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
-			num.spriteId = num.GetSpriteIdByName("thum_lv_" + confirmStackGUI.GetMissionNum().ToString("D2"));
+			tk2dSprite numberSprite = this.transform.Find("NextCupOpenWindow/NextLv/Stage_Num").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
+			numberSprite.spriteId = numberSprite.GetSpriteIdByName("thum_lv_" + confirmStackGUI.GetMissionNum().ToString("D2"));
 
-			num = this.transform.Find("NextCupOpenWindow/NextLv/Lv_Num").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
-			num.spriteId = num.GetSpriteIdByName("num_d_" + (confirmStackGUI.GetMissionNum() + 1).ToString("D2"));
+			numberSprite = this.transform.Find("NextCupOpenWindow/NextLv/Lv_Num").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
+			numberSprite.spriteId = numberSprite.GetSpriteIdByName("num_d_" + (confirmStackGUI.GetMissionNum() + 1).ToString("D2"));
 				
 			confirmStackGUI.IsLockInput = true;
 			Singleton<Game>.Instance.RotationGuiLock = true;
 
-			tk2dSprite tk2dSprite1 = this.transform.Find("NextCupOpenWindow/Title").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
+			tk2dSprite titleSprite = this.transform.Find("NextCupOpenWindow/Title").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
 			string spriteTitle = string.Empty;
 			if (Application.systemLanguage != SystemLanguage.Japanese)
 			{
@@ -59,9 +59,9 @@ public class RotationSelector : MonoBehaviour
 			{
 				spriteTitle = "window_title_next_level";
 			}
-			tk2dSprite1.spriteId = tk2dSprite1.GetSpriteIdByName(spriteTitle);
+			titleSprite.spriteId = titleSprite.GetSpriteIdByName(spriteTitle);
 
-			tk2dSprite tk2dSprite = this.transform.Find("NextCupOpenWindow/Text").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
+			tk2dSprite textSprite = this.transform.Find("NextCupOpenWindow/Text").gameObject.GetComponent("tk2dSprite") as tk2dSprite;
 			string spriteText = string.Empty;
 			if (Application.systemLanguage != SystemLanguage.Japanese)
 			{
@@ -71,7 +71,7 @@ public class RotationSelector : MonoBehaviour
 			{
 				spriteText = "unlock_nextlevel";
 			}
-			tk2dSprite.spriteId = tk2dSprite.GetSpriteIdByName(spriteText);
+			textSprite.spriteId = textSprite.GetSpriteIdByName(spriteText);
 
 			Singleton<SoundManager>.Instance.PlaySE("SE_bonus");
 		}
@@ -92,17 +92,17 @@ public class RotationSelector : MonoBehaviour
 		}
 
 		
-		foreach (RotationGUI obj in rotationGUI)
+		foreach (RotationGUI gui in rotationGUI)
 		{
-			if (obj == null)
+			if (gui == null)
 			{
 				Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.DecisionRotationGui(out int selectNum, out RotationGUI selectGui),Target:rotationGUI,of something, the state of containing nothing inside" : "RotationSelector.DecisionRotationGui(out int selectNum, out RotationGUI selectGui),対象:rotationGUI,中身がありません");
 				return;
 			}
-			if (obj.gameObject.activeInHierarchy == true)
+			if (gui.gameObject.activeInHierarchy == true)
 			{
-				selectGui = obj;
-				selectNum = obj.GetMissionNum();
+				selectGui = gui;
+				selectNum = gui.GetMissionNum();
 			}
 		}
 	}
@@ -114,9 +114,9 @@ public class RotationSelector : MonoBehaviour
 			Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Open(),Target:rotationGUI,Array is 0" : "RotationSelector.Open(),対象:rotationGUI,配列が0です");
 			return;
 		}
-		foreach (RotationGUI obj in rotationGUI)
+		foreach (RotationGUI gui in rotationGUI)
 		{
-			if (obj == null)
+			if (gui == null)
 			{
 				Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Open(),Target:rotationGUI,of something, the state of containing nothing inside" : "RotationSelector.Open(),対象:rotationGUI,中身がありません");
 				return;
@@ -136,9 +136,9 @@ public class RotationSelector : MonoBehaviour
 			Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Open(int num),Target:rotationGUI,Array is 0" : "RotationSelector.Open(int num),対象:rotationGUI,配列が0です");
 			return;
 		}
-		foreach (RotationGUI obj in this.rotationGUI)
+		foreach (RotationGUI gui in this.rotationGUI)
 		{
-			if (obj == null)
+			if (gui == null)
 			{
 				Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Open(int num),Target:rotationGUI,of something, the state of containing nothing inside" : "RotationSelector.Open(int num),対象:rotationGUI,中身がありません");
 				return;
@@ -158,9 +158,9 @@ public class RotationSelector : MonoBehaviour
 			Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Close(),Target:rotationGUI,Array is 0" : "RotationSelector.Close(),対象:rotationGUI,配列が0です");
 			return;
 		}
-		foreach (RotationGUI obj in rotationGUI)
+		foreach (RotationGUI gui in rotationGUI)
 		{
-			if (obj == null)
+			if (gui == null)
 			{
 				Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Close(),Target:rotationGUI,of something, the state of containing nothing inside" : "RotationSelector.Close(),対象:rotationGUI,中身がありません");
 				return;
@@ -180,9 +180,9 @@ public class RotationSelector : MonoBehaviour
 			Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Close(int num),Target:rotationGUI,Array is 0" : "RotationSelector.Close(int num),対象:rotationGUI,配列が0です");
 			return;
 		}
-		foreach (RotationGUI obj in this.rotationGUI)
+		foreach (RotationGUI gui in this.rotationGUI)
 		{
-			if (obj == null)
+			if (gui == null)
 			{
 				Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.Close(int num),Target:rotationGUI,of something, the state of containing nothing inside" : "RotationSelector.Close(int num),対象:rotationGUI,中身がありません");
 				return;
@@ -198,10 +198,10 @@ public class RotationSelector : MonoBehaviour
 	{
 		// CupOpen開始の場合は入力受け付けない
 		if (NextCupOpenWindow.activeSelf) return;
-		int num = -1;
+		int selectNum = -1;
 		RotationGUI rotGui;
-		DecisionRotationGui(out num, out rotGui);
-		if (num == -1)
+		DecisionRotationGui(out selectNum, out rotGui);
+		if (selectNum == -1)
 		{
 			Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.StageOpen(),Target:selectNum,of something, the state of containing nothing inside" : "RotationSelector.StageOpen(),対象:selectNum,存在しない番号です");
 			return;
@@ -234,7 +234,7 @@ public class RotationSelector : MonoBehaviour
 				if (transitionObject[0] != null && callMessage[0] != null)
 				{
 					transitionObject[0].SetActive(true);
-					transitionObject[0].SendMessage(callMessage[0], num);
+					transitionObject[0].SendMessage(callMessage[0], selectNum);
 				}
 				else
 				{
@@ -267,10 +267,10 @@ public class RotationSelector : MonoBehaviour
 
 	public void StageOpen(int num)
 	{
-		int arrayNum = -1;
+		int selectNum = -1;
 		RotationGUI rotGui;
-		DecisionRotationGui(out arrayNum, out rotGui);
-		if (arrayNum == -1)
+		DecisionRotationGui(out selectNum, out rotGui);
+		if (selectNum == -1)
 		{
 			Debug.LogError(Application.systemLanguage != SystemLanguage.Japanese ? "RotationSelector.StageOpen(int num),Target:selectNum,the state of containing nothing inside" : "RotationSelector.StageOpen(int num),対象:selectNum,存在しない番号です");
 			return;
@@ -284,7 +284,7 @@ public class RotationSelector : MonoBehaviour
 		{
 			if (transitionObject[num] != null && callMessage[num] != null)
 			{
-				transitionObject[num].transform.SendMessage(callMessage[num], arrayNum);
+				transitionObject[num].transform.SendMessage(callMessage[num], selectNum);
 			}
 			else
 			{
