@@ -123,33 +123,33 @@ public class CourseSelectSub : MonoBehaviour {
 
 
 
-    void InformationUpdate(int mOpenLvNum, int nowNum,Mission.CupType mCupType,GameObject parentObject) {
+    void InformationUpdate(int openLvNum, int nowNum,Mission.CupType cupType,GameObject parentObject) {
         var useLvNumber = 0;
 
         useLvNumber = nowNum;
 
         if (useLvNumber < 0) {
-            useLvNumber = mOpenLvNum - 1;
-        } else if (useLvNumber >= mOpenLvNum) {
+            useLvNumber = openLvNum - 1;
+        } else if (useLvNumber >= openLvNum) {
             useLvNumber = 0;
         }
         GameObject cameraObject = GameObject.Find("GUICamera");
         tk2dCamera viewCamera = cameraObject.GetComponent<tk2dCamera>();
-        float resolutionX = (float)viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
-        float resolutionY = (float)viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
+        float resolutionX = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        float resolutionY = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
         Debug.Log("Screen width " + Screen.width + " height " + Screen.height);
-        if (Singleton<Game>.Instance.GetStageUnlockFlg(mCupType,useLvNumber)) {
+        if (Singleton<Game>.Instance.GetStageUnlockFlg(cupType,useLvNumber)) {
             parentObject.transform.Find("Lock").gameObject.SetActive(false);
-            originObject[(int)mCupType].getRotationInfo()[nowNum].locks = false;
+            originObject[(int)cupType].getRotationInfo()[nowNum].locks = false;
         } else {
             parentObject.transform.Find("Lock").gameObject.SetActive(true);
-            originObject[(int)mCupType].getRotationInfo()[nowNum].locks = true;
+            originObject[(int)cupType].getRotationInfo()[nowNum].locks = true;
         }
 
         if (Debug.isDebugBuild) {
             if (mDebugOpenStage) {
                 parentObject.transform.Find("Lock").gameObject.SetActive(false);
-                originObject[(int)mCupType].getRotationInfo()[nowNum].locks = false;
+                originObject[(int)cupType].getRotationInfo()[nowNum].locks = false;
             }
         }
 
@@ -191,7 +191,7 @@ public class CourseSelectSub : MonoBehaviour {
             parentObject.transform.Find("Title_meter").gameObject.SetActive(false);
         }
         
-        if (mCupType == Mission.CupType.Standard) {
+        if (cupType == Mission.CupType.Standard) {
             parentObject.transform.Find("Title_type").gameObject.SetActive(true);
             tk2dSprite rRuleSprite = (tk2dSprite)(parentObject.transform.Find("Title_type")).gameObject.GetComponent("tk2dSprite");
             if (data.courseRule == Mission.CourseRule.Default) {
@@ -226,61 +226,61 @@ public class CourseSelectSub : MonoBehaviour {
 
 
 
-        GameObject[] rScoutSprite = new GameObject[3];
-        rScoutSprite[0] = (parentObject.transform.Find("Star1")).gameObject;
-        rScoutSprite[0].gameObject.SetActive(true);
-        rScoutSprite[1] = (parentObject.transform.Find("Star2")).gameObject;
-        rScoutSprite[1].gameObject.SetActive(true);
-        rScoutSprite[2] = (parentObject.transform.Find("Star3")).gameObject;
-        rScoutSprite[2].gameObject.SetActive(true);
+        GameObject[] rStarSprite = new GameObject[3];
+        rStarSprite[0] = (parentObject.transform.Find("Star1")).gameObject;
+        rStarSprite[0].gameObject.SetActive(true);
+        rStarSprite[1] = (parentObject.transform.Find("Star2")).gameObject;
+        rStarSprite[1].gameObject.SetActive(true);
+        rStarSprite[2] = (parentObject.transform.Find("Star3")).gameObject;
+        rStarSprite[2].gameObject.SetActive(true);
 
-        int themNul = 0;
+        int starNum = 0;
 
-        for (int i = 0;i < rScoutSprite.Length; i++) {
-            rScoutSprite[i].GetComponent<tk2dSprite>().SetSprite("e_star_off");
+        for (int i = 0;i < rStarSprite.Length; i++) {
+            rStarSprite[i].GetComponent<tk2dSprite>().SetSprite("e_star_off");
         }
 
 
         if (data.courseRule == Mission.CourseRule.Default) {
             
-            themNul = Singleton<Game>.Instance.StageInfoDataStandard[nowNum].IsClearFlagNum;
+            starNum = Singleton<Game>.Instance.StageInfoDataStandard[nowNum].IsClearFlagNum;
 
             
-            themNul = Mathf.Clamp(themNul, 0, 3);
-            for (int i = 0; i < themNul; i++) {
-                rScoutSprite[i].GetComponent<tk2dSprite>().SetSprite("e_star_on");
+            starNum = Mathf.Clamp(starNum, 0, 3);
+            for (int i = 0; i < starNum; i++) {
+                rStarSprite[i].GetComponent<tk2dSprite>().SetSprite("e_star_on");
             }
             
         } else if (data.courseRule == Mission.CourseRule.PointMatch) {
 
-            themNul = Singleton<Game>.Instance.StageInfoDataStandard[nowNum].IsClearFlagNum;
+            starNum = Singleton<Game>.Instance.StageInfoDataStandard[nowNum].IsClearFlagNum;
 
             switch (data.pointRule) {
             case 3:
                 break;
             case 4:
-                if (themNul >= 2 && themNul <= 3) {
-                    themNul = 2;
-                } else if (themNul >= 4) {
-                    themNul = 3;
+                if (starNum >= 2 && starNum <= 3) {
+                    starNum = 2;
+                } else if (starNum >= 4) {
+                    starNum = 3;
                 }
                 break;
             case 5:
-                if (themNul >= 1 && themNul <= 2) {
-                    themNul = 1;
-                } else if (themNul >= 3 && themNul <= 4) {
-                    themNul = 2;
-                } else if (themNul >= 5) {
-                    themNul = 3;
+                if (starNum >= 1 && starNum <= 2) {
+                    starNum = 1;
+                } else if (starNum >= 3 && starNum <= 4) {
+                    starNum = 2;
+                } else if (starNum >= 5) {
+                    starNum = 3;
                 }
                 break;
             default:
                 break;
             }
 
-            themNul = Mathf.Clamp(themNul, 0, 3);
-            for (int i = 0; i < themNul; i++) {
-                rScoutSprite[i].GetComponent<tk2dSprite>().SetSprite("e_star_on");
+            starNum = Mathf.Clamp(starNum, 0, 3);
+            for (int i = 0; i < starNum; i++) {
+                rStarSprite[i].GetComponent<tk2dSprite>().SetSprite("e_star_on");
             }
 
 
