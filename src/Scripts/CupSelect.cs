@@ -64,8 +64,8 @@ public class CupSelect : MonoBehaviour
 
 	void OnGUI()
 	{
-		float	width = ( float )Screen.width / 960.0f;
-		float	height = ( float )Screen.height / 540.0f;
+		float	width = Screen.width / 960.0f;
+		float	height = Screen.height / 540.0f;
 
 		if( Debug.isDebugBuild == true )
 		{
@@ -103,7 +103,7 @@ public class CupSelect : MonoBehaviour
 
 		string	cupName = string.Empty;
 
-		if( (int)this.mCupType == (int)Mission.CupType.Standard )
+		if( this.mCupType == Mission.CupType.Standard )
 		{
 			cupName = "st";
 			this.mOpenLvNum = 16;
@@ -115,8 +115,8 @@ public class CupSelect : MonoBehaviour
 		}
 
 		// カップ名を表示
-		tk2dSprite	cuplvsprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "CupType" ).gameObject.GetComponent( "tk2dSprite" );
-		cuplvsprite.spriteId = cuplvsprite.GetSpriteIdByName( "cosel_lv_" + cupName );
+		tk2dSprite	cupSprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "CupType" ).gameObject.GetComponent( "tk2dSprite" );
+		cupSprite.spriteId = cupSprite.GetSpriteIdByName( "cosel_lv_" + cupName );
 
 		// キャラ画像、キャラ名を選択したキャラになるように変更
 		tk2dSprite	mycharasprite = ( tk2dSprite )this.CharaImage[0].gameObject.GetComponent( typeof (tk2dSprite) );
@@ -160,7 +160,7 @@ public class CupSelect : MonoBehaviour
 		this.AddPage(1);
 	}
 
-	public void	OpenNewPage( int num )
+	public void	OpenNewPage( int selectLv )
 	{
 		if( Singleton<Game>.Instance.RotationGuiLock == true )
 		{
@@ -169,7 +169,7 @@ public class CupSelect : MonoBehaviour
 
 		// 1回画面閉じて、開きなおし、選んだ時間ぶん回す
 		CupSelectOpen();
-		UpdatePage( num );
+		UpdatePage( selectLv );
 	}
 
 	public void	AddPage(int add)
@@ -249,24 +249,24 @@ public class CupSelect : MonoBehaviour
 		{
 			this.transform.Find( "Window" ).transform.Find( "Title_meter").gameObject.SetActive(true);
 			tk2dSprite	sp = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Title_meter" ).gameObject.GetComponent( "tk2dSprite" );
-			string	mName = string.Empty;
+			string	meterName = string.Empty;
 			if( this.mData.courseLength == Mission.CourseLength.Short )
 			{
-				mName = "cosel_title_20m";
+				meterName = "cosel_title_20m";
 			}
 			else if( this.mData.courseLength == Mission.CourseLength.Middle )
 			{
-				mName = "cosel_title_35m";
+				meterName = "cosel_title_35m";
 			}
 			else if( this.mData.courseLength == Mission.CourseLength.Long )
 			{
-				mName = "cosel_title_50m";
+				meterName = "cosel_title_50m";
 			}
 			if( Application.systemLanguage != SystemLanguage.Japanese )
 			{
-				mName += "_usa";
+				meterName += "_usa";
 			}
-			sp.spriteId = sp.GetSpriteIdByName( mName );
+			sp.spriteId = sp.GetSpriteIdByName( meterName );
 		}
 		else if( this.mNewCupType == Mission.CupType.FlagHunt )
 		{
@@ -363,9 +363,9 @@ public class CupSelect : MonoBehaviour
 		}
 	}
 
-	public void UpdatePage( int num )
+	public void UpdatePage( int selectLv )
 	{
-		mNowSelectLv = num;
+		mNowSelectLv = selectLv;
 
 		if (mNowSelectLv < 0)
 		{
@@ -489,89 +489,89 @@ public class CupSelect : MonoBehaviour
 		// 簡易難易度ステータス
 		int[]	diffSts = { 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 9, 10 };
 
-		tk2dSprite	rallySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon00" ).gameObject.GetComponent( typeof( tk2dSprite ) );
+		tk2dSprite	difficultySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon00" ).gameObject.GetComponent( typeof( tk2dSprite ) );
 		if( diffSts[Singleton<Game>.Instance.StageNo] == 0 )
 		{
 			// ドフは、0だけ
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( doff );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( doff );
 		}
 		else if( diffSts[Singleton<Game>.Instance.StageNo] < 6 )
 		{
 			// ドンは、1～5
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( don );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( don );
 		}
 		else
 		{
 			// エックスは、6～
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( dex );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( dex );
 		}
 
-		rallySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon01" ).gameObject.GetComponent( typeof( tk2dSprite ) );
+		difficultySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon01" ).gameObject.GetComponent( typeof( tk2dSprite ) );
 		if( diffSts[Singleton<Game>.Instance.StageNo] <= 1 )
 		{
 			// ドフは、0・1
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( doff );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( doff );
 		}
 		else if( diffSts[Singleton<Game>.Instance.StageNo] < 7 )
 		{
 			// ドンは、2～6
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( don );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( don );
 		}
 		else
 		{
 			// エックスは、7～
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( dex );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( dex );
 		}
 
-		rallySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon02" ).gameObject.GetComponent( typeof( tk2dSprite ) );
+		difficultySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon02" ).gameObject.GetComponent( typeof( tk2dSprite ) );
 		if( diffSts[Singleton<Game>.Instance.StageNo] <= 2 )
 		{
 			// ドフは、0・1・２
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( doff );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( doff );
 		}
 		else if (diffSts[Singleton<Game>.Instance.StageNo] < 8)
 		{
 			// ドンは、3～7
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( don );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( don );
 		}
 		else
 		{
 			// エックスは、8～
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( dex );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( dex );
 		}
 
-		rallySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon03" ).gameObject.GetComponent( typeof( tk2dSprite ) );
+		difficultySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon03" ).gameObject.GetComponent( typeof( tk2dSprite ) );
 		if( diffSts[Singleton<Game>.Instance.StageNo] <= 3 )
 		{
 			// ドフは、0・1・２・3
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( doff );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( doff );
 		}
 		else if( diffSts[Singleton<Game>.Instance.StageNo] < 9 )
 		{
 			// ドンは、4～8
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( don );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( don );
 		}
 		else
 		{
 			// エックスは、9～
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( dex );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( dex );
 		}
 
-		rallySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon04" ).gameObject.GetComponent( typeof( tk2dSprite ) );
+		difficultySprite = ( tk2dSprite )this.transform.Find( "Window" ).transform.Find( "Difficulty/Icon04" ).gameObject.GetComponent( typeof( tk2dSprite ) );
 		if( diffSts[Singleton<Game>.Instance.StageNo] <= 4 )
 		{
 			// ドフは、0・1・２・3・4
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( doff );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( doff );
 		}
 		else if( diffSts[Singleton<Game>.Instance.StageNo] < 10 )
 		{
 			// ドンは、5～9
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( don );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( don );
 		}
 		else
 		{
 			// エックスは、10～
-			rallySprite.spriteId = rallySprite.GetSpriteIdByName( dex );
+			difficultySprite.spriteId = difficultySprite.GetSpriteIdByName( dex );
 		}
 
 		// タイプ
@@ -748,7 +748,7 @@ public class CupSelect : MonoBehaviour
 			Singleton<Game>.Instance.LoadNextScene( "testStage2" );
 		}
 
-		GoogleAnalyticsV3.instance.LogEvent( ( int )this.mNewCupType == ( int )Mission.CupType.Standard ? "Standard" : "FlagHunt",
+		GoogleAnalyticsV3.instance.LogEvent( this.mNewCupType == Mission.CupType.Standard ? "Standard" : "FlagHunt",
 														"Level" + ( this.mNowSelectLv + 1 ).ToString(),
 														null,
 														0 );
