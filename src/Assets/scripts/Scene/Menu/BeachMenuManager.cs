@@ -126,8 +126,6 @@ public class BeachMenuManager : MonoBehaviour {
             this.Button[2].SetActive(false);
         }
 
-        Vector3 vp = Vector3.zero;
-        GameObject wndow;
         tk2dSprite spr;
 
 
@@ -136,42 +134,42 @@ public class BeachMenuManager : MonoBehaviour {
 
         // Xt[c\èÌùÆØèÖ¦(Aµ[Õû
         spr = (tk2dSprite)base.transform.Find("MainMenu/mainUI/CharaWindow00/MaxSpeed").gameObject.GetComponent("tk2dSprite");
-        string str_00 = string.Empty;
+        string maxSpeedTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_00 = "chara_para_titile_maxspeed";
+            maxSpeedTitle = "chara_para_titile_maxspeed";
         }
         else
         {
-            str_00 = "chara_para_titile_maxspeed_jp";
+            maxSpeedTitle = "chara_para_titile_maxspeed_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_00);
+        spr.spriteId = spr.GetSpriteIdByName(maxSpeedTitle);
 
         // ¸¸x\èÌùÆØèÖ¦(Aµ[Õû
         spr = (tk2dSprite)base.transform.Find("MainMenu/mainUI/CharaWindow00/Acceleration").gameObject.GetComponent("tk2dSprite");
-        string str_01 = string.Empty;
+        string accelerationTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_01 = "chara_para_titile_acceleration";
+            accelerationTitle = "chara_para_titile_acceleration";
         }
         else
         {
-            str_01 = "chara_para_titile_acceleration_jp";
+            accelerationTitle = "chara_para_titile_acceleration_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_01);
+        spr.spriteId = spr.GetSpriteIdByName(accelerationTitle);
 
         // ½Ë\èÌùÆØèÖ¦(Aµ[Õû
         spr = (tk2dSprite)base.transform.Find("MainMenu/mainUI/CharaWindow00/Reflection").gameObject.GetComponent("tk2dSprite");
-        string str_02 = string.Empty;
+        string reflectionTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_02 = "chara_para_titile_reflection";
+            reflectionTitle = "chara_para_titile_reflection";
         }
         else
         {
-            str_02 = "chara_para_titile_reflection_jp";
+            reflectionTitle = "chara_para_titile_reflection_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_02);
+        spr.spriteId = spr.GetSpriteIdByName(reflectionTitle);
 
         // Q[¬·Ì»ÝÌp­[^ð\¦
         PlayerStatusGage();
@@ -220,17 +218,14 @@ public class BeachMenuManager : MonoBehaviour {
         powerUp += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
         powerUp += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
 
-        GameObject obj;
         if (AdmobRewardManager.Instance.IsLode && 
             powerUp < 300)
         {
-            obj = this.transform.Find("MainMenu/mainUI/Training").gameObject;
-            obj.SetActive(true);
+            this.transform.Find("MainMenu/mainUI/Training").gameObject.SetActive(true);
         }
         else
         {
-            obj = this.transform.Find("MainMenu/mainUI/Training").gameObject;
-            obj.SetActive(false);
+            this.transform.Find("MainMenu/mainUI/Training").gameObject.SetActive(false);
         }
 
         if(Singleton<Game>.Instance.RewardSuccessID == Game.rewardShowID.Training)
@@ -246,17 +241,15 @@ public class BeachMenuManager : MonoBehaviour {
         // vC[pXe[^XÊÌXV
         PlayerStatusGage();
 
-        Vector3 vp = Vector3.zero;
-        GameObject wndow;
         tk2dSprite spr;
 
         spr = (tk2dSprite)base.transform.Find("MainMenu/mainUI/CharaWindow00/CharaInfoFrame/CharaName").gameObject.GetComponent("tk2dSprite");
-        string str_00 = "name_chara_" + Singleton<Game>.Instance.IsUseCharaType.ToString("D2");
+        string charaName = "name_chara_" + Singleton<Game>.Instance.IsUseCharaType.ToString("D2");
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_00 += "_en";
+            charaName += "_en";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_00);
+        spr.spriteId = spr.GetSpriteIdByName(charaName);
 
 		canvasObject.transform.Find ("Chara_Text").GetComponent<AutoTextSetter>().LoadText (Singleton<Game>.Instance.IsUseCharaType);
     }
@@ -292,8 +285,8 @@ public class BeachMenuManager : MonoBehaviour {
 
         obj = base.transform.Find("MainMenu/mainUI/CharaWindow00/Chara/Canvas/MaxSpeed_Num").gameObject;
         powerUp *= 100;
-        int num = Mathf.RoundToInt(powerUp);
-        obj.GetComponent<Text>().text = num.ToString() + "/100";
+        int percent = Mathf.RoundToInt(powerUp);
+        obj.GetComponent<Text>().text = percent.ToString() + "/100";
 
         // Acceleration
         powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele / 100f;
@@ -311,8 +304,8 @@ public class BeachMenuManager : MonoBehaviour {
         
         obj = base.transform.Find("MainMenu/mainUI/CharaWindow00/Chara/Canvas/Acceleration_Num").gameObject;
         powerUp *= 100;
-        num = Mathf.RoundToInt(powerUp);
-        obj.GetComponent<Text>().text = num.ToString() + "/100";
+        percent = Mathf.RoundToInt(powerUp);
+        obj.GetComponent<Text>().text = percent.ToString() + "/100";
 
         // Reflection
         powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection / 100f;
@@ -330,8 +323,8 @@ public class BeachMenuManager : MonoBehaviour {
 
         obj = base.transform.Find("MainMenu/mainUI/CharaWindow00/Chara/Canvas/Reflection_Num").gameObject;
         powerUp *= 100;
-        num = Mathf.RoundToInt(powerUp);
-        obj.GetComponent<Text>().text = num.ToString() + "/100";
+        percent = Mathf.RoundToInt(powerUp);
+        obj.GetComponent<Text>().text = percent.ToString() + "/100";
     }
 	
 	private	void CompleteFadeIn()
@@ -589,8 +582,7 @@ public class BeachMenuManager : MonoBehaviour {
     public void OpenGrowUpWindow()
     {
         this.charManager.SetActive(false);
-        GameObject obj = this.transform.Find("GrowUp").gameObject;
-        obj.SetActive(true);
+        this.transform.Find("GrowUp").gameObject.SetActive(true);
 
         Singleton<Game>.Instance.growUpSpeed = UnityEngine.Random.Range(5, 8);
         Singleton<Game>.Instance.growUpAcceleration = UnityEngine.Random.Range(5, 8);
@@ -646,52 +638,52 @@ public class BeachMenuManager : MonoBehaviour {
 
         // æÆ£½ç óµö¥é
         spr = (tk2dSprite)base.transform.Find("GrowUp/Title").gameObject.GetComponent("tk2dSprite");
-        string str_00 = string.Empty;
+        string growUpTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_00 = "window_title_growup_en";
+            growUpTitle = "window_title_growup_en";
         }
         else
         {
-            str_00 = "window_title_growup_jp";
+            growUpTitle = "window_title_growup_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_00);
+        spr.spriteId = spr.GetSpriteIdByName(growUpTitle);
 
         spr = (tk2dSprite)base.transform.Find("GrowUp/CharaWindow/MaxSpeed").gameObject.GetComponent("tk2dSprite");
-        string str_01 = string.Empty;
+        string maxSpeedTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_01 = "chara_para_titile_maxspeed";
+            maxSpeedTitle = "chara_para_titile_maxspeed";
         }
         else
         {
-            str_01 = "chara_para_titile_maxspeed_jp";
+            maxSpeedTitle = "chara_para_titile_maxspeed_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_01);
+        spr.spriteId = spr.GetSpriteIdByName(maxSpeedTitle);
 
         spr = (tk2dSprite)base.transform.Find("GrowUp/CharaWindow/Acceleration").gameObject.GetComponent("tk2dSprite");
-        string str_02 = string.Empty;
+        string accelerationTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_02 = "chara_para_titile_acceleration";
+            accelerationTitle = "chara_para_titile_acceleration";
         }
         else
         {
-            str_02 = "chara_para_titile_acceleration_jp";
+            accelerationTitle = "chara_para_titile_acceleration_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_02);
+        spr.spriteId = spr.GetSpriteIdByName(accelerationTitle);
 
         spr = (tk2dSprite)base.transform.Find("GrowUp/CharaWindow/Reflection").gameObject.GetComponent("tk2dSprite");
-        string str_03 = string.Empty;
+        string reflectionTitle = string.Empty;
         if (Application.systemLanguage != SystemLanguage.Japanese)
         {
-            str_03 = "chara_para_titile_reflection";
+            reflectionTitle = "chara_para_titile_reflection";
         }
         else
         {
-            str_03 = "chara_para_titile_reflection_jp";
+            reflectionTitle = "chara_para_titile_reflection_jp";
         }
-        spr.spriteId = spr.GetSpriteIdByName(str_03);
+        spr.spriteId = spr.GetSpriteIdByName(reflectionTitle);
 
         Singleton<Game>.Instance.Save();
     }
@@ -701,8 +693,7 @@ public class BeachMenuManager : MonoBehaviour {
     /// </summary>
     private void CloseGrowUpWindow()
     {
-        GameObject obj = this.transform.Find("GrowUp").gameObject;
-        obj.SetActive(false);
+        this.transform.Find("GrowUp").gameObject.SetActive(false);
 
 		charManager.SetActive (true);
     }
