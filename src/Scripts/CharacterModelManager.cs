@@ -155,10 +155,10 @@ public class CharacterModelManager : Singleton<CharacterModelManager> {
 			charaData[charaNowNum].transform.Find("PlayerGameCamera").gameObject.SetActive(gameCamera);
 		}
 
-		int tmpNum = charaNowNum;
+		int index = charaNowNum;
 		charaNowNum++;
 
-		return tmpNum;
+		return index;
 	}
 
 	public Player2 GetCharaData(int index) {
