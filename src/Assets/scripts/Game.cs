@@ -341,12 +341,12 @@ public class Game : Singleton<Game>
 
 	public int GetCharaUseOpenNum()
 	{
-		int num = 0;
+		int openNum = 0;
 		foreach (SaveData.CharaData chara in mSaveData.charaData)
 		{
-			if (chara.IsUseOpen) num++;
+			if (chara.IsUseOpen) openNum++;
 		}
-		return num;
+		return openNum;
 	}
 
 	//====================================
