@@ -39,12 +39,12 @@ public class CharaSelect : MonoBehaviour
 	// 選択中のキャラの名前と、開放されていなければ鍵を出す
 	private void UpdateSelect()
 	{
-		string str = "name_chara_" + mSelectChara.ToString("D2");
+		string spriteName = "name_chara_" + mSelectChara.ToString("D2");
 		if (Application.systemLanguage != SystemLanguage.Japanese)
 		{
-			str += "_en";
+			spriteName += "_en";
 		}
-		charaName.SetSprite(str);
+		charaName.SetSprite(spriteName);
 
 		bool open = Singleton<Game>.Instance.GetCharaUseOpen((Player2.ModelNum)mSelectChara);
 		lockIcon.SetActive(!open);
