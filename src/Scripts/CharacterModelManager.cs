@@ -150,7 +150,7 @@ public class CharacterModelManager : Singleton<CharacterModelManager> {
 
 		charaData[charaNowNum].transform.Find("PlayerMenuCamera").gameObject.SetActive(false);
 		charaData[charaNowNum].transform.Find("PlayerGameCamera").gameObject.SetActive(false);
-		if(charaNowNum == 0) {
+		if(charaNowNum == Player2.PLAYER_INDEX) {
 			charaData[charaNowNum].transform.Find("PlayerMenuCamera").gameObject.SetActive(menuCamera);
 			charaData[charaNowNum].transform.Find("PlayerGameCamera").gameObject.SetActive(gameCamera);
 		}
@@ -208,7 +208,7 @@ public class CharacterModelManager : Singleton<CharacterModelManager> {
 			return;
 		}
 
-		if(index != 0) {
+		if(index != Player2.PLAYER_INDEX) {
 			charaData[index].SetNewAngle(angle);
 		} else {
 			charaData[index].SetNewAnglePlayer(angle);

@@ -364,7 +364,7 @@ public class Game : Singleton<Game>
 
 	public void UpdateStar()
 	{
-		if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).FlagCatchSuccess && mSaveData.starData.GetStarStandard < 3)
+		if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).FlagCatchSuccess && mSaveData.starData.GetStarStandard < 3)
 		{
 			mSaveData.starData.GetStarStandard++;
 		}

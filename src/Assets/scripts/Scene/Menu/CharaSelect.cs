@@ -69,7 +69,7 @@ public class CharaSelect : MonoBehaviour
 			Singleton<CharacterModelManager>.Instance.MenuCamera = true;
 			Singleton<Game>.Instance.GameLoadCharaType = (Player2.CharaType)mSelectChara;
 			Singleton<CharacterModelManager>.Instance.GetCharaModel((Player2.ModelNum)mSelectChara, Vector3.zero, 0);
-			Singleton<CharacterModelManager>.Instance.GetCharaData(0).ChangeFace(Player2.FaceType.Happy);
+			Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ChangeFace(Player2.FaceType.Happy);
 		}
 
 		menuManager.CloseCharSelect();
