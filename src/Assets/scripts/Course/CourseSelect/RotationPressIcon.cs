@@ -58,8 +58,8 @@ public class RotationPressIcon : MonoBehaviour
 		if (this.mRotationInfo[m_RotationIconIndex].CurrentIndex == 2)
 		{
 			GameObject rotationSelector = GameObject.Find("/CourseSelectSub/RotationGUIManager");
-			RotationSelector rs = rotationSelector.GetComponent<RotationSelector>();
-			rs.StageOpen();
+			RotationSelector selector = rotationSelector.GetComponent<RotationSelector>();
+			selector.StageOpen();
 		}
 
 	}
