@@ -23,8 +23,8 @@ public class TouchManager : Singleton<TouchManager>
 
 	void Update()
 	{
-		scaleResolutionRateWidth = (((float)Screen.width / 960.0f));
-		scaleResolutionRateHeight = (((float)Screen.height / 540.0f));		
+		scaleResolutionRateWidth = Screen.width / 960.0f;
+		scaleResolutionRateHeight = Screen.height / 540.0f;		
 
 
 		if (Input.GetMouseButtonDown(0))
