@@ -40,8 +40,8 @@ public class AutoScaleUnityGui : MonoBehaviour {
             viewCamera = cameraObject.GetComponent<tk2dCamera>();
         }
         Vector2 resolution;
-        resolution.x = (float)viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
-        resolution.y = (float)viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
+        resolution.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        resolution.y = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
         Vector3 rPosition;
         Rect thisRect = base.gameObject.GetComponent<RectTransform>().rect;
         float halfWidth = thisRect.width * 0.5f;

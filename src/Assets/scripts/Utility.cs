@@ -20,8 +20,8 @@ public static class Utility {
     //解像度スケールを取得
     public static Vector2 GetResolutionScale() {
         Vector2 scale;
-        scale.x = (float)guiCamera_Tk2dCamera.TargetResolution.x / guiCamera_Tk2dCamera.NativeResolution.x;
-        scale.y = (float)guiCamera_Tk2dCamera.TargetResolution.y / guiCamera_Tk2dCamera.NativeResolution.y;
+        scale.x = guiCamera_Tk2dCamera.TargetResolution.x / guiCamera_Tk2dCamera.NativeResolution.x;
+        scale.y = guiCamera_Tk2dCamera.TargetResolution.y / guiCamera_Tk2dCamera.NativeResolution.y;
         return scale;
     }
 
