@@ -21,32 +21,32 @@ public class SoundManager : Singleton<SoundManager> {
 	/// <summary>
 	/// 再生中のBGM名
 	/// </summary>
-	string[] mBGMNames = new string[ 2 ];
+	string[] mBGMNames = new string[ (int)BGMType.Num ];
 
 	/// <summary>
 	/// 再生中のSE名
 	/// </summary>
-	string[] mSENames = new string[ 2 ];
+	string[] mSENames = new string[ (int)BGMType.Num ];
 
 
 	/// <summary>
 	/// BGMのスピーカ
 	/// </summary>
-	AudioSource[] mBGMSources = new AudioSource[ 2 ];
+	AudioSource[] mBGMSources = new AudioSource[ (int)BGMType.Num ];
 
-	private float[] mBGMRequestVolume = new float[ 2 ];	// リクエストされたボリューム
+	private float[] mBGMRequestVolume = new float[ (int)BGMType.Num ];	// リクエストされたボリューム
 
-	private float[] mSERequestVolume = new float[ 2 ];
+	private float[] mSERequestVolume = new float[ (int)BGMType.Num ];
 
 	/// <summary>
 	/// SEのスピーカ
 	/// </summary>
-	AudioSource[] mSESources = new AudioSource[ 8 ];
+	AudioSource[] mSESources = new AudioSource[ MaxSENum ];
 
 	/// <summary>
 	/// SEのスピーカ(2本：ループ再生専用）
 	/// </summary>
-	AudioSource[] mLoopSESources = new AudioSource[ 2 ];
+	AudioSource[] mLoopSESources = new AudioSource[ (int)BGMType.Num ];
 
 	const int MaxSENum = 8;
 
