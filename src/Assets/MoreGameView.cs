@@ -22,21 +22,21 @@ public class MoreGameView : MonoBehaviour {
         mNowBannerType = arrayNum;
         if (mNowBannerType != Singleton<Game>.Instance.BannerMoreGames)
         {
-            int[] bArray = { 22, 21, 20, 19, 18, 17 };
+            int[] adSpriteNumbers = { 22, 21, 20, 19, 18, 17 };
 
-            string str;
+            string languageSuffix;
             switch (Application.systemLanguage)
             {
                 case SystemLanguage.Japanese:
-                    str = "_jp";
+                    languageSuffix = "_jp";
                     break;
                 default:
-                    str = "_en";
+                    languageSuffix = "_en";
                     break;
             }
 
             tk2dSprite sprite = (tk2dSprite)this.transform.gameObject.GetComponent("tk2dSprite");
-            sprite.spriteId = sprite.GetSpriteIdByName("ad" + bArray[arrayNum].ToString("D2") + str);
+            sprite.spriteId = sprite.GetSpriteIdByName("ad" + adSpriteNumbers[arrayNum].ToString("D2") + languageSuffix);
         }
         else
         {
@@ -67,21 +67,21 @@ public class MoreGameView : MonoBehaviour {
         mNowBannerType = arrayNum;
         if (mNowBannerType != Singleton<Game>.Instance.BannerMoreGames)
         {
-            int[] bArray = { 22, 21, 20, 19, 18, 17 };
+            int[] adSpriteNumbers = { 22, 21, 20, 19, 18, 17 };
 
-            string str;
+            string languageSuffix;
             switch (Application.systemLanguage)
             {
                 case SystemLanguage.Japanese:
-                    str = "_jp";
+                    languageSuffix = "_jp";
                     break;
                 default:
-                    str = "_en";
+                    languageSuffix = "_en";
                     break;
             }
 
             tk2dSprite sprite = (tk2dSprite)this.transform.gameObject.GetComponent("tk2dSprite");
-            sprite.spriteId = sprite.GetSpriteIdByName("ad" + bArray[arrayNum].ToString("D2") + str);
+            sprite.spriteId = sprite.GetSpriteIdByName("ad" + adSpriteNumbers[arrayNum].ToString("D2") + languageSuffix);
         }
         else
         {
@@ -94,33 +94,33 @@ public class MoreGameView : MonoBehaviour {
 
 	public void OpenURL()
 	{
-		string p;
-		string pAd;
+		string platformName;
+		string pagePlatform;
 		switch(Application.platform){
 		case RuntimePlatform.IPhonePlayer:
-			p="iphone";
-                pAd = "ios";
+			platformName="iphone";
+                pagePlatform = "ios";
                 break;
             case RuntimePlatform.Android:
-                p = "android";
-                pAd = "gp";
+                platformName = "android";
+                pagePlatform = "gp";
                 break;
             default:
-			p="ipad";
-                pAd = "ios";
+			platformName="ipad";
+                pagePlatform = "ios";
                 break;
 		}
 
-		string m;
-                string md;
+		string languageCode;
+                string pageLanguageSuffix;
 		switch (Application.systemLanguage) {
 		case SystemLanguage.Japanese:
-			m = "jp";
-                md = "_jp";
+			languageCode = "jp";
+                pageLanguageSuffix = "_jp";
                 break;
 		default:
-			m = "en";
-                md = "";
+			languageCode = "en";
+                pageLanguageSuffix = "";
                 break;
 		}
 
@@ -160,14 +160,14 @@ public class MoreGameView : MonoBehaviour {
                         break;
                 }
             }else{
-                Application.OpenURL("https://play.google.com/store/apps/details?id=jp.raldatia." + tLink[arrayNum] + "&hl=" + m);
+                Application.OpenURL("https://play.google.com/store/apps/details?id=jp.raldatia." + tLink[arrayNum] + "&hl=" + languageCode);
                 GoogleAnalyticsV3.instance.LogEvent("RaldatiaGames", tAnalytics[arrayNum], null, 0);
             }
 
         }
         else
         {
-            Application.OpenURL(targetURL + pAd + md + ".html");
+            Application.OpenURL(targetURL + pagePlatform + pageLanguageSuffix + ".html");
             GoogleAnalyticsV3.instance.LogEvent("RaldatiaGames", "MoreGames", null, 0);
         }
 	}
