@@ -63,38 +63,38 @@ public class Common {
 
         float abs_ = Mathf.Abs(main - lhs);
         float min_ = float.PositiveInfinity;
-        bool index = false;
+        bool lhsNearest = false;
         if(abs_ < min_){
             min_ = abs_;
-            index = true;
+            lhsNearest = true;
         }
 
         abs_ = Mathf.Abs(main - rhs);
         if(abs_ < min_){
             min_ = abs_;
-            index = false;
+            lhsNearest = false;
         }
         abs_ = Mathf.Abs(main - lhs + 360.0f);
         if(abs_ < min_){
             min_= abs_;
-            index = true;
+            lhsNearest = true;
         }
         abs_ = Mathf.Abs(main - rhs + 360.0f);
         if(abs_ < min_){
             min_ = abs_;
-            index = false;
+            lhsNearest = false;
         }
         abs_ = Mathf.Abs(main - lhs - 360.0f);
         if(abs_ < min_){
             min_ = abs_;
-            index = true;
+            lhsNearest = true;
         }
         abs_ = Mathf.Abs(main - rhs - 360.0f);
         if(abs_ < min_){
             min_ = abs_;
-            index = false;
+            lhsNearest = false;
         }
-        if(index)
+        if(lhsNearest)
             return lhs; 
 
         return rhs;
