@@ -53,12 +53,12 @@ public class AutoScaleSprite : MonoBehaviour {
 		sprite.transform.position = position;
 
 		//Scale取得
-		Vector3 mNewScale = sprite.scale;
+		Vector3 spriteScale = sprite.scale;
 		float ScaleSize = Mathf.Min (scale.x, scale.y);
 		if (!mScaleXY) {
-			sprite.scale = new Vector3 (mNewScale.x * ScaleSize, mNewScale.y * ScaleSize, mNewScale.z);
+			sprite.scale = new Vector3 (spriteScale.x * ScaleSize, spriteScale.y * ScaleSize, spriteScale.z);
 		} else {
-			sprite.scale = new Vector3 (mNewScale.x * scale.x, mNewScale.y * scale.y, mNewScale.z);
+			sprite.scale = new Vector3 (spriteScale.x * scale.x, spriteScale.y * scale.y, spriteScale.z);
 		}
 		mIsScaling = true;
 		mScale = scale;
@@ -83,11 +83,11 @@ public class AutoScaleSprite : MonoBehaviour {
 			childTk2dSprite.scale = new Vector3( s.x * scale, s.y * scale, s.z );
 
 			//スケールの計算式
-			Vector2 mScale;
-			mScale.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
-			mScale.y = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
+			Vector2 cameraScale;
+			cameraScale.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+			cameraScale.y = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y;
 			childAutoScaleSprite.mIsScaling = true;
-			childAutoScaleSprite.mScale = new Vector2( mScale.x, mScale.y );
+			childAutoScaleSprite.mScale = new Vector2( cameraScale.x, cameraScale.y );
 		}
 
 		for (int i = 0; i < child.transform.childCount; i++) {
