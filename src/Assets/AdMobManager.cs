@@ -227,12 +227,12 @@ public class AdMobManager : MonoBehaviour
         AmazonBannerMobileAd = com.amazon.mas.cpt.ads.AmazonMobileAdsImpl.Instance;
         AmazonBannerMobileAd.RegisterApplication();
 
-        com.amazon.mas.cpt.ads.Placement Tplacement = new com.amazon.mas.cpt.ads.Placement();
-        Tplacement.Dock = com.amazon.mas.cpt.ads.Dock.TOP;
-        Tplacement.HorizontalAlign = com.amazon.mas.cpt.ads.HorizontalAlign.CENTER;
-        Tplacement.AdFit = com.amazon.mas.cpt.ads.AdFit.FIT_AD_SIZE;
+        com.amazon.mas.cpt.ads.Placement placement = new com.amazon.mas.cpt.ads.Placement();
+        placement.Dock = com.amazon.mas.cpt.ads.Dock.TOP;
+        placement.HorizontalAlign = com.amazon.mas.cpt.ads.HorizontalAlign.CENTER;
+        placement.AdFit = com.amazon.mas.cpt.ads.AdFit.FIT_AD_SIZE;
 
-        AmazonBannerAd = AmazonBannerMobileAd.CreateFloatingBannerAd(Tplacement);
+        AmazonBannerAd = AmazonBannerMobileAd.CreateFloatingBannerAd(placement);
     }
 
     private void InMobiInstaller()
