@@ -78,18 +78,18 @@ public class AdMobInterstitialManager : MonoBehaviour
         //広告作成、アドモブのIDをいれる
         admobInterstitial = new GoogleMobileAds.Api.InterstitialAd(Application.platform == RuntimePlatform.IPhonePlayer ? iPhoneAdmobID : androidAdmobID);
         //広告ロード成功時にコールバックされるデリゲートを作成
-        admobInterstitial.OnAdLoaded += (object handler, System.EventArgs EventArgs) => {
+        admobInterstitial.OnAdLoaded += (object sender, System.EventArgs args) => {
             isLoad = true;
             Debug.Log("interstitialAd Lode Succes");
         };
         //広告が閉じられた際にコールバックされるデリゲートを作成
-        admobInterstitial.OnAdClosed += (object handler, System.EventArgs EventArgs) => {
+        admobInterstitial.OnAdClosed += (object sender, System.EventArgs args) => {
             m_showing = false;
             admobInterstitial.Destroy();
             Request();
         };
         //広告読み込み失敗時にコールバックされるデリゲートを作成
-        admobInterstitial.OnAdFailedToLoad += (object handler, GoogleMobileAds.Api.AdFailedToLoadEventArgs EventArgs) =>
+        admobInterstitial.OnAdFailedToLoad += (object sender, GoogleMobileAds.Api.AdFailedToLoadEventArgs args) =>
         {
             m_showing = false;
             isLoad = false;

@@ -74,10 +74,10 @@ public class AdmobRectangleManager : MonoBehaviour
         if (Application.isEditor == true) return;
         bannerView = new GoogleMobileAds.Api.BannerView(admobID, GoogleMobileAds.Api.AdSize.MediumRectangle, GoogleMobileAds.Api.AdPosition.Center);
         request = new GoogleMobileAds.Api.AdRequest.Builder().Build();
-        bannerView.OnAdFailedToLoad += (object handler, GoogleMobileAds.Api.AdFailedToLoadEventArgs EventArgs) => {
+        bannerView.OnAdFailedToLoad += (object sender, GoogleMobileAds.Api.AdFailedToLoadEventArgs args) => {
             isLoad = false;
         };
-        bannerView.OnAdLoaded += (object handler, System.EventArgs EventArgs) => {
+        bannerView.OnAdLoaded += (object sender, System.EventArgs args) => {
             isLoad = true;
         };
         bannerView.LoadAd(request);

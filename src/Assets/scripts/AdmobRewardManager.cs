@@ -36,9 +36,9 @@ public class AdmobRewardManager : MonoBehaviour
 	private void Init(){
 		mAdUnitId = "YOUR_REWARDED_AD_UNIT_ID";
 		mRewardBasedVideo = RewardBasedVideoAd.Instance;
-		mRewardBasedVideo.OnAdFailedToLoad += (object handler, AdFailedToLoadEventArgs EventArgs) => OnAdFailedToLoad();
-		mRewardBasedVideo.OnAdRewarded += (object handler, Reward EventArgs) => OnAdRewarded();
-		mRewardBasedVideo.OnAdClosed += (object handler, EventArgs EventArgs) => OnAdClosed();
+		mRewardBasedVideo.OnAdFailedToLoad += (object sender, AdFailedToLoadEventArgs args) => OnAdFailedToLoad();
+		mRewardBasedVideo.OnAdRewarded += (object sender, Reward reward) => OnAdRewarded();
+		mRewardBasedVideo.OnAdClosed += (object sender, EventArgs args) => OnAdClosed();
 		RequestAd();
 	}
 
