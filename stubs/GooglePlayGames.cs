@@ -25,7 +25,7 @@ namespace GooglePlayGames
 {
 	using GooglePlayGames.BasicApi;
 
-	public class PlayGamesPlatform : LocalPlatform
+	public class PlayGamesPlatform : Local
 	{
 		private static PlayGamesPlatform mInstance;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a local platform whose sign-in succeeds and whose reports are printed `social ...` and answered true.
+// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms and .Impl): a local platform whose sign-in succeeds and whose reports are printed `social ...` and answered true.
 using System;
 using System.Globalization;
 
@@ -17,7 +17,10 @@ namespace UnityEngine.SocialPlatforms
 		void ShowAchievementsUI();
 		void ShowLeaderboardUI();
 	}
+}
 
+namespace UnityEngine.SocialPlatforms.Impl
+{
 	// The player on this device: signing in always succeeds.
 	public class LocalUser : ILocalUser
 	{
@@ -27,9 +30,14 @@ namespace UnityEngine.SocialPlatforms
 			if (callback != null) callback(true);
 		}
 	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	using UnityEngine.SocialPlatforms.Impl;
 
 	// The platform used while no other one is activated.
-	public class LocalPlatform : ISocialPlatform
+	public class Local : ISocialPlatform
 	{
 		private readonly LocalUser mLocalUser = new LocalUser();
 
@@ -74,7 +82,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (mActive == null) mActive = new LocalPlatform();
+				if (mActive == null) mActive = new Local();
 				return mActive;
 			}
 			set { mActive = value; }
