@@ -90,8 +90,8 @@ static partial class Scenes
 		GameObject cameraObj = Obj("GUICamera");
 		cameraObj.AddComponent<Camera>().orthographic = true;
 		tk2dCamera guiCamera = cameraObj.AddComponent<tk2dCamera>();
-		guiCamera.NativeResolution = new Vector2(960f, 540f);
-		guiCamera.TargetResolution = new Vector2(Screen.width, Screen.height);
+		guiCamera.nativeResolutionWidth = 960;
+		guiCamera.nativeResolutionHeight = 540;
 		// Utility looks the GUICamera up once, as it starts: a new game in the same process (a test after another) hands it this one.
 		typeof(Utility).GetField("guiCamera_Tk2dCamera", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, guiCamera);
 

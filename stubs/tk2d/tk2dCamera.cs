@@ -1,10 +1,10 @@
-// Stand-in for 2D Toolkit (tk2d): tk2dCamera, the GUI camera's native and target resolutions, set by the host.
+// Stand-in for 2D Toolkit (tk2d): tk2dCamera, the GUI camera's native resolution, set in the scene, and its target resolution, the screen's.
 using UnityEngine;
 
 public class tk2dCamera : MonoBehaviour
 {
-	[SerializeField] Vector2 nativeResolution = new Vector2(960f, 540f);
-	[SerializeField] Vector2 targetResolution = new Vector2(960f, 540f);
-	public Vector2 NativeResolution { get { return nativeResolution; } set { nativeResolution = value; } }
-	public Vector2 TargetResolution { get { return targetResolution; } set { targetResolution = value; } }
+	public int nativeResolutionWidth = 960;
+	public int nativeResolutionHeight = 540;
+	public Vector2 NativeResolution { get { return new Vector2(nativeResolutionWidth, nativeResolutionHeight); } }
+	public Vector2 TargetResolution { get { return new Vector2(Screen.width, Screen.height); } }
 }
