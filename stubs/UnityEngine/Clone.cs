@@ -45,7 +45,7 @@ namespace UnityEngine
 				CopyFields(srt, go.transform, map);
 			}
 			Transform t = go.transform;
-			t.lp = st.lp; t.lr = st.lr; t.ls = st.ls;
+			t.m_LocalPosition = st.m_LocalPosition; t.m_LocalRotation = st.m_LocalRotation; t.m_LocalScale = st.m_LocalScale;
 			if (parent != null)
 			{
 				t.parentT = parent;

@@ -73,16 +73,16 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		internal Vector3 lp;
-		internal Quaternion lr = Quaternion.identity;
-		internal Vector3 ls = Vector3.one;
+		internal Vector3 m_LocalPosition;
+		internal Quaternion m_LocalRotation = Quaternion.identity;
+		internal Vector3 m_LocalScale = Vector3.one;
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
 
-		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = Quaternion.Normalize(value); } }
-		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Quaternion.Normalize(value); } }
+		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -101,36 +101,36 @@ namespace UnityEngine
 				position = pos;
 				rotation = rot;
 				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-				ls = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
 			Engine.ActiveChanged(go, was);
 		}
 
 		public Vector3 position
 		{
-			get { return parentT == null ? lp : parentT.TransformPoint(lp); }
-			set { lp = parentT == null ? value : parentT.InverseTransformPoint(value); }
+			get { return parentT == null ? m_LocalPosition : parentT.TransformPoint(m_LocalPosition); }
+			set { m_LocalPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
-			get { return parentT == null ? lr : parentT.rotation * lr; }
-			set { lr = Quaternion.Normalize(parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value); }
+			get { return parentT == null ? m_LocalRotation : parentT.rotation * m_LocalRotation; }
+			set { m_LocalRotation = Quaternion.Normalize(parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
+		public Vector3 lossyScale => parentT == null ? m_LocalScale : Vector3.Scale(parentT.lossyScale, m_LocalScale);
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 q = lp + lr * Vector3.Scale(ls, p);
+			Vector3 q = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
 			return parentT == null ? q : parentT.TransformPoint(q);
 		}
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
-			Vector3 q = Quaternion.Inverse(lr) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - lp);
-			return new Vector3(Div(q.x, ls.x), Div(q.y, ls.y), Div(q.z, ls.z));
+			Vector3 q = Quaternion.Inverse(m_LocalRotation) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - m_LocalPosition);
+			return new Vector3(Div(q.x, m_LocalScale.x), Div(q.y, m_LocalScale.y), Div(q.z, m_LocalScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
@@ -146,7 +146,7 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = lr * q;
+			if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
@@ -200,7 +200,7 @@ namespace UnityEngine
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get { return new Vector2(lp.x, lp.y); } set { lp = new Vector3(value.x, value.y, lp.z); } }
+		public Vector2 anchoredPosition { get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); } set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); } }
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }

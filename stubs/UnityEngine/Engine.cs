@@ -315,7 +315,7 @@ namespace UnityEngine
 				go.components.Insert(0, t);
 				return;
 			}
-			t.lp = old.lp; t.lr = old.lr; t.ls = old.ls;
+			t.m_LocalPosition = old.m_LocalPosition; t.m_LocalRotation = old.m_LocalRotation; t.m_LocalScale = old.m_LocalScale;
 			t.parentT = old.parentT;
 			if (t.parentT != null) t.parentT.children[t.parentT.children.IndexOf(old)] = t;
 			t.children.AddRange(old.children);
