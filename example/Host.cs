@@ -52,10 +52,10 @@ public static class Host
 	// One command; false when the game ends (quit, or the game quit).
 	public static bool Command(string line)
 	{
-		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0) return true;
-		string arg = w.Length > 1 ? line.Trim().Substring(w[0].Length).Trim() : "";
-		switch (w[0])
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string arg = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : "";
+		switch (words[0])
 		{
 			case "wait": Engine.Run(Number(arg)); break;
 			case "tap":
@@ -67,7 +67,7 @@ public static class Host
 				break;
 			case "press": Button(arg)?.Down(); break;
 			case "release": Button(arg)?.Up(); break;
-			case "swipe": Swipe(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f)); break;
+			case "swipe": Swipe(new Vector3(Number(words[1]), Number(words[2]), 0f), new Vector3(Number(words[3]), Number(words[4]), 0f)); break;
 			case "key":
 				Input.HostKey(arg, true);
 				Engine.Frame();
