@@ -7,7 +7,7 @@ static partial class Scenes
 	{
 		GameObject root = Obj("CharacterModelManager");
 		CharacterModelManager manager = root.AddComponent<CharacterModelManager>();
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < (int)Player2.ModelNum.ModelNum; i++)
 		{
 			Set(manager, "charaModel" + i.ToString("D2"), CharacterPrefab(i));
 		}
