@@ -26,14 +26,14 @@ public class iTween
 
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
-		Hashtable a = new Hashtable();
-		foreach (DictionaryEntry e in args) a[e.Key.ToString().ToLowerInvariant()] = e.Value;
-		if (!a.ContainsKey("from") || !a.ContainsKey("to"))
+		Hashtable options = new Hashtable();
+		foreach (DictionaryEntry e in args) options[e.Key.ToString().ToLowerInvariant()] = e.Value;
+		if (!options.ContainsKey("from") || !options.ContainsKey("to"))
 		{
 			Debug.LogError("iTween Error: ValueTo() requires a 'from' and 'to' value.");
 			return;
 		}
-		object from = Number(a["from"]), to = Number(a["to"]);
+		object from = Number(options["from"]), to = Number(options["to"]);
 		if (from == null || to == null || from.GetType() != to.GetType())
 		{
 			Debug.LogError("iTween Error: ValueTo() 'from' and 'to' must be of the same type.");
@@ -44,14 +44,14 @@ public class iTween
 			target = target,
 			from = from,
 			to = to,
-			time = a.ContainsKey("time") ? Convert.ToSingle(a["time"]) : 1f,
-			delay = a.ContainsKey("delay") ? Convert.ToSingle(a["delay"]) : 0f,
-			onUpdate = a["onupdate"] as string,
-			updateTarget = a["onupdatetarget"] as GameObject ?? target,
-			onComplete = a["oncomplete"] as string,
-			completeTarget = a["oncompletetarget"] as GameObject ?? target,
-			completeParams = a["oncompleteparams"],
-			realtime = a["ignoretimescale"] is bool b && b,
+			time = options.ContainsKey("time") ? Convert.ToSingle(options["time"]) : 1f,
+			delay = options.ContainsKey("delay") ? Convert.ToSingle(options["delay"]) : 0f,
+			onUpdate = options["onupdate"] as string,
+			updateTarget = options["onupdatetarget"] as GameObject ?? target,
+			onComplete = options["oncomplete"] as string,
+			completeTarget = options["oncompletetarget"] as GameObject ?? target,
+			completeParams = options["oncompleteparams"],
+			realtime = options["ignoretimescale"] is bool b && b,
 		});
 	}
 
