@@ -99,12 +99,12 @@ namespace UnityEngine
 				c.done = true;
 				return;
 			}
-			object y = c.routine.Current;
+			object yielded = c.routine.Current;
 			c.yieldFrame = inFrame ? Time.frameCount : Time.frameCount - 1;
 			c.resumeAt = 0f;
 			c.realtime = c.endOfFrame = false;
 			c.waitFor = null;
-			switch (y)
+			switch (yielded)
 			{
 				case WaitForSeconds w: c.resumeAt = Time.time + w.seconds; break;
 				case WaitForSecondsRealtime w: c.resumeAt = Time.unscaledTime + w.seconds; c.realtime = true; break;
