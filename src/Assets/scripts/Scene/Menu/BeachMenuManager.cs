@@ -98,7 +98,7 @@ public class BeachMenuManager : MonoBehaviour {
         Vector3 pos = new Vector3(0, 0, 0);
         Singleton<Game>.Instance.GameLoadCharaType = (Player2.CharaType)Singleton<Game>.Instance.IsUseCharaType;
         Singleton<CharacterModelManager>.Instance.GetCharaModel((Player2.ModelNum)(Singleton<Game>.Instance.IsUseCharaType), pos, 0);
-        Singleton<CharacterModelManager>.Instance.GetCharaData(0).ChangeFace(Player2.FaceType.Happy);
+        Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ChangeFace(Player2.FaceType.Happy);
 
         // vC[pXe[^XÊÌXV 
         PlayerStatusGage();
@@ -214,9 +214,9 @@ public class BeachMenuManager : MonoBehaviour {
         // Q[¬·Ì»ÝÌp­[^ðXV
         ReadCharaData();
 
-        int powerUp = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
-        powerUp += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
-        powerUp += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
+        int powerUp = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
+        powerUp += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
+        powerUp += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
 
         if (AdmobRewardManager.Instance.IsLode && 
             powerUp < 300)
@@ -269,7 +269,7 @@ public class BeachMenuManager : MonoBehaviour {
         Vector3 scl;
 
         // MaxSpeed
-        powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed / 100f;
+        powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed / 100f;
         t = base.transform.Find("MainMenu/mainUI/CharaWindow00/MaxSpeed/Gage/Meter00");
         obj = t.gameObject;
         if (!obj) return;
@@ -289,7 +289,7 @@ public class BeachMenuManager : MonoBehaviour {
         obj.GetComponent<Text>().text = percent.ToString() + "/100";
 
         // Acceleration
-        powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele / 100f;
+        powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele / 100f;
         t = base.transform.Find("MainMenu/mainUI/CharaWindow00/Acceleration/Gage/Meter00");
         obj = t.gameObject;
         if (!obj) return;
@@ -308,7 +308,7 @@ public class BeachMenuManager : MonoBehaviour {
         obj.GetComponent<Text>().text = percent.ToString() + "/100";
 
         // Reflection
-        powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection / 100f;
+        powerUp = Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection / 100f;
         t = base.transform.Find("MainMenu/mainUI/CharaWindow00/Reflection/Gage/Meter00");
         obj = t.gameObject;
         if (!obj) return;
@@ -377,7 +377,7 @@ public class BeachMenuManager : MonoBehaviour {
 
         courseSelectSub.StageUpdate();
         
-        Singleton<CharacterModelManager>.Instance.SetCameraActive(0, "PlayerMenuCamera", false);
+        Singleton<CharacterModelManager>.Instance.SetCameraActive(Player2.PLAYER_INDEX, "PlayerMenuCamera", false);
 
 
         typeSelectGUI.SetActive(false);
@@ -410,11 +410,11 @@ public class BeachMenuManager : MonoBehaviour {
         Singleton<AdmobAllManager>.Instance.AdmobInterstitialShow();
 
         // UI(\Ê­[hÖÌUKð¹p­æ¤Éìp
-        Singleton<CharacterModelManager>.Instance.SetActive(0, true);
+        Singleton<CharacterModelManager>.Instance.SetActive(Player2.PLAYER_INDEX, true);
 
         rotationSelector.Close((int)(Singleton<Game>.Instance.SelectCupType));
 
-        Singleton<CharacterModelManager>.Instance.SetCameraActive(0, "PlayerMenuCamera", true);
+        Singleton<CharacterModelManager>.Instance.SetCameraActive(Player2.PLAYER_INDEX, "PlayerMenuCamera", true);
 		cupSelectGUI.SetActive(false);
 
         typeSelectGUI.SetActive(true);
@@ -463,7 +463,7 @@ public class BeachMenuManager : MonoBehaviour {
 
     public void OpenHelp()
     {
-        Singleton<CharacterModelManager>.Instance.SetCameraActive(0, "PlayerMenuCamera", false);
+        Singleton<CharacterModelManager>.Instance.SetCameraActive(Player2.PLAYER_INDEX, "PlayerMenuCamera", false);
 
         mainMenuGUI.SetActive(false);
 		helpGUI.SetActive(true);
@@ -472,7 +472,7 @@ public class BeachMenuManager : MonoBehaviour {
 
     public void CloseHelp()
     {
-        Singleton<CharacterModelManager>.Instance.SetCameraActive(0, "PlayerMenuCamera", true);
+        Singleton<CharacterModelManager>.Instance.SetCameraActive(Player2.PLAYER_INDEX, "PlayerMenuCamera", true);
         helpGUI.SetActive(false);
 		mainMenuGUI.SetActive(true);
     }
@@ -588,31 +588,31 @@ public class BeachMenuManager : MonoBehaviour {
         Singleton<Game>.Instance.growUpAcceleration = UnityEngine.Random.Range(5, 8);
         Singleton<Game>.Instance.growUpReflection = UnityEngine.Random.Range(5, 8);
 
-        int speedPower = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed +
+        int speedPower = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed +
             Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] +
             Singleton<Game>.Instance.growUpSpeed;
         if (speedPower > 100)
         {
             Singleton<Game>.Instance.growUpSpeed = 100 -
-                (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed -
+                (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed -
                 Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
         }
-        int accelePower = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele +
+        int accelePower = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele +
             Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] +
             Singleton<Game>.Instance.growUpAcceleration;
         if (accelePower > 100)
         {
             Singleton<Game>.Instance.growUpAcceleration = 100 -
-                (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele -
+                (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele -
                 Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
         }
-        int reflectionPower = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection +
+        int reflectionPower = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection +
             Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] +
             Singleton<Game>.Instance.growUpReflection;
         if (reflectionPower > 100)
         {
             Singleton<Game>.Instance.growUpReflection = 100 -
-                (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection -
+                (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection -
                 Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
         }
 

@@ -283,14 +283,14 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             {
                 return;
             }
-            if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby)
+            if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Standby)
             {
-                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.charaManager.ChangeState(Player2.PLAYER_INDEX, Player2.PlayerState.StartDush);
                 this.acceleLeft = (this.acceleRight = this.playerStartSpeed);
             }
-            else if (this.charaManager.GetNowState(0) == Player2.PlayerState.StartDush)
+            else if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.StartDush)
             {
-                this.charaManager.AddAnimtorSpeed(0, 0.1f);
+                this.charaManager.AddAnimtorSpeed(Player2.PLAYER_INDEX, 0.1f);
             }
             else
             {
@@ -301,8 +301,8 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                 this.touchLeft = true;
                 this.notDownLeft = true;
                 base.StartCoroutine("SetNotDownTimeLeft");
-                this.charaManager.AddAngle(0, -this.dushAngle);
-                this.acceleLeft += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate;
+                this.charaManager.AddAngle(Player2.PLAYER_INDEX, -this.dushAngle);
+                this.acceleLeft += this.acceleDefault * this.charaManager.GetCharaData(Player2.PLAYER_INDEX).RunAcceleRate;
                 if (this.acceleLeft >= 1f)
                 {
                     this.acceleLeft = 1f;
@@ -328,14 +328,14 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             {
                 return;
             }
-            if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby)
+            if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Standby)
             {
-                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.charaManager.ChangeState(Player2.PLAYER_INDEX, Player2.PlayerState.StartDush);
                 this.acceleLeft = (this.acceleRight = this.playerStartSpeed);
             }
-            else if (this.charaManager.GetNowState(0) == Player2.PlayerState.StartDush)
+            else if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.StartDush)
             {
-                this.charaManager.AddAnimtorSpeed(0, 0.1f);
+                this.charaManager.AddAnimtorSpeed(Player2.PLAYER_INDEX, 0.1f);
             }
             else
             {
@@ -346,8 +346,8 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                 this.touchRight = true;
                 this.notDownRight = true;
                 base.StartCoroutine("SetNotDownTimeRight");
-                this.charaManager.AddAngle(0, this.dushAngle);
-                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate;
+                this.charaManager.AddAngle(Player2.PLAYER_INDEX, this.dushAngle);
+                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(Player2.PLAYER_INDEX).RunAcceleRate;
                 if (this.acceleRight >= 1f)
                 {
                     this.acceleRight = 1f;
@@ -360,13 +360,13 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             this.touchRight = false;
         }
-        if (Input.GetKey(KeyCode.Space) && this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        if (Input.GetKey(KeyCode.Space) && this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Dush)
         {
-            this.charaManager.RunningCatchCheck(0);
+            this.charaManager.RunningCatchCheck(Player2.PLAYER_INDEX);
         }
         if (Input.GetKey("down"))
         {
-            this.charaManager.JumpStart(0);
+            this.charaManager.JumpStart(Player2.PLAYER_INDEX);
         }
     }
 
@@ -382,7 +382,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         this.acceleration = Input.acceleration;
         if (Singleton<BeachGameBase>.Instance.NowGameState != BeachGameBase.GameState.Result)
         {
-            if (this.charaManager.GetCharaData(0).NowState >= Player2.PlayerState.Swim)
+            if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).NowState >= Player2.PlayerState.Swim)
             {
                 if (!this.analogFlag)
                 {
@@ -391,24 +391,24 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                     {
                         if ((tiltAngle >= this.accelerationAngle[0] || tiltAngle <= -this.accelerationAngle[0]) && tiltAngle < this.accelerationAngle[1] && tiltAngle > -this.accelerationAngle[1])
                         {
-                            this.charaManager.AddAngle(0, tiltAngle * this.angleCoefficient * Time.deltaTime);
+                            this.charaManager.AddAngle(Player2.PLAYER_INDEX, tiltAngle * this.angleCoefficient * Time.deltaTime);
                         }
                         else
                         {
-                            this.charaManager.AddAngle(0, 0f);
+                            this.charaManager.AddAngle(Player2.PLAYER_INDEX, 0f);
                         }
                     }
                 }
                 else
                 {
-                    this.charaManager.AddAngle(0, this.AnalogAngleMath() * this.angleCoefficient * Time.deltaTime);
+                    this.charaManager.AddAngle(Player2.PLAYER_INDEX, this.AnalogAngleMath() * this.angleCoefficient * Time.deltaTime);
                 }
             }
             this.oldAcceleration = this.acceleration.y;
         }
-        if (this.charaManager.GetCharaData(0).NowState >= Player2.PlayerState.Swim && this.acceleRight > 0f && !this.notDownRight)
+        if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).NowState >= Player2.PlayerState.Swim && this.acceleRight > 0f && !this.notDownRight)
         {
-            this.acceleRight -= this.speedDownDefault * this.charaManager.GetCharaData(0).RunSpeedDownRate * Time.deltaTime * 2f;
+            this.acceleRight -= this.speedDownDefault * this.charaManager.GetCharaData(Player2.PLAYER_INDEX).RunSpeedDownRate * Time.deltaTime * 2f;
             if (this.acceleRight <= 0f)
             {
                 this.acceleRight = 0f;
@@ -427,7 +427,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             this.touchRun = false;
         }
-        this.charaManager.Run(0, this.acceleRight);
+        this.charaManager.Run(Player2.PLAYER_INDEX, this.acceleRight);
     }
 
     private void ButtonUpdate()
@@ -448,9 +448,9 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             this.multiTouchCehek = false;
             base.StopCoroutine("MultiButtonTouch");
         }
-        if (this.charaManager.GetCharaData(0).NowState == Player2.PlayerState.Dush || this.charaManager.GetCharaData(0).NowState == Player2.PlayerState.Swim)
+        if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).NowState == Player2.PlayerState.Dush || this.charaManager.GetCharaData(Player2.PLAYER_INDEX).NowState == Player2.PlayerState.Swim)
         {
-            if (this.charaManager.GetCharaData(0).GetJumpCatchFlg())
+            if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).GetJumpCatchFlg())
             {
                 Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("CatchButton_Analog", true);
             }
@@ -480,7 +480,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             return;
         }
-        if (this.charaManager.GetNowState(0) >= Player2.PlayerState.StartDush)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) >= Player2.PlayerState.StartDush)
         {
             this.FlagMapDisplayWaitTimer += Time.deltaTime;
         }
@@ -525,7 +525,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         Singleton<BeachGameGUIManager>.Instance.SetMainGUISpriteActive("FlagMapBefore", false);
         GameObject flagMapObj = this.mainGUI.transform.Find("FlagMap").gameObject;
         GameObject playerObj = flagMapObj.transform.Find("Player").gameObject;
-        Vector3 playerPos = Singleton<CharacterModelManager>.Instance.GetCharaData(0).transform.localPosition;
+        Vector3 playerPos = Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).transform.localPosition;
         Vector3 mapPos = new Vector3(0f, 0f, 0f);
         float mapScale = 1.25f;
         if (this.mData.mapType == Mission.MapTypeNum.MapType01)
@@ -556,7 +556,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         mapPos.y = playerPos.x * mapScale * heightRate;
         mapPos.z = playerObj.transform.localPosition.z;
         playerObj.transform.localPosition = mapPos;
-        playerObj.transform.rotation = Quaternion.Euler(0f, 0f, -Singleton<CharacterModelManager>.Instance.GetCharaData(0).GetPlayerAngle() + 90f);
+        playerObj.transform.rotation = Quaternion.Euler(0f, 0f, -Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).GetPlayerAngle() + 90f);
         for (int i = 0; i < Singleton<FlagManager>.Instance.FlagNowNum; i++)
         {
             GameObject flagObj = flagMapObj.transform.Find("Flag" + i.ToString("D2")).gameObject;
@@ -640,14 +640,14 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
 
     private void StartDash()
     {
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby && Singleton<GameProductionManager>.Instance.ReadyAnimStart && !Singleton<GameProductionManager>.Instance.FlyingFlg)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Standby && Singleton<GameProductionManager>.Instance.ReadyAnimStart && !Singleton<GameProductionManager>.Instance.FlyingFlg)
         {
             if (Singleton<GameProductionManager>.Instance.ReadyTimeFlg)
             {
                 Singleton<GameProductionManager>.Instance.FlyingStart();
                 this.SetMainGUIActive(false);
                 base.StartCoroutine("FlyingWait");
-                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.charaManager.ChangeState(Player2.PLAYER_INDEX, Player2.PlayerState.StartDush);
             }
             else
             {
@@ -661,7 +661,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                 {
                     this.SetMainGUISpriteActive("OperationSprite", true);
                 }
-                this.charaManager.ChangeState(0, Player2.PlayerState.StartDush);
+                this.charaManager.ChangeState(Player2.PLAYER_INDEX, Player2.PlayerState.StartDush);
                 this.acceleLeft = (this.acceleRight = 0f);
             }
         }
@@ -688,11 +688,11 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
     private void WalkUpdate()
     {
         float padAccele = this.controlManager.HighPercentage();
-        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).DownState != Player2.downState.Run)
+        if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).DownState != Player2.downState.Run)
         {
             return;
         }
-        if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState != Player2.PlayerState.Dush && Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState != Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState != Player2.PlayerState.Jump)
+        if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).NowState != Player2.PlayerState.Dush && Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).NowState != Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).NowState != Player2.PlayerState.Jump)
         {
             return;
         }
@@ -709,7 +709,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             {
                 this.AcceleBure += 0.004f;
             }
-            if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState == Player2.PlayerState.Jump)
+            if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).NowState == Player2.PlayerState.Jump)
             {
                 this.acceleRight -= 0.001f;
                 if (this.acceleRight < 0f)
@@ -717,7 +717,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                     this.acceleRight = 0f;
                 }
             }
-            else if (this.charaManager.GetCharaData(0).StumbleFlag)
+            else if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).StumbleFlag)
             {
                 this.acceleRight -= 0.015f;
                 if (this.acceleRight < 0f)
@@ -728,7 +728,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             else if (padAccele + this.AcceleBure > this.acceleRight)
             {
                 float acceleRate = 0.5f;
-                if (Singleton<CharacterModelManager>.Instance.GetCharaData(0).NowState == Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(0).SwimTreadWaterTimer < 60)
+                if (Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).NowState == Player2.PlayerState.Swim && Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).SwimTreadWaterTimer < 60)
                 {
                     acceleRate = 0.05f;
                 }
@@ -744,7 +744,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                 {
                     acceleRate = 0.2f;
                 }
-                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate * acceleRate;
+                this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(Player2.PLAYER_INDEX).RunAcceleRate * acceleRate;
                 if (this.acceleRight >= 1f)
                 {
                     this.acceleRight = 1f;
@@ -765,12 +765,12 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         needleRate /= 1f;
         if (needleRate > 1f - this.RedSize && !this.BoostTime)
         {
-            this.charaManager.GetCharaData(0).StumbleSet();
+            this.charaManager.GetCharaData(Player2.PLAYER_INDEX).StumbleSet();
             this.StumbleCount = 0;
         }
         if (needleRate > 1f - (this.RedSize + this.SafeSize))
         {
-            if (this.charaManager.GetCharaData(0).StumbleFlag)
+            if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).StumbleFlag)
             {
                 this.DashCount -= 1.5f;
                 if (this.DashCount < 0f)
@@ -818,7 +818,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         GameObject dangerObj = base.transform.Find("Main/SpeedMeter/SpeedMeter_Danger").gameObject;
         if (dangerObj)
         {
-            if (this.charaManager.GetCharaData(0).StumbleFlag)
+            if (this.charaManager.GetCharaData(Player2.PLAYER_INDEX).StumbleFlag)
             {
                 this.StumbleCount++;
                 dangerObj.SetActive(true);
@@ -1017,13 +1017,13 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         }
         for (int i = 0; i < 4; i++)
         {
-            string name = "Chara0" + i.ToString();
-            GameObject charObj = windowObj.transform.Find(name).gameObject;
+            string charaObjName = "Chara0" + i.ToString();
+            GameObject charObj = windowObj.transform.Find(charaObjName).gameObject;
             tk2dSprite charaSprite = (tk2dSprite)charObj.GetComponent("tk2dSprite");
             tk2dSprite nameSprite = (tk2dSprite)charObj.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
             charaSprite.spriteId = charaSprite.GetSpriteIdByName("cosel_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2"));
             string nameSpriteName = string.Empty;
-            if (i == 0)
+            if (i == Player2.PLAYER_INDEX)
             {
                 nameSpriteName = "cosel_name_pc_" + ((int)Singleton<CharacterModelManager>.Instance.GetCharaData(i).UseCharaType).ToString("D2");
             }
@@ -1110,27 +1110,27 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
 
     public void DushButtonTouchBeginLeft(tk2dButton source)
     {
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Dush)
         {
-            this.charaManager.JumpStart(0);
+            this.charaManager.JumpStart(Player2.PLAYER_INDEX);
         }
     }
 
     public void CatchButtonTouchBeginLeft(tk2dButton source)
     {
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Swim)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Swim)
         {
-            this.charaManager.RunningCatchCheck(0);
+            this.charaManager.RunningCatchCheck(Player2.PLAYER_INDEX);
         }
-        else if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        else if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Dush)
         {
             if (Random.Range(0, 10) > 5)
             {
-                this.charaManager.JumpCatchCheck(0);
+                this.charaManager.JumpCatchCheck(Player2.PLAYER_INDEX);
             }
             else
             {
-                this.charaManager.RunningCatchCheck(0);
+                this.charaManager.RunningCatchCheck(Player2.PLAYER_INDEX);
             }
         }
     }
@@ -1164,15 +1164,15 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         {
             return;
         }
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Standby)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Standby)
         {
             return;
         }
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.StartDush)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.StartDush)
         {
-            this.charaManager.AddAnimtorSpeed(0, 0.1f);
+            this.charaManager.AddAnimtorSpeed(Player2.PLAYER_INDEX, 0.1f);
         }
-        else if (!this.charaManager.GetCharaData(0).StumbleFlag)
+        else if (!this.charaManager.GetCharaData(Player2.PLAYER_INDEX).StumbleFlag)
         {
             if (this.notDownRight)
             {
@@ -1182,7 +1182,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             this.notDownRight = true;
             this.touchRun = true;
             base.StartCoroutine("SetNotDownTimeRight");
-            this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(0).RunAcceleRate;
+            this.acceleRight += this.acceleDefault * this.charaManager.GetCharaData(Player2.PLAYER_INDEX).RunAcceleRate;
             if (this.acceleRight >= 1f)
             {
                 this.acceleRight = 1f;
@@ -1209,13 +1209,13 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
     {
         this.multiTouchCehek = true;
         yield return new WaitForSeconds(0.08f);
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush || this.charaManager.GetNowState(0) == Player2.PlayerState.Swim)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Dush || this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Swim)
         {
-            this.charaManager.JumpCatchCheck(0);
+            this.charaManager.JumpCatchCheck(Player2.PLAYER_INDEX);
         }
-        if (this.charaManager.GetNowState(0) == Player2.PlayerState.Dush)
+        if (this.charaManager.GetNowState(Player2.PLAYER_INDEX) == Player2.PlayerState.Dush)
         {
-            this.charaManager.JumpStart(0);
+            this.charaManager.JumpStart(Player2.PLAYER_INDEX);
         }
         yield break;
     }
@@ -1271,10 +1271,10 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
             this.resultGUI.transform.Find("Window").gameObject.SetActive(false);
             if (Singleton<Game>.Instance.GameNowStageNum == Singleton<BeachGameBase>.Instance.StageNum - 1)
             {
-                if (Singleton<Game>.Instance.TournamentCharaPoint[0] > Singleton<Game>.Instance.RuleGetPoint)
+                if (Singleton<Game>.Instance.TournamentCharaPoint[Player2.PLAYER_INDEX] > Singleton<Game>.Instance.RuleGetPoint)
                 {
                     Singleton<GameProductionManager>.Instance.StageClearStart();
-                    Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(true);
+                    Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).StartResult(true);
                 }
                 else
                 {
@@ -1289,7 +1289,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                 if (Singleton<Game>.Instance.TournamentCharaPoint[i] == Singleton<Game>.Instance.RuleGetPoint)
                 {
                     clearCount++;
-                    if (i == 0)
+                    if (i == Player2.PLAYER_INDEX)
                     {
                         playerClear = true;
                     }
@@ -1306,7 +1306,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
                     {
                         Singleton<SoundManager>.Instance.PlaySE("JIN_Win");
                         Singleton<GameProductionManager>.Instance.StageClearStart();
-                        Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(true);
+                        Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).StartResult(true);
                         return;
                     }
                 case 2:
@@ -1357,9 +1357,9 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         base.transform.Find("Production").gameObject.SetActive(false);
         this.resultGUI.transform.Find("NextCupOpenWindow").gameObject.SetActive(false);
         this.resultGUI.transform.Find("CharaOpenWindow").gameObject.SetActive(false);
-        int parameterTotal = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
-        parameterTotal += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
-        parameterTotal += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
+        int parameterTotal = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
+        parameterTotal += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
+        parameterTotal += (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
         if (parameterTotal < 300)
         {
             this.OpenGrowUpWindow();
@@ -1473,20 +1473,20 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
         this.resultGUI.transform.Find("ExitResult").gameObject.SetActive(false);
         GameObject windowObj = this.resultGUI.transform.Find("GrowUp").gameObject;
         windowObj.SetActive(true);
-        int grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpSpeed;
+        int grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed + Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpSpeed;
         if (grownParameter > 100)
         {
-            Singleton<Game>.Instance.growUpSpeed = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterSpeed - Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
+            Singleton<Game>.Instance.growUpSpeed = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterSpeed - Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType];
         }
-        grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpAcceleration;
+        grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele + Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpAcceleration;
         if (grownParameter > 100)
         {
-            Singleton<Game>.Instance.growUpAcceleration = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterAccele - Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
+            Singleton<Game>.Instance.growUpAcceleration = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterAccele - Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType];
         }
-        grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpReflection;
+        grownParameter = (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection + Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType] + Singleton<Game>.Instance.growUpReflection;
         if (grownParameter > 100)
         {
-            Singleton<Game>.Instance.growUpReflection = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(0).ParameterReflection - Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
+            Singleton<Game>.Instance.growUpReflection = 100 - (int)Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).ParameterReflection - Singleton<Game>.Instance.IsPowerUpCharacter[2, Singleton<Game>.Instance.IsUseCharaType];
         }
         Singleton<Game>.Instance.IsPowerUpCharacter[0, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpSpeed;
         Singleton<Game>.Instance.IsPowerUpCharacter[1, Singleton<Game>.Instance.IsUseCharaType] += Singleton<Game>.Instance.growUpAcceleration;
@@ -1577,7 +1577,7 @@ public class BeachGameGUIManager : Singleton<BeachGameGUIManager>
 
     private void LoseCompleteFadeOut()
     {
-        Singleton<CharacterModelManager>.Instance.GetCharaData(0).StartResult(false);
+        Singleton<CharacterModelManager>.Instance.GetCharaData(Player2.PLAYER_INDEX).StartResult(false);
         Singleton<GameProductionManager>.Instance.StageLoseStart();
         Singleton<Fade>.Instance.FadeIn(0.5f, base.gameObject, "CompleteFadeIn", "JIN_Lose");
     }
