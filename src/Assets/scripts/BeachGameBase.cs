@@ -111,7 +111,7 @@ public class BeachGameBase : Singleton<BeachGameBase>
 
 			Singleton<CharacterModelManager>.Instance.GetCharaModel(GameLoadModelNum, start.mStartPosData, start.angle);
 
-			if (i != 0)
+			if (i != Player2.PLAYER_INDEX)
 			{
 				//NPCの属性をゲーム開始時に各ステージの5種の属性からランダムにセットする
 				int NPCConditionNum = 0;
