@@ -42,7 +42,7 @@ public class Common {
         float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(fromDirection, projOnToDirection), -1.0f, 1.0f));
 
         // 外積を使って、どっち周りに回転かを調べる。
-        float sign = Vector3.Dot(Vector3.Cross(axis, fromDirection), projOnToDirection) < 0.0f ? -57.29578f : 57.29578f;
+        float sign = Vector3.Dot(Vector3.Cross(axis, fromDirection), projOnToDirection) < 0.0f ? -Mathf.Rad2Deg : Mathf.Rad2Deg;
 
         // 角度を度数法に直して返す
         return angle * sign;
@@ -123,7 +123,7 @@ public class Common {
             distance.Normalize();
             direction = Vector3.Dot(distance, view_vector);
             direction = Mathf.Acos(direction);
-            direction *= 57.29578f;
+            direction *= Mathf.Rad2Deg;
             Debug.Log(item + " " + Mathf.Abs(direction));
             if(Mathf.Abs(direction) > view_angle){
                 return false;
@@ -152,7 +152,7 @@ public class Common {
             }
         }
 
-        return view_angle * 57.29578f;
+        return view_angle * Mathf.Rad2Deg;
     }
 
     public static Vector3 MinDistanceChack(Transform main, Transform[] target){
